@@ -5,7 +5,7 @@ cd "$(dirname "$0")/.."
 dotnet build ZendaVex.sln -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 cd tests/bin/Debug
-xvfb-run -a mono "$RUNNER" Tests.dll -parallel none -noshadow -xml ../results.xml | tee ../runner.log
+xvfb-run -a mono "$RUNNER" Tests.dll -parallel none -noshadow -noappdomain -xml ../results.xml | tee ../runner.log
 rc=${PIPESTATUS[0]}
 python3 - <<'PY'
 import xml.etree.ElementTree as E

@@ -132,11 +132,11 @@ namespace obmeno.Util
             {
                 if (theEntry.Name.EndsWith("/")) //if a directory
                 {
-                    string dirName = pathToDecompress + "\\" + theEntry.Name;
+                    string dirName = Path.Combine(pathToDecompress, theEntry.Name);
                     dirName = dirName.TrimEnd(@"/".ToCharArray());
                     // IsWithinFolder skips any entry whose resolved path would leave the output
                     // folder, for example names that contain "..".
-                    if (!IsWithinFolder(pathToDecompress, dirName + "\\")) continue;
+                    if (!IsWithinFolder(pathToDecompress, dirName + Path.DirectorySeparatorChar)) continue;
                     if (!Directory.Exists(dirName)) Directory.CreateDirectory(dirName);
                 }
                 else
@@ -153,7 +153,7 @@ namespace obmeno.Util
                         // not only files with that extension.
                         if (theEntry.Name.IndexOf(".ini") < 0)  //ignore .ini files
                         {
-                            string fullFilePath = pathToDecompress + "\\" + theEntry.Name;
+                            string fullFilePath = Path.Combine(pathToDecompress, theEntry.Name);
                             // A space directly after a backslash is removed from the path.
                             fullFilePath = fullFilePath.Replace("\\ ", "\\");
                             if (!IsWithinFolder(pathToDecompress, fullFilePath)) continue;
@@ -194,7 +194,7 @@ namespace obmeno.Util
         {
             // The trailing separator keeps a sibling such as "out2" from matching the base "out";
             // the comparison ignores case as Windows paths do.
-            string root = Path.GetFullPath(baseFolder + "\\");
+            string root = Path.GetFullPath(baseFolder + Path.DirectorySeparatorChar);
             return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
