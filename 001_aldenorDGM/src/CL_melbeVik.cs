@@ -311,7 +311,7 @@ namespace aldenor.DGM {
                 nCount++;
                 // Kennzahl 10 is the first horizon, matching the "1" prefix and the listing header
                 // written by StartExportToREB_MassenberechnungResultListing.
-                csLine = string.Format("58     10       {0,4:D}  {1,8:D}  {2,8:D} {3,8:D}", 
+                csLine = string.Format("58     10       {0,4:D}  {1,8:D}  {2,8:D}  {3,8:D}", 
                     nCount, "1"+m_clPunkte[clTri.m_lIndPkt1].m_csPunktNr, "1"+m_clPunkte[clTri.m_lIndPkt2].m_csPunktNr, "1"+m_clPunkte[clTri.m_lIndPkt3].m_csPunktNr );
                 clWriter.WriteLine(csLine);
             }
@@ -323,7 +323,7 @@ namespace aldenor.DGM {
                 nCount++;
                 // Kennzahl 20 is the second horizon, built from the same triangles as horizon 10
                 // but on the "2" points.
-                csLine = string.Format("58     20       {0,4:D}  {1,8:D}  {2,8:D} {3,8:D}", 
+                csLine = string.Format("58     20       {0,4:D}  {1,8:D}  {2,8:D}  {3,8:D}", 
                     nCount, "2"+m_clPunkte[clTri.m_lIndPkt1].m_csPunktNr, "2"+m_clPunkte[clTri.m_lIndPkt2].m_csPunktNr, "2"+m_clPunkte[clTri.m_lIndPkt3].m_csPunktNr );
                 clWriter.WriteLine(csLine);
             }
@@ -940,7 +940,7 @@ namespace aldenor.DGM {
                     csLine = string.Format(CultureInfo.InvariantCulture, "{0:F6} {1:F6} {2:F6} {3}", clPkt.X, clPkt.Y, clPkt.Z, ((m_clPunkte[i].Beruecksichtigen) ? 0 : 1) );
                     clWriterTIN.WriteLine( csLine );
                 }
-                csLine = string.Format("TRI {0}", m_clDreieck.Count );
+                csLine = string.Format("TRI {0}", m_clDreieck.FindAll( t => t.m_lIndPkt1 >= 0 ).Count );
                 clWriterTIN.WriteLine(csLine);
                 CL_melbeVik_TRIANG clTri;
                 for( int i=0; (i<m_clDreieck.Count); i++ ) {

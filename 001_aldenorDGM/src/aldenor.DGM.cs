@@ -364,6 +364,8 @@ namespace aldenor.DGM
             clSubBlock.m_nId_Mother = this.m_nId;
             clSubBlock.m_nLevel = this.m_nLevel + 1;
             clSubBlock.m_Step.Set((this.m_Step.X * 0.5), (this.m_Step.Y * 0.5), (this.m_Step.Z * 0.5));
+            clSubBlock.m_PktMin.Set(this.m_PktMin);
+            clSubBlock.m_PktMax.Set(this.m_PktMax);
             for (int i = 0; i < 3; i++)
             {
                 clSubBlock.m_nIndMinMoBlk[i] = 0;
@@ -491,14 +493,14 @@ namespace aldenor.DGM
             double dzInhalt;
             long ir, ih, iz;
 
-            // The element content is multiplied by 100 so that dividing by it turns an absolute
+            // The element content is divided by 100 so that dividing by it turns an absolute
             // volume into a percentage. Example: 7812.5 out of a 15625 element becomes 50. A zero
             // content leaves every value unchanged.
             dzInhalt = m_Step.Z * m_dCosEinf * m_Step.Y * m_Step.X;
 
             if (dzInhalt == 0.0) return;
 
-            dzInhalt *= 100.0;
+            dzInhalt /= 100.0;
 
             for (iz = 0; iz < m_nAnzBlk[2]; iz++)
             {
@@ -1029,9 +1031,8 @@ namespace aldenor.DGM
             {
                 for (ir = iRasXmin; ir < iRasXmax; ir++)
                 {
-                    // The loop stops at 3, so HGNDdrZuHGNDhor, the fourth case, is never taken
-                    // here.
-                    for (eCom = eDgmBLOCK_Compare.LGNDdrZuLGNDhor; (int)eCom < 3; eCom++)
+                    // All four cases run, HGNDdrZuHGNDhor included.
+                    for (eCom = eDgmBLOCK_Compare.LGNDdrZuLGNDhor; (int)eCom < 4; eCom++)
                     {
                         switch (eCom)
                         {
@@ -1360,9 +1361,8 @@ namespace aldenor.DGM
 
             // Isoliniengrid vorbereiten
             clIsoRaster.Clear();
-            // Both assignments go to CountXR, so the second overwrites the first with the h count.
             clIsoRaster.CountXR = m_nAnzBlk[0];
-            clIsoRaster.CountXR = m_nAnzBlk[1];
+            clIsoRaster.CountYH = m_nAnzBlk[1];
 
             int iPktNr;
             Point3D Mitte;
@@ -1716,8 +1716,13 @@ namespace aldenor.DGM
                         nMaxBlRasterId++;
                         clBlock.m_nId = nMaxBlRasterId;
                         // A root grid points to itself as its mother, which is how level 0 is
-                        // stored.
+                        // stored. A sub-block takes the ids its mother has now.
                         if (clBlock.m_nLevel == 0) clBlock.m_nId_Mother = clBlock.m_nId;
+                        else if (clBlock.m_clMotherBlock != null)
+                        {
+                            clBlock.m_nId_Modell = clBlock.m_clMotherBlock.m_nId_Modell;
+                            clBlock.m_nId_Mother = clBlock.m_clMotherBlock.m_nId;
+                        }
 
                         szSql = "INSERT INTO bl_raster (id, t_einfuegung, t_aenderung, modell_id, ebene, mutter_id, "
                               + "startindex_r, startindex_h, startindex_z, step_r, step_h, step_z, "
@@ -1751,9 +1756,9 @@ namespace aldenor.DGM
                         clCmd.Parameters_Value(csPars[3], clBlock.m_nId_Modell);
                         clCmd.Parameters_Value(csPars[4], clBlock.m_nLevel);
                         clCmd.Parameters_Value(csPars[5], clBlock.m_nId_Mother);
-                        clCmd.Parameters_Value(csPars[6], clBlock.m_nIndMinMoBlk[0]);
-                        clCmd.Parameters_Value(csPars[7], clBlock.m_nIndMinMoBlk[1]);
-                        clCmd.Parameters_Value(csPars[8], clBlock.m_nIndMinMoBlk[2]);
+                        clCmd.Parameters_Value(csPars[6], clBlock.m_nIndMinMoBlk[0] + 1);
+                        clCmd.Parameters_Value(csPars[7], clBlock.m_nIndMinMoBlk[1] + 1);
+                        clCmd.Parameters_Value(csPars[8], clBlock.m_nIndMinMoBlk[2] + 1);
                         clCmd.Parameters_Value(csPars[9], clBlock.m_Step.X);
                         clCmd.Parameters_Value(csPars[10], clBlock.m_Step.Y);
                         clCmd.Parameters_Value(csPars[11], clBlock.m_Step.Z);
@@ -1810,9 +1815,9 @@ namespace aldenor.DGM
                         clCmd.Parameters_Value(csPars[1], clBlock.m_nId_Modell);
                         clCmd.Parameters_Value(csPars[2], clBlock.m_nLevel);
                         clCmd.Parameters_Value(csPars[3], clBlock.m_nId_Mother);
-                        clCmd.Parameters_Value(csPars[4], clBlock.m_nIndMinMoBlk[0]);
-                        clCmd.Parameters_Value(csPars[5], clBlock.m_nIndMinMoBlk[1]);
-                        clCmd.Parameters_Value(csPars[6], clBlock.m_nIndMinMoBlk[2]);
+                        clCmd.Parameters_Value(csPars[4], clBlock.m_nIndMinMoBlk[0] + 1);
+                        clCmd.Parameters_Value(csPars[5], clBlock.m_nIndMinMoBlk[1] + 1);
+                        clCmd.Parameters_Value(csPars[6], clBlock.m_nIndMinMoBlk[2] + 1);
                         clCmd.Parameters_Value(csPars[7], clBlock.m_Step.X);
                         clCmd.Parameters_Value(csPars[8], clBlock.m_Step.Y);
                         clCmd.Parameters_Value(csPars[9], clBlock.m_Step.Z);
@@ -1907,9 +1912,9 @@ namespace aldenor.DGM
                 clCmd.Parameters_Value(csPars[1], m_nId_Modell);
                 clCmd.Parameters_Value(csPars[2], m_nLevel);
                 clCmd.Parameters_Value(csPars[3], m_nId_Mother);
-                clCmd.Parameters_Value(csPars[4], m_nIndMinMoBlk[0]);
-                clCmd.Parameters_Value(csPars[5], m_nIndMinMoBlk[1]);
-                clCmd.Parameters_Value(csPars[6], m_nIndMinMoBlk[2]);
+                clCmd.Parameters_Value(csPars[4], m_nIndMinMoBlk[0] + 1);
+                clCmd.Parameters_Value(csPars[5], m_nIndMinMoBlk[1] + 1);
+                clCmd.Parameters_Value(csPars[6], m_nIndMinMoBlk[2] + 1);
                 clCmd.Parameters_Value(csPars[7], m_Step.X);
                 clCmd.Parameters_Value(csPars[8], m_Step.Y);
                 clCmd.Parameters_Value(csPars[9], m_Step.Z);
@@ -2304,7 +2309,7 @@ namespace aldenor.DGM
                     dVolumen = clReader.GetDouble(6);
 
                     // der Blockindex von den Elementen
-                    nPosAkt = iz * m_nAnzBlk[0] * m_nAnzBlk[1] + ih * m_nAnzBlk[2] + ir;
+                    nPosAkt = iz * m_nAnzBlk[0] * m_nAnzBlk[1] + ih * m_nAnzBlk[0] + ir;
 
                     if (nPosAkt > nPosLast) continue;
 
@@ -2486,7 +2491,7 @@ namespace aldenor.DGM
 
 
                     // der Blockindex von den Elementen
-                    nPosAkt = iz * m_nAnzBlk[0] * m_nAnzBlk[1] + ih * m_nAnzBlk[2] + ir;
+                    nPosAkt = iz * m_nAnzBlk[0] * m_nAnzBlk[1] + ih * m_nAnzBlk[0] + ir;
 
                     if (nPosAkt > nPosLast) continue;
 
@@ -2568,11 +2573,8 @@ namespace aldenor.DGM
             if (bUseView) szSqlColumn = csView;
             else szSqlColumn = "BL_ATTRIBUT";
 
-            // On a rejected name this frees the value array even though the method never allocated
-            // it, so a loaded grid loses its values.
             if (!IsValidSqlName(szSqlColumn))
             {
-                FreeVolAtt();
                 return false;
             }
 
@@ -2599,7 +2601,6 @@ namespace aldenor.DGM
             }
             catch
             {
-                FreeVolAtt();
                 return false;
             }
             finally

@@ -8,7 +8,6 @@ namespace aldenor.DGM_VD
     using VectorDraw.Professional.vdCollections;
     using VectorDraw.Professional.vdObjects;
     using VectorDraw.Professional.vdPrimaries;
-    using VectorDraw.Serialize;
     using System.Collections.Generic;
     using VectorDraw.Actions;
     using System;
@@ -19,8 +18,7 @@ namespace aldenor.DGM_VD
         /// <summary>
         /// Triangulates the buffered track points from m_nDynDGM_Start to m_nDynDGM_End into a
         /// separate model, then merges its points, border and break lines into this one. It returns
-        /// false only when a point cannot be added, and on those early returns CLgtcTG.georoundoff
-        /// is left at the tight value set below.
+        /// false only when a point cannot be added; CLgtcTG.georoundoff is restored on every exit.
         /// </summary>
         private bool DynDGM_InsertSequence_V4(bool bDrawDGM, aldenorGridNet clGridNet)
         {
@@ -65,16 +63,17 @@ namespace aldenor.DGM_VD
             bool bDirectionChanged = false;
             bool bPointSkipped = false;
             // The global rounding tolerance is tightened so points only a few centimetres apart
-            // stay distinct. It is restored only on the normal exit at the end.
+            // stay distinct. It is restored on every exit (finally).
             double dRoundoffSave = CLgtcTG.georoundoff;
             CLgtcTG.georoundoff = 0.0000000000001; // außerordentlich genau, für den Abstand "aufeinanderfolgender" Punkte
+            try {
 
             // Punkte eintragen
-            if (!clNewDgm.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Li[m_nDynDGM_Start]), null, ref nPktIndLiPrev))
+            if (!clNewDgm.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Li[m_nDynDGM_Start]), null, out nPktIndLiPrev))
                 return false;
-            if (!clNewDgm.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Mi[m_nDynDGM_Start]), null, ref nPktIndMiPrev))
+            if (!clNewDgm.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Mi[m_nDynDGM_Start]), null, out nPktIndMiPrev))
                 return false;
-            if (!clNewDgm.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Re[m_nDynDGM_Start]), null, ref nPktIndRePrev))
+            if (!clNewDgm.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Re[m_nDynDGM_Start]), null, out nPktIndRePrev))
                 return false;
 
             // The border ring starts closed as Re, Li, Mi, Re. Each later strip inserts at
@@ -205,11 +204,11 @@ namespace aldenor.DGM_VD
                         InterpolPktHoehe(m_vclDynDGM_Pkt_Li[i], ref nDkIndex);
 
                         // Li Ecken einfügen
-                        if (!clNewDgm.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Li[i], null, ref nPktIndLi))
+                        if (!clNewDgm.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Li[i], null, out nPktIndLi))
                             return false;
-                        if (!clNewDgm.Punkte.AddNewPunkt(clPktSchnitt, null, ref nPktIndLiSchnitt))
+                        if (!clNewDgm.Punkte.AddNewPunkt(clPktSchnitt, null, out nPktIndLiSchnitt))
                             return false;
-                        if (!clNewDgm.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Mi[i], null, ref nPktIndMi))
+                        if (!clNewDgm.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Mi[i], null, out nPktIndMi))
                             return false;
 
                         dRichtungswinkel = m_vclDynDGM_Pkt_Re[i].Richtungswinkel(m_vclDynDGM_Pkt_Mi[i]);
@@ -219,9 +218,9 @@ namespace aldenor.DGM_VD
                         InterpolPktHoehe(m_vclDynDGM_Pkt_Re[i], ref nDkIndex);
 
                         // Re Ecken einfügen
-                        if (!clNewDgm.Punkte.AddNewPunkt(clPktSchnitt, null, ref nPktIndReSchnitt))
+                        if (!clNewDgm.Punkte.AddNewPunkt(clPktSchnitt, null, out nPktIndReSchnitt))
                             return false;
-                        if (!clNewDgm.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Re[i], null, ref nPktIndRe))
+                        if (!clNewDgm.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Re[i], null, out nPktIndRe))
                             return false;
 
                         // Both inserts use the same index, so Re ends up before Li. This keeps the
@@ -379,8 +378,10 @@ namespace aldenor.DGM_VD
                         // layer.
                         string csLayerName = string.Format("melbeVik_DynTest_DGM_{0}", nCountLayer++);
                         clNewDgm.DrawAsPNetz(0, csLayerName);
+                        double dPktMasstabSave = clNewDgm.Application.m_dPktMasstab;
                         clNewDgm.Application.m_dPktMasstab = 0.001;
                         clNewDgm.DrawPunkte();
+                        clNewDgm.Application.m_dPktMasstab = dPktMasstabSave;
                     }
                     catch
                     {
@@ -415,7 +416,7 @@ namespace aldenor.DGM_VD
                             // The attribute is taken from the old surface before the point is
                             // added. Where none can be found, it is marked with NaN and not
                             // written.
-                            if (!InterpolPktAttribut(clNewDgm.Punkte[i].Koordinaten, ref nDkIndex, ref dAttr))
+                            if (!InterpolPktAttribut(clNewDgm.Punkte[i].Koordinaten, ref nDkIndex, out dAttr))
                                 dAttr = double.NaN;
                         }
 
@@ -510,8 +511,8 @@ namespace aldenor.DGM_VD
                 }
             }
 
-            CLgtcTG.georoundoff = dRoundoffSave;
             return true;
+            } finally { CLgtcTG.georoundoff = dRoundoffSave; }
         }
 
         /// <summary>
@@ -591,6 +592,9 @@ namespace aldenor.DGM_VD
 
             DropDgmInDwg();
             DrawAsPNetz();
+            if (Application.m_bShowMitBrk) DrawBruchkanten(true);
+            if (Application.m_bShowMitRnd) DrawRandkanten();
+            if (Application.m_bShowMitPunkten) DrawPunkte();
 
             Application.RestoreSavedPlotParameter();
         }

@@ -9,9 +9,7 @@ using System.IO;
 using System.Windows.Forms;
 using VectorDraw.Actions;
 using VectorDraw.Geometry;
-using VectorDraw.Professional.Actions;
 using VectorDraw.Professional.Constants;
-using VectorDraw.Professional.ControlClasses;
 using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdFigures;
 using VectorDraw.Professional.vdObjects;
@@ -685,7 +683,7 @@ namespace aldenor.DGM_VD
                         }
                         else
                         {
-                            Punkte.AddNewPunkt(clPoint, (string)null, ref nIndexPunkt);
+                            Punkte.AddNewPunkt(clPoint, (string)null, out nIndexPunkt);
                             iVertexPunkt[j] = nIndexPunkt;
                         }
                     }
@@ -744,7 +742,7 @@ namespace aldenor.DGM_VD
                         }
                         else
                         {
-                            Punkte.AddNewPunkt(clPoint, (string)null, ref nIndexPunkt);
+                            Punkte.AddNewPunkt(clPoint, (string)null, out nIndexPunkt);
                             iVertexPunkt[j] = nIndexPunkt;
                         }
                     }

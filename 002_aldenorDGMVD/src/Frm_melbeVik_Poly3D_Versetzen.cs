@@ -3,10 +3,8 @@ using System.Xml.Serialization;
 using aldenor.DGM;
 using VectorDraw.Actions;
 using VectorDraw.Geometry;
-using VectorDraw.Professional.Actions;
 using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdObjects;
-using VectorDraw.Serialize;
 
 namespace aldenor.DGM_VD
     {
@@ -79,8 +77,10 @@ namespace aldenor.DGM_VD
       
       EDT_Layer.Text                = m_clParameter.m_csLayer;
       // Setting this fires NUD_Color_ValueChanged, which reads m_clDgm, so m_clDgm has to be
-      // assigned before this line. The event fires only if the value differs from the current 3.
+      // assigned before this line. The event fires only if the value differs from the current 3,
+      // so the button is painted here once more.
       NUD_Color.Value               = (decimal)m_clParameter.m_nFarbe;
+      NUD_ColorChanged(BUT_Color, NUD_Color);
       }
       #endregion
 
@@ -134,11 +134,13 @@ namespace aldenor.DGM_VD
       color.SystemColor = btnColor.BackColor;
       VectorDraw.Professional.Dialogs.frmColor frm = new VectorDraw.Professional.Dialogs.frmColor(color);
       frm.ShowDialog(this);
+      // Only a confirmed colour is taken; the ValueChanged handler then repaints the button from
+      // the index.
       if (frm.DialogResult == System.Windows.Forms.DialogResult.OK)
+         {
          btnColor.BackColor = color.SystemColor;
-      // Runs whether or not the colour dialog was confirmed; the ValueChanged handler then
-      // repaints the button from the index.
-      nudColor.Value = color.ColorIndex;
+         nudColor.Value = color.ColorIndex;
+         }
       }
 
 

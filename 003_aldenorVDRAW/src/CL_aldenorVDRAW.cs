@@ -4,10 +4,7 @@ using VectorDraw.Professional.vdPrimaries;
 using VectorDraw.Actions;
 using VectorDraw.Render;
 using VectorDraw.Geometry;
-using VectorDraw.Professional.ActionUtilities;
-using VectorDraw.Professional.Ribbon.Tools;
 using System.Windows.Forms;
-using aldenor.XLS;
 
 namespace aldenor.VDRAW
 {
@@ -31,6 +28,9 @@ namespace aldenor.VDRAW
 
             // Parametertest ok
             if (clPolyPkt == null) return true;
+
+            // Kopie, damit die Polylinie des Aufrufers unverändert bleibt
+            clPolyPkt = new aldenor.GEO.PolyLine3D(clPolyPkt);
 
             // wenn rechts linksweisend geändert werden
             if (!bLinks) clPolyPkt.Invers();
@@ -517,7 +517,7 @@ namespace aldenor.VDRAW
                         aldenor.GEO.PolyLine3D out_clPoly = new aldenor.GEO.PolyLine3D();
                         for (int k = 0; k < clPolyFirst.Count; k++)
                         {
-                            out_clPoly.Add(clPolyFirst[k].m_clPoint);
+                            out_clPoly.Add(new aldenor.GEO.Point3D(clPolyFirst[k].m_clPoint.X, clPolyFirst[k].m_clPoint.Y, clPolyFirst[k].m_clPoint.Z + dVertDist));
                         }
                         clPolyOffset.Add(out_clPoly);
                         out_clPoly.CheckClosed();
@@ -554,7 +554,7 @@ namespace aldenor.VDRAW
                     aldenor.GEO.PolyLine3D out_clPoly = new aldenor.GEO.PolyLine3D();
                     for (int j = 0; j < clPolyFirst.Count; j++)
                     {
-                        out_clPoly.Add(clPolyFirst[j].m_clPoint);
+                        out_clPoly.Add(new aldenor.GEO.Point3D(clPolyFirst[j].m_clPoint.X, clPolyFirst[j].m_clPoint.Y, clPolyFirst[j].m_clPoint.Z + dVertDist));
                     }
                     clPolyOffset.Add(out_clPoly);
                     // Each leftover piece is output as an open line. The i-- step compensates for
@@ -567,13 +567,14 @@ namespace aldenor.VDRAW
             {
                 CreatePolyline3D(clVdDocument, clPolyOffset[i], "Test_A", 5, null);
             }
-            // Helper layers are drawn during the calculation and frozen here, so only Test_A stays
-            // visible.
-            LayerFreeze("Test_Circle", true, clVdDocument);
-            LayerFreeze("Test_Segmente0", true, clVdDocument);
-            LayerFreeze("Test_Splits", true, clVdDocument);
-            LayerFreeze("Test_A1", true, clVdDocument);
-            LayerFreeze("Test_GCP", true, clVdDocument);
+            // Helper figures are drawn during the calculation and removed here again, so that no
+            // test output stays in the drawing.
+            DeleteAllEntitiesOfLayer("Test_Circle", clVdDocument);
+            DeleteAllEntitiesOfLayer("Test_Segmente0", clVdDocument);
+            DeleteAllEntitiesOfLayer("Test_Splits", clVdDocument);
+            DeleteAllEntitiesOfLayer("Test_A1", clVdDocument);
+            DeleteAllEntitiesOfLayer("Test_GCP", clVdDocument);
+            DeleteAllEntitiesOfLayer("Test_A", clVdDocument);
             bRetValue = true;
             return bRetValue;
         }

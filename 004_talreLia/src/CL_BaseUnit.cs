@@ -15,8 +15,6 @@ using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdFigures;
 using VectorDraw.Professional.vdObjects;
 using VectorDraw.Professional.vdPrimaries;
-using VectorDraw.Professional.vdSystem;
-using VectorDraw.Professional.vdUserControls;
 using VectorDraw.Geometry;
 using VectorDraw.Render;
 using VectorDraw.Professional.Constants;

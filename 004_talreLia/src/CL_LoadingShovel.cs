@@ -10,11 +10,7 @@ using VectorDraw.Professional.vdPrimaries;
 using VectorDraw.Professional.vdFigures;
 using VectorDraw.Geometry;
 using VectorDraw.Professional.vdObjects;
-using VectorDraw.Professional.vdConstants;
-using VectorDraw.Professional.ActionUtilities;
-using VectorDraw.Professional.dSections;
 using VectorDraw.Professional.Constants;
-using VectorDraw.Professional.vdSelections;
 
 namespace talreLia
 {

@@ -10,11 +10,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using VectorDraw.Professional.vdCollections;
-using VectorDraw.Professional.vdConstants;
-using VectorDraw.Professional.ActionUtilities;
-using VectorDraw.Professional.dSections;
 using VectorDraw.Professional.Constants;
-using VectorDraw.Professional.vdSelections;
 
 using aldenor.VDRAW;
 
@@ -105,6 +101,73 @@ namespace talreLia
         internal CL_SelectedLine()
         {
             m_eType = eSelectedFigure.Line;
+        }
+
+        /// <summary>
+        /// Kopiert die gewählte 3D-Linie auf csToLayer (wie CL_obmenoVDRAW.CopyPoly3D) und baut bei
+        /// gesetztem Offset die versetzte Linie. Null, wenn die Figur keine 3D-Linie ist.
+        /// </summary>
+        internal static CL_SelectedLine Create(vdDocument clVdDocument, vdHandle vdHndlSelectedFigure, string csToLayer, double dPenWidth, int nColorIndex, CL_aldenorPolyOffsetParameter clOffsetParameter)
+        {
+            if (clVdDocument == null || vdHndlSelectedFigure == null) return null;
+
+            vdFigure clVdFigure = (vdFigure)clVdDocument.FindFromHandle(vdHndlSelectedFigure, typeof(vdFigure));
+            if (clVdFigure == null || !CL_aldenorVDRAW.Is3DLineObject(clVdFigure)) return null;
+
+            PolyLine3D clPoly = CL_aldenorVDRAW.GetPolyVekFromEntity(clVdFigure, true);
+            if (clPoly == null || clPoly.Count < 2) return null;
+
+            string csLayerName = clVdDocument.ActiveLayer.Name;
+            if (!string.IsNullOrEmpty(csToLayer)) csLayerName = csToLayer;
+
+            CL_SelectedLine clSelectedLine = new CL_SelectedLine();
+            clSelectedLine.m_vdDocument = clVdDocument;
+            clSelectedLine.m_clSelectedPolyLine = clPoly;
+            clSelectedLine.m_vdHndlSelectedFigure = CL_aldenorVDRAW.CreatePolyline3D(clVdDocument, clPoly, dPenWidth, csLayerName, nColorIndex, null);
+            if (clSelectedLine.m_vdHndlSelectedFigure != null) CL_aldenorVDRAW.HighLightEntity(clVdDocument, clSelectedLine.m_vdHndlSelectedFigure, true);
+
+            clSelectedLine.m_clOffsetParameter = (clOffsetParameter != null) ? clOffsetParameter.CloneWithoutPolyline() : new CL_aldenorPolyOffsetParameter();
+            clSelectedLine.m_clOffsetParameter.m_clPoly = clPoly;
+            clSelectedLine.CreateOffsetFigure(false);
+
+            return clSelectedLine;
+        }
+
+        internal override void ChangeSideOfSelectedFigure(CL_aldenorPolyOffsetParameter clOffsetParameter, bool bDGM_On)
+        {
+            // Wie CL_obmenoVDRAW.ChangeSidePoly3DOffset: die Seite des übergebenen Parameters wird gewechselt.
+            clOffsetParameter.m_bDoLinksVomPolygon = !clOffsetParameter.m_bDoLinksVomPolygon;
+            clOffsetParameter.CopyTo_ExecptPolyline(m_clOffsetParameter);
+            CreateOffsetFigure(bDGM_On);
+        }
+
+        internal override void ChangeOffsetOfSelectedFigure(CL_aldenorPolyOffsetParameter clOffsetParameter, bool bDGM_On, eView eAktView)
+        {
+            base.ChangeOffsetOfSelectedFigure(clOffsetParameter, bDGM_On, eAktView);
+            CreateOffsetFigure(bDGM_On);
+        }
+
+        /// <summary>
+        /// Ersetzt die versetzte Linie; mit bOnlyHorizontal (DGM an) ohne Höhenversatz.
+        /// </summary>
+        private void CreateOffsetFigure(bool bOnlyHorizontal)
+        {
+            if (m_vdHndlOffsetFigure != null)
+            {
+                CL_aldenorVDRAW.DeleteEntitiy(m_vdDocument, m_vdHndlOffsetFigure);
+                m_vdHndlOffsetFigure = null;
+            }
+            m_clSelectedPolyLineWithOffset = null;
+            if (m_clSelectedPolyLine == null) return;
+
+            CL_aldenorPolyOffsetParameter clParameter = m_clOffsetParameter.CloneWithoutPolyline();
+            clParameter.m_clPoly = m_clSelectedPolyLine;
+            if (bOnlyHorizontal) clParameter.m_dVertDist = 0.0;
+            if (clParameter.m_dHorizDist == 0.0 && clParameter.m_dVertDist == 0.0) return;
+
+            PolyLine3D clOffsetPoly;
+            m_vdHndlOffsetFigure = CL_aldenorVDRAW.CreatePoly3DOffset(m_vdDocument, clParameter, out clOffsetPoly, null);
+            m_clSelectedPolyLineWithOffset = clOffsetPoly;
         }
 
         /// <summary>

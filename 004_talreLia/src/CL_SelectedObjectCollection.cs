@@ -4,13 +4,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using VectorDraw.Actions;
 using VectorDraw.Geometry;
-using VectorDraw.Professional.ActionClasses;
-using VectorDraw.Professional.Actions;
 using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdFigures;
 using VectorDraw.Professional.vdObjects;
 using VectorDraw.Professional.vdPrimaries;
-using VectorDraw.Serialize;
 
 using aldenor.GEO;
 using aldenor.VDRAW;
@@ -577,7 +574,7 @@ namespace talreLia
       // Die generische Zeichnung des ausgewählten Offset mit Abstand "0"
       // wird nur angezeigt wenn nicht die DGM-Funktion aktiv ist.
       // Sollte die sein, dann wird sie immer und immer angezeigt.
-      bool bDrawOffsetWith0 = (!bDGM_On || (bDGM_On && (m_clAktSelectedFigure.m_clOffsetParameter.m_dHorizDist != 0)));
+      bool bDrawOffsetWith0 = (!bDGM_On || (bDGM_On && m_clAktSelectedFigure.m_clOffsetParameter != null && (m_clAktSelectedFigure.m_clOffsetParameter.m_dHorizDist != 0)));
 
       // Wenn der Offset "0" ist, dann wird die angezeigte Figur auch verdeckt.
       // Zeigen sie sowieso auf der gleichen Stelle.

@@ -346,6 +346,7 @@ namespace talreLia
             m_dAvrgDegreePosition0 = 0.0;
             m_dAvrgDegreePosition180 = 0.0;
             m_dCorrectionDegree = 0.0;
+            int nUsed0 = 0, nUsed180 = 0;
 
             // Both positions need at least one reading, otherwise the division below would be by
             // zero. On return the averages and correction stay at 0.
@@ -368,6 +369,7 @@ namespace talreLia
                         m_clItemsPosition0[i].m_dWinkelDegree -= 360;
                 }
                 m_dAvrgDegreePosition0 += m_clItemsPosition0[i].m_dWinkelDegree;
+                nUsed0++;
             }
 
 
@@ -383,14 +385,20 @@ namespace talreLia
                 }
 
                 m_dAvrgDegreePosition180 += m_clItemsPosition180[i].m_dWinkelDegree;
+                nUsed180++;
             }
 
 
-            // The divisor is the full list count, including items with m_bUse false, which are
-            // skipped in the sum. Example: 1.0 and 3.0 used plus one unused item gives 4.0 / 3,
-            // not 2.0.
-            m_dAvrgDegreePosition0 /= m_clItemsPosition0.Count;
-            m_dAvrgDegreePosition180 /= m_clItemsPosition180.Count;
+            // The divisor counts only the used readings: 1.0 and 3.0 used plus one unused item
+            // give 2.0. Without a used reading in a position the averages and correction stay 0.
+            if (nUsed0 == 0 || nUsed180 == 0)
+            {
+                m_dAvrgDegreePosition0 = 0.0;
+                m_dAvrgDegreePosition180 = 0.0;
+                return;
+            }
+            m_dAvrgDegreePosition0 /= nUsed0;
+            m_dAvrgDegreePosition180 /= nUsed180;
             // The correction is the mean of the two opposite positions, e.g. averages 0.4 and -0.2
             // give 0.1 degrees.
             m_dCorrectionDegree = (m_dAvrgDegreePosition0 + m_dAvrgDegreePosition180) / 2;

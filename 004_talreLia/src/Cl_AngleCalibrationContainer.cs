@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using obmeno.Util;
 using aldenor.GEO;
-using obmeno.PaL;
-using aldenor.DGMath;
 
 namespace talreLia
 {
@@ -117,9 +115,9 @@ namespace talreLia
             {
                 return m_clOrgItems;
             }
-            // XmlSerializer fills the container through this setter. The view is therefore built
-            // and sorted here rather than in the constructor. Items already in m_clItems are kept,
-            // so assign only to a container whose view is empty.
+            // XmlSerializer adds into the list the getter returns and does not call this setter;
+            // Calculate rebuilds the view afterwards. Items already in m_clItems are kept, so
+            // assign only to a container whose view is empty.
             set
             {
                 m_clOrgItems = value;
@@ -704,13 +702,14 @@ namespace talreLia
 
                 // With a single point the direction cannot be determined, so the counter-clockwise
                 // form is used and no spread is computed. Example: height 2.5 on length 5 gives
-                // asin 0.5 = 30°, complement 60°; a reading of 100° gives 40°.
+                // asin 0.5 = 30°, complement 60°; a reading of 100° gives 160°.
                 if (CountActiveItems == 1)
                 {
+                    m_bClockwise = false;
                     dAngle0 = m_clItems[nFistActive].CalibrAngle(eAldenorUnitAngle.DEG);
                     dAngle = aldenorGeo.Rad2Angle(Math.Asin((m_clItems[nFistActive]).CalibrHeight / m_dLength), eAldenorUnitAngle.DEG);
                     dComplementAngle = 90.0 - dAngle;
-                    dResult = dAngle0 - dComplementAngle;
+                    dResult = dAngle0 + dComplementAngle;
 
                     m_clItems[nFistActive].m_dVerticalWinkel = dResult;
                 }
@@ -866,6 +865,13 @@ namespace talreLia
             m_dWinkelHorizontalRad = 0.0;
             m_dWinkelVerticalRad = 0.0;
             m_bClockwise = true;
+
+            // After an XML load only m_clOrgItems is filled; the view keeps the insertion order.
+            if (m_clItems.Count != m_clOrgItems.Count)
+            {
+                m_clItems.Clear();
+                m_clItems.AddRange(m_clOrgItems);
+            }
 
             double dDif;
             double dErgebnis;

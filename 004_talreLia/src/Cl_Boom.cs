@@ -357,9 +357,12 @@ namespace talreLia
                 clBucket.m_clDimensions.m_dWinkel_GvertJ_Rad = aldenorGeo.Angle2Rad(clBucket.m_clDimensions.m_dWinkel_GvertJ_Degree, eAldenorUnitAngle.eAldenorUnitAngle_DEG);
 
                 clBucket.m_clQuickHitch.Dimensions.Set(clQuickHitchDimensions);
-                // Can get a null tilt rotator at this point; the catch below then shows the error,
-                // after the bucket dimensions are already changed.
-                clBucket.m_clTiltRotator.Dimensions.Set(clTiltRotatorDimensions);
+                // Without a tilt rotator the rotator dimensions are cleared, as in the bucket
+                // dimensions above.
+                if (Cl_TiltRotatorDimensions.IsNullOrEmpty(clTiltRotatorDimensions))
+                    clBucket.m_clTiltRotator.Dimensions.Clear();
+                else
+                    clBucket.m_clTiltRotator.Dimensions.Set(clTiltRotatorDimensions);
             }
             catch
             {

@@ -267,7 +267,7 @@ namespace talreLia
                 c = Math.Asin(dHeight / dLen);
 
                 if (eUnitAngle == eAldenorUnitAngle.Radian)
-                    return m_dTiltRotation_Rad;
+                    return c;
                 else
                     return aldenorGeo.Rad2Angle(c, eUnitAngle);
 

@@ -3,6 +3,7 @@ using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdObjects;
 using VectorDraw.Professional.vdFigures;
 using VectorDraw.Professional.vdPrimaries;
+using VectorDraw.Geometry;
 using aldenor.GEO;
 using aldenor.DGM_VD;
 using aldenor.VDRAW;
@@ -905,7 +906,7 @@ namespace talreLia
             // Lengthwise or 3D. The offset cut also needs a non-zero vertical distance.
             bool bVisible = m_bDGM_On && (eNewView == eView.Crosswise || 
                                eNewView == eView.Lengthwise || eNewView == eView.Start_3D);
-            bool bVisible_Offset = bVisible && (m_clOffsetParameter.m_dVertDist != 0.0 );
+            bool bVisible_Offset = bVisible && m_clOffsetParameter != null && (m_clOffsetParameter.m_dVertDist != 0.0 );
 
             base.SetVisibilityOfSelectedFigure(eNewView); 
                         

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VectorDraw.Generics;
 using aldenor.GEO;
 using aldenor.VDRAW;
 
@@ -154,6 +153,7 @@ namespace talreLia
         /// <summary>
         /// Pick-Size für die Selektion von entities
         /// </summary>
+        [System.Xml.Serialization.XmlIgnoreAttribute]
         public int PickSize
         {
             get
@@ -695,7 +695,7 @@ namespace talreLia
 
         /// <summary>
         /// Default dimensions depend on the boom count. The three transform points and target
-        /// points are appended, and Calculate_OberwagenEbene addresses them by index 0 to 2.
+        /// points are rebuilt, and Calculate_OberwagenEbene addresses them by index 0 to 2.
         /// </summary>
         public void Initialize(int nCountAusleger)
         {
@@ -786,7 +786,9 @@ namespace talreLia
             m_clLoeffel.m_clDimensions.m_dLength_GJ = 1.0;
 
             // Point numbers "1" to "3" pair each source point with its target point in the
-            // transformation.
+            // transformation. The lists are emptied first, so a repeated Initialize keeps three.
+            m_clOberwagenTrans.m_liPoints.Clear();
+            m_liZielPkt.Clear();
             for (int i = 0; i < 3; i++)
             {
                 //Punktzuordnung für Transformation
@@ -1899,7 +1901,7 @@ namespace talreLia
 
             if (m_vdHDL_BasePointPosition == null)
             {
-                m_clLastBasePointPosition = new Point3D(refPoint.X, refPoint.Y, refPoint.Z + 5.0);
+                m_clLastBasePointPosition = new Point3D(refPoint.X, refPoint.Y, refPoint.Z);
                 m_vdHDL_BasePointPosition = CL_aldenorVDRAW.CreateSphere(m_vdDocument, m_clLastBasePointPosition, m_dRadiusEquipmentRefPoint, m_csLayerExcavator, System.Drawing.Color.Red, null);
             }
             else
@@ -2668,7 +2670,7 @@ namespace talreLia
             // section also needs a non-zero vertical offset.
             bool bDgmDrawing = ((eNewView == eView.Crosswise) || (eNewView == eView.Lengthwise) || (eNewView == eView.Start_3D));
             bool bDgmNotEmpty = (m_bDGM_On && bDgmDrawing);
-            bool bDgmNotEmpty2D = bDgmNotEmpty &&
+            bool bDgmNotEmpty2D = bDgmNotEmpty && m_clOffsetParameter != null &&
                                   (m_clOffsetParameter.m_dVertDist != 0.0);
 
             base.SetVisibilityOfSelectedFigure(eNewView);
@@ -2972,9 +2974,13 @@ namespace talreLia
 
                     clResult.m_clStiel.m_clWklCalibration.Calculate();
                     clResult.m_clStiel.m_clWklCalibration2.Calculate();
+                    clResult.m_clLoeffel.m_clTiltCalibration.Calculate();
                     // The bucket calibration depends on the stick calibrations calculated just
-                    // above.
-                    clResult.m_clStiel.BucketCalibration(clResult.m_clLoeffel, null, null);
+                    // above. The stored quick hitch and tiltrotator keep a version 2 bucket.
+                    Cl_BucketDimensions clLoeffelDim = clResult.m_clLoeffel.m_clDimensions;
+                    clResult.m_clStiel.BucketCalibration(clResult.m_clLoeffel,
+                        clLoeffelDim.m_bWithQuickHitch ? clLoeffelDim.m_clQuickHitchDimensions : null,
+                        clLoeffelDim.m_bWithTiltrotator ? clLoeffelDim.m_clTiltRotatorDimensions : null);
 
                     return clResult;
                 }

@@ -8,14 +8,12 @@ using VectorDraw.Professional.vdObjects;
 using System.IO;
 using System.Drawing;
 
-using mtLib;
 using System.Xml.Serialization;
 
 using aldenor.GEO;
 using aldenor.Matrix;
 using aldenor.VDRAW;
 using obmeno.Util;
-using aldenor.GPI;
 
 namespace talreLia
 {
@@ -95,6 +93,7 @@ namespace talreLia
       Initialize();
     }
 
+    [XmlIgnore]
     public int PickSize  // Gegenstück zu PickPixel
     {
       get { return m_vdDocument.GlobalRenderProperties.PickSize; }
@@ -894,11 +893,11 @@ namespace talreLia
     {
       Point3D clTemp = new Point3D(AktBasisPkt_Drehkreuz.X, AktBasisPkt_Drehkreuz.Y, AktBasisPkt_Drehkreuz.Z + 5);
 
-      // The sphere is first created 10 m above the base point, since the +5 applies twice. Later
-      // moves apply the difference between the new position (base point + 5) and the stored one.
+      // The sphere is created 5 m above the base point. Later moves apply the difference between
+      // the new position (base point + 5) and the stored one.
       if (m_vdHDL_BasePointPosition == null)
       {
-        m_clLastBasePointPosition = new Point3D(clTemp.X, clTemp.Y, clTemp.Z + 5);
+        m_clLastBasePointPosition = new Point3D(clTemp.X, clTemp.Y, clTemp.Z);
         m_vdHDL_BasePointPosition = CL_aldenorVDRAW.CreateSphere(m_vdDocument, m_clLastBasePointPosition, m_dRadiusEquipmentRefPoint,
                                                        m_csLayerLoader, Color.Red, null);
       }
@@ -1125,7 +1124,7 @@ namespace talreLia
       bool bIsTopView = eNewView == eView.Crosswise || eNewView == eView.Lengthwise ||
                         eNewView == eView.Start_3D || eNewView == eView.Start_3D;
       bool bDGM_Section = m_bDGM_On && bIsTopView;
-      bool bD_Section_Offset = bDGM_Section && !(m_clOffsetParameter.m_dVertDist == 0);
+      bool bD_Section_Offset = bDGM_Section && m_clOffsetParameter != null && !(m_clOffsetParameter.m_dVertDist == 0);
       base.SetVisibilityOfSelectedFigure(eNewView);
 
       if (m_vdHDL_PolyCutDgm != null)

@@ -446,11 +446,11 @@ namespace talreLia
                 }
                 else
                 {
-                    // A 2D matrix has [0,1] = -sin(alpha), so the negated arcsine yields the
-                    // rotation angle; Asin restricts it to plus or minus 90 degrees.
+                    // A 2D matrix has [0,0] = cos(alpha) and [1,0] = sin(alpha), so Atan2 yields the
+                    // rotation angle in its full quadrant.
                     m_dRotationsWinkel_X = 0.0;
                     m_dRotationsWinkel_Y = 0.0;
-                    m_dRotationsWinkel_Z = -Math.Asin(m_RotationsMatrix[0, 1]);
+                    m_dRotationsWinkel_Z = Math.Atan2(m_RotationsMatrix[1, 0], m_RotationsMatrix[0, 0]);
                 }
             }
             m_dRotationsWinkel_X = aldenorGeo.Rad2AngleRoundedGeZero(m_dRotationsWinkel_X, m_eUnitAngle, 8);
@@ -567,8 +567,8 @@ namespace talreLia
 
             clMat_C.Dump(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "clMat_C_0.txt"));
 
-            // The SVD overwrites clMat_C and fills clMat_P, dEW and clMat_D; the following lines
-            // use clMat_C and clMat_D as the left and right singular vectors.
+            // The SVD leaves clMat_C unchanged and fills clMat_P with the left singular vectors, dEW
+            // with the singular values and clMat_D with the right singular vectors.
             CL_aldenorMatrix.Singulaerwertzerlegung(clMat_C, clMat_P, dEW, clMat_D);
 
             clMat_C.Dump(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "clMat_C_1.txt"));
@@ -718,8 +718,8 @@ namespace talreLia
 
 
         /// <summary>
-        /// Inverse direction: rotates with the transpose of R, which equals the inverse for an
-        /// orthonormal matrix, then divides by the scale.
+        /// Inverse direction: subtracts the translation, rotates with the transpose of R, which
+        /// equals the inverse for an orthonormal matrix, then divides by the scale.
         /// </summary>
         public aldenorTransResult TransformR(Point3D clFromPoint, Point3D clToPoint)
         {
@@ -733,20 +733,20 @@ namespace talreLia
             double[] dPt = null;
 
             // Von Pm ins Zielsystem transformieren
-            XYZ[0] = clFromPoint.X;
-            XYZ[1] = clFromPoint.Y;
+            XYZ[0] = clFromPoint.X - m_TranslationsVektor[0];
+            XYZ[1] = clFromPoint.Y - m_TranslationsVektor[1];
             if (m_eDimension == aldenorTransDimension.Trans_3D)
-                XYZ[2] = clFromPoint.Z;
+                XYZ[2] = clFromPoint.Z - m_TranslationsVektor[2];
             
             dPt = clMat_R.Multiply(XYZ);
 
             if (dPt != null)
             {
-                dPt[0] = (dPt[0] / m_dSaklierungsfaktor) - m_TranslationsVektor[0];
-                dPt[1] = (dPt[1] / m_dSaklierungsfaktor) - m_TranslationsVektor[1];
+                dPt[0] = dPt[0] / m_dSaklierungsfaktor;
+                dPt[1] = dPt[1] / m_dSaklierungsfaktor;
                 if (m_eDimension == aldenorTransDimension.Trans_3D)
                 {
-                    dPt[2] = (dPt[2] / m_dSaklierungsfaktor) - m_TranslationsVektor[2];
+                    dPt[2] = dPt[2] / m_dSaklierungsfaktor;
                     clToPoint.Set(dPt);
                 }
                 else

@@ -1,9 +1,4 @@
 using System.Windows.Forms;
-using OBMENO.Paradigm;
-using aldenor.Clöth;
-using aldenor.Geotechnic;
-using aldenor.Geotechnic.Dreidimensional;
-using aldenor.Excavation;
 
 namespace talreLia
 {

@@ -6,14 +6,8 @@ using VectorDraw.Geometry;
 using VectorDraw.Render;
 using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdFigures;
-using VectorDraw.Professional.vdFigures.vdFigureSymbol;
-using VectorDraw.Professional.ActionUtilities;
 using VectorDraw.Professional.Control;
 using VectorDraw.Professional.Dialogs;
-using VectorDraw.Serialize;
-using VectorDraw.Compress;
-using OBMENO.Paradigm;
-using aldenor.Excavation;
 
 namespace talreLia
 {

@@ -136,7 +136,7 @@ namespace ZendaVex
             // 
             this.PNL_PAN_Hinten.BackColor = System.Drawing.Color.Green;
             this.PNL_PAN_Hinten.Controls.Add(this.PNL_PAN_Vorne);
-            this.PNL_PAN_Hinten.Location = new System.Drawing.Point(210, 0);
+            this.PNL_PAN_Hinten.Location = new System.Drawing.Point(70, 0);
             this.PNL_PAN_Hinten.Name = "PNL_PAN_Hinten";
             this.PNL_PAN_Hinten.Size = new System.Drawing.Size(64, 64);
             this.PNL_PAN_Hinten.TabIndex = 6;
@@ -193,7 +193,7 @@ namespace ZendaVex
             // 
             this.PNL_ZoomIn_Hinten.BackColor = System.Drawing.Color.Green;
             this.PNL_ZoomIn_Hinten.Controls.Add(this.PNL_ZoomIn_Vorne);
-            this.PNL_ZoomIn_Hinten.Location = new System.Drawing.Point(70, 0);
+            this.PNL_ZoomIn_Hinten.Location = new System.Drawing.Point(210, 0);
             this.PNL_ZoomIn_Hinten.Name = "PNL_ZoomIn_Hinten";
             this.PNL_ZoomIn_Hinten.Size = new System.Drawing.Size(64, 64);
             this.PNL_ZoomIn_Hinten.TabIndex = 6;

@@ -362,6 +362,7 @@ namespace ZendaVex
             this.BTN_Version.Size = new System.Drawing.Size(62, 62);
             this.BTN_Version.TabIndex = 138;
             this.BTN_Version.Text = "i";
+            this.BTN_Version.Click += new System.EventHandler(this.BTN_Info_Click);
             // 
             // FRM_Main
             // 

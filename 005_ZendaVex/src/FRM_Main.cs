@@ -126,8 +126,8 @@ namespace ZendaVex
 
         /// <summary>
         /// Opens the same DXF a second time in the hidden second control and points m_clDgm at that
-        /// copy to look for a terrain model. Only when one is found is m_clDgm switched back to the
-        /// visible document so that DrawDialog draws there.
+        /// copy to look for a terrain model. m_clDgm is then switched back to the visible document, so
+        /// that DrawDialog and every later import draw there.
         /// </summary>
         private bool Import_DgmFromDxf(string csFilename)
         {
@@ -137,9 +137,9 @@ namespace ZendaVex
             m_vdDocument_2 = vdBaseControl2.ActiveDocument;
             m_clDgm.VDraw_Document = m_vdDocument_2;
             bool bRetVal = DGMGefunden();
+            m_clDgm.VDraw_Document = m_vdDocument;
             if (bRetVal == true)
             {
-                m_clDgm.VDraw_Document = m_vdDocument;
                 m_clDgm.DrawDialog();
             }
 

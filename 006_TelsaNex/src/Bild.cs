@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
-using obmeno.PaL;
+using obmeno.Geo;
 
 namespace TelsaNex
 {
@@ -31,7 +31,7 @@ namespace TelsaNex
             }
         }
 
-        public obmeno.PaL.CL_obmenoPointSymbolCollection PunktSymbolCol { get => m_PunktSymbolCol; set => m_PunktSymbolCol = value; }
+        public obmeno.Geo.CL_obmenoPointSymbolCollection PunktSymbolCol { get => m_PunktSymbolCol; set => m_PunktSymbolCol = value; }
 
         public Dictionary<Color, Image> FarbenListe
         {
@@ -79,7 +79,7 @@ namespace TelsaNex
             if (File.Exists(PunktSymbolDatei))
                 m_PunktSymbolCol.LoadUserSymbolTableFromFile(PunktSymbolDatei, "C:\\obmeno-pilot-data\\UserSymbols");
 
-            String[] BilderPfad = Directory.GetFiles(Path.Combine(Application.StartupPath, @"SystemDrawings\Bilder"));
+            String[] BilderPfad = Directory.GetFiles(Path.Combine(Application.StartupPath, "SystemDrawings", "Bilder"));
 
             Dictionary<string, String> BildNameVollstaendig = new Dictionary<string, String>();
             foreach (String Pfad in BilderPfad)
@@ -92,7 +92,7 @@ namespace TelsaNex
             Dictionary<String, Dictionary<String, Bilddaten>> Liste = new Dictionary<String, Dictionary<String, Bilddaten>>();
 
 
-            foreach (KeyValuePair<string, obmeno.PaL.CL_obmenoPointSymbol> sym in m_PunktSymbolCol.Items)
+            foreach (KeyValuePair<string, obmeno.Geo.CL_obmenoPointSymbol> sym in m_PunktSymbolCol.Items)
             {
                 // The group and colour come from the symbol's file name, split at the last
                 // underscore: "pin_big_red" gives group "pin_big" and colour "red". Names without
@@ -150,8 +150,8 @@ namespace TelsaNex
                     bilddaten.Farbe = Color.Empty;
                     bilddaten.Bild = Bild;
                     bilddaten.FarbName = "";
-                        // Only the first picture for each file base name is kept.
-                        if (!bilderMap.ContainsKey( Path.GetFileNameWithoutExtension(EigSym.Value.FullFilename)))
+                        // A key already in the map is not added again.
+                        if (!bilderMap.ContainsKey( Path.GetFileNameWithoutExtension(EigSym.Key)))
                     {
                         bilderMap.Add(Path.GetFileNameWithoutExtension(EigSym.Key), bilddaten);
                     }

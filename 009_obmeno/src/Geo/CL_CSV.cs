@@ -1,6 +1,5 @@
 using System;
 using LINQtoCSV;
-using ICSharpCode.SharpZipLib;
 
 
 namespace obmeno.Geo

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 
-using obmeno.Utilities;
+using obmeno.Util;
 
 namespace obmeno.Geo
 {
@@ -67,6 +67,9 @@ namespace obmeno.Geo
                     // Lines starting with a slash are skipped, for example "// header".
                     if (s.StartsWith("/"))    // Kommentarzeile abfangen
                         continue; 
+                    // Blank lines carry no code and are skipped.
+                    if (s.Trim().Length == 0)
+                        continue;
                     
                     arrRow = s.Split(';');
                     // Only lines with exactly one field are taken, so any line containing a

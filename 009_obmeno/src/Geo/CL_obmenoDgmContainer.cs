@@ -7,7 +7,7 @@ namespace obmeno.Geo
     using Point3D = aldenor.GEO.Point3D;
 
 
-    using obmeno.Utilities;
+    using obmeno.Util;
 
     /// <summary>
     /// Terrain-model entries keyed by integer; MaxKey is only raised through NewKey and not by

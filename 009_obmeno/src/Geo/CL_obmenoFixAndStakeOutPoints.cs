@@ -11,7 +11,6 @@ using VectorDraw.Geometry;
 using VectorDraw.Actions;
 using VectorDraw.Professional.Control;
 using VectorDraw.Professional.vdObjects;
-using VectorDraw.Professional.ActionUtilities;
 using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdFigures;
 
@@ -23,7 +22,7 @@ using aldenor.VDRAW;
 
 using obmeno.VD_Tools;
 
-using obmeno.Utilities;
+using obmeno.Util;
 
 
 namespace obmeno.Geo
@@ -478,12 +477,12 @@ namespace obmeno.Geo
                         {
 
                             case eOBMENO_XDataID.ReferencePoint:
-                                CL_obmenoPoint clAddPFix = new CL_obmenoPoint(clPoint3D, eintr.code, DefaultFixPointSymbol);
+                                CL_obmenoPoint clAddPFix = new CL_obmenoPoint(clPoint3D, eintr.PointNr, DefaultFixPointSymbol);
                                 m_FixPoints.Add(clAddPFix);
                                 break;
 
                             case eOBMENO_XDataID.StakeOutPoint:
-                                CL_obmenoPoint clAddPStake = new CL_obmenoPoint(clPoint3D, eintr.code, DefaultStakeOutPointSymbol);
+                                CL_obmenoPoint clAddPStake = new CL_obmenoPoint(clPoint3D, eintr.PointNr, DefaultStakeOutPointSymbol);
                                 m_StakeOutPoints.Add(clAddPStake);
                                 break;
                         }

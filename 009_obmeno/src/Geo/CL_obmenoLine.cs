@@ -180,12 +180,12 @@ namespace obmeno.Geo
                         VectorDraw.Professional.Constants.VdConstPlineFlag.VdPLINE_NORMAL;
                 }
 
-                // The label is recomputed before Polyline.Closed changes. The length shown may
-                // therefore still reflect the previous closed state.
-                SetAttributesDescriptionLenghtOrSurface(porygonObject, clVdDocument);
-
                 Polyline.Closed = Close;
                 Attributes.Closed = Close;
+
+                // The label is recomputed after Polyline.Closed changes, so the length shown
+                // belongs to the new closed state.
+                SetAttributesDescriptionLenghtOrSurface(porygonObject, clVdDocument);
 
                 porygonObject.Invalidate();
                 porygonObject.Update();
@@ -331,23 +331,20 @@ namespace obmeno.Geo
             if (!string.IsNullOrEmpty(Attributes.Description))
             {
 
-                // The first cut always strips the length, or for an area the surface figure.
+                // The first cut strips the length, or for an area the surface figure.
                 int a = Attributes.Description.LastIndexOf(" ");
 
-                if (a >= 0)
+                if (a >= 0 && IsFigure(Attributes.Description.Substring(a + 1)))
                 {
-                    // The description is kept as "base length" or "base length area". Two trailing
-                    // words are cut off each time before the new figures are added. With a line
-                    // labelled "Border 12.50m", the first cut gives "Border" and the second gives
-                    // "". A base text with spaces therefore loses its last word whenever a line
-                    // without an area label is relabelled.
+                    // The description is kept as "base length" or "base length area". Only trailing
+                    // figures ("12.50m", "3.25m²") are cut off before the new figures are added, so
+                    // the base text keeps all its words.
                     Attributes.Description = Attributes.Description.Substring(0, Attributes.Description.LastIndexOf(" "));
                 }
 
-                // The second cut strips the length of an area label. On a plain line label it
-                // strips the last word of the base text.
+                // The second cut strips the length of an area label.
                 int b = Attributes.Description.LastIndexOf(" ");
-                if (b >= 0)
+                if (b >= 0 && IsFigure(Attributes.Description.Substring(b + 1)))
                 {
                     Attributes.Description = Attributes.Description.Substring(0, Attributes.Description.LastIndexOf(" "));
                 }
@@ -369,6 +366,14 @@ namespace obmeno.Geo
             }
         }
 
+        /// <summary>
+        /// True for a figure the label adds: a number followed by "m" or "m²".
+        /// </summary>
+        static bool IsFigure(string csWord)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(csWord, @"^-?[0-9.,]+m²?$");
+        }
+
         public void UpdateLineDescription(VectorDraw.Professional.vdObjects.vdDocument clVdDocument)
         {
             // The figure found here is never used, and only the description is rebuilt.
@@ -381,13 +386,13 @@ namespace obmeno.Geo
 
                 int a = Attributes.Description.LastIndexOf(" ");
 
-                if (a >= 0)
+                if (a >= 0 && IsFigure(Attributes.Description.Substring(a + 1)))
                 {
                     Attributes.Description = Attributes.Description.Substring(0, Attributes.Description.LastIndexOf(" "));
                 }
 
                 int b = Attributes.Description.LastIndexOf(" ");
-                if (b >= 0)
+                if (b >= 0 && IsFigure(Attributes.Description.Substring(b + 1)))
                 {
                     Attributes.Description = Attributes.Description.Substring(0, Attributes.Description.LastIndexOf(" "));
                 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using obmeno.Utilities;
+using obmeno.Util;
 using aldenor.VDRAW;
 
 namespace obmeno.Geo

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using LINQtoCSV;
-using obmeno.Utilities;
+using obmeno.Util;
 
 namespace obmeno.Geo
 {
@@ -61,7 +61,7 @@ namespace obmeno.Geo
 
             m_Items.Add("button_Line_05", new CL_obmenoLineSymbol("SolidMagenta", 0.05, "OBMENO_LinesMagenta", "Magenta", -0xff01, this));
             m_Items.Add("button_Line_06", new CL_obmenoLineSymbol("SolidOrange", 0.05, "OBMENO_LinesOrange", "Orange", -32768, this));
-            m_Items.Add("button_Line_07", new CL_obmenoLineSymbol("SolidTürkis", 0.05, "OBMENO_LinesTürkis", "Türkis", -0xffff01, this));
+            m_Items.Add("button_Line_07", new CL_obmenoLineSymbol("SolidTürkis", 0.05, "OBMENO_LinesTürkis", "Türkis", -0xff0001, this));
             m_Items.Add("button_Line_08", new CL_obmenoLineSymbol("SolidYellow", 0.05, "OBMENO_LinesYellow", "Yellow", -256, this));
             m_Items.Add("button_Line_09", new CL_obmenoLineSymbol("SolidLightGreen", 0.05, "OBMENO_LinesLightGreen", "LightGreen", -16711808, this));
             DefaultSymbol = new CL_obmenoLineSymbol("LineDefault", 0.05, "OBMENO_LinesDefault", "Black", this);
@@ -343,6 +343,8 @@ namespace obmeno.Geo
             //Create Symboltable--> Default ..
             UserSymbolTable = new CL_obmenoLineSymbolCollection();
             UserSymbolTable.Items.Clear();
+            // The user table falls back to the standard default symbol.
+            UserSymbolTable.DefaultSymbol = DefaultSymbol;
 
             using (System.IO.StreamReader file = new System.IO.StreamReader(csLineSymbolFile))
             {

@@ -271,8 +271,8 @@ namespace obmeno.Geo
             if (clPointSymbol != null) return true;
             else
             {
-                // The user table's default is used without checking it; in a table built by the
-                // CSV loader it is never assigned, so it can be null here.
+                // The user table's default is used without checking it; the loader sets it to the
+                // standard default.
                 if (UserSymbolTableExists) clPointSymbol = UserSymbolTable.DefaultSymbol;
                 else clPointSymbol = DefaultSymbol;
                 
@@ -368,10 +368,10 @@ namespace obmeno.Geo
             // prüfen ob in der benutzer defined thabelle
             if (this.UserSymbolTableExists)
             {
-                clPointSymbol = this.UserSymbolTable.GetItemOrNull(csCode);   // liefert Null wenn nicht erkannt
+                clPointSymbol = this.UserSymbolTable.GetItemOrNull_Symbol(csCode);   // liefert Null wenn nicht erkannt
             }
             // noch nicht gefunden, zu standard
-            if (clPointSymbol == null) clPointSymbol = GetItemOrNull(csCode);  // liefert Null wenn nicht erkannt
+            if (clPointSymbol == null) clPointSymbol = GetItemOrNull_Symbol(csCode);  // liefert Null wenn nicht erkannt
 
             if (clPointSymbol != null) return true;
             else
@@ -440,9 +440,9 @@ namespace obmeno.Geo
 
             // A blank layer argument means the symbol's own layer is used.
             string Layername = String.IsNullOrWhiteSpace(csLayername) ? clPointSymbol.Layername : csLayername;
-            // The path comes from this collection's RootPath even when the symbol belongs to the
-            // user table, which may have its own RootPath.
-            string file = FullFilename(clPointSymbol.PathRelative_Symbol);
+            // The path comes from the symbol's own collection, so user symbols use the user
+            // table's RootPath.
+            string file = clPointSymbol.FullFilename;
 
             // XData
             CL_aldenorXData XData = new CL_aldenorXData(csApplicationName, csTheme, (int)eXDataID);
@@ -528,6 +528,8 @@ namespace obmeno.Geo
             // Each load replaces the whole user table; rows from an earlier file are not kept.
             this.UserSymbolTable = new CL_obmenoPointSymbolCollection();
             this.UserSymbolTable.Items.Clear();
+            // The user table falls back to the standard default symbol.
+            this.UserSymbolTable.DefaultSymbol = this.DefaultSymbol;
             // öffne Lese-Stream 
             using (StreamReader myStreamReader = new StreamReader(csPointSymbolFile))
             {
@@ -653,7 +655,7 @@ namespace obmeno.Geo
             }
             catch
             {
-                obmeno.Utilities.Logger.writeToLogFile("Codes to CSV Konvertierung fehlgeschlagen");
+                obmeno.Util.Logger.writeToLogFile("Codes to CSV Konvertierung fehlgeschlagen");
                 return false;
             }
             return true;

@@ -7,7 +7,7 @@ using aldenor.DGM;
 using aldenor.DGM_VD;
 using aldenor.GEO;
 using aldenor.VDRAW;
-using obmeno.Utilities;
+using obmeno.Util;
 using obmeno.VD_Tools;
 using VectorDraw.Actions;
 using VectorDraw.Professional.vdCollections;
@@ -301,7 +301,7 @@ namespace obmeno.Geo
             int i = -1;
             foreach (KeyValuePair<int, CL_obmenoPoint> kvp in m_Points.PointEntries)
                 if (kvp.Value.KeysOfDedicatedDgms.Contains(nDgmKey))
-                    clDGM.Punkte.AddNewPunkt(kvp.Value.obmenoPoint, kvp.Value.Attributes.PointNo, ref i); 
+                    clDGM.Punkte.AddNewPunkt(kvp.Value.obmenoPoint, kvp.Value.Attributes.PointNo, out i); 
 
 
             foreach (KeyValuePair<int, CL_obmenoLine> kvp in m_Lines.LineEntries)

@@ -1,5 +1,4 @@
 using System;
-using gtGEO_SupportingFunctions;
 using LINQtoCSV;
 
 namespace obmeno.Geo
@@ -80,7 +79,7 @@ namespace obmeno.Geo
         /// </summary>
         private string m_csBlockPathRelative;
 
-        public string PathRelative_Symbol { get => m_csBlockPathRelative; set => m_csBlockPathRelative = value; }
+        public string PathRelative_Symbol { get => m_csBlockPathRelative; set => m_csBlockPathRelative = value?.Replace('\\', System.IO.Path.DirectorySeparatorChar); }
 
         /// <summary>
         /// Relativer Pfad zum Bild von Symbol

@@ -1,5 +1,5 @@
 using LINQtoCSV;
-using obmeno.Utilities;
+using obmeno.Util;
 
 
 namespace obmeno.Geo

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using VectorDraw.Geometry;
 using VectorDraw.Professional.Control;
 using VectorDraw.Professional.vdObjects;
-using VectorDraw.Professional.ActionUtilities;
 using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdFigures;
 

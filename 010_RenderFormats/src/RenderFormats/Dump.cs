@@ -1,6 +1,4 @@
 using System.Drawing.Design;
-using VectorDraw.Serialize;
-using VectorDraw.Generics;
 using VectorDraw.Geometry;
 using VectorDraw.Render;
 

@@ -1,0 +1,7 @@
+namespace aldenor.DGM
+{
+    //**
+    // Funktion des Clients, die einen Benutzerabbruch meldet (true = abbrechen)
+    //**
+    public delegate bool aldenorFktChkUsrBreak();
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace aldenor.GEO
+{
+    /// <summary>Polylinie aus Punkten mit Attribut.</summary>
+    public class PolyLineAttr : List<aldenorPointAttr>
+    {
+        public bool Closed;
+    }
+}

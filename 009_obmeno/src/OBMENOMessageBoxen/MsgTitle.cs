@@ -1,0 +1,11 @@
+namespace OBMENOMessageBoxen
+{
+    /// <summary>
+    /// Titel der OBMENO-Meldungsfenster.
+    /// </summary>
+    public enum MsgTitle
+    {
+        OBMENOInfo,
+        SerialDialogs
+    }
+}

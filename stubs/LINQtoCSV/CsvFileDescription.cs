@@ -1,0 +1,27 @@
+// Stand-in: small replacement of the LINQtoCSV library (not served), written from the project's callers.
+using System.Globalization;
+
+namespace LINQtoCSV
+{
+    /// <summary>
+    /// Describes the layout of a CSV file: separator, header line, which properties are columns,
+    /// number culture and whether surplus fields are allowed.
+    /// </summary>
+    public class CsvFileDescription
+    {
+        public char SeparatorChar { get; set; }
+        public bool FirstLineHasColumnNames { get; set; }
+        public bool EnforceCsvColumnAttribute { get; set; }
+        public CultureInfo FileCultureInfo { get; set; }
+        public bool IgnoreUnknownColumns { get; set; }
+
+        public CsvFileDescription()
+        {
+            SeparatorChar = ',';
+            FirstLineHasColumnNames = true;
+            EnforceCsvColumnAttribute = false;
+            FileCultureInfo = CultureInfo.CurrentCulture;
+            IgnoreUnknownColumns = false;
+        }
+    }
+}

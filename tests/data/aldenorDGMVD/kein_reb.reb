@@ -1,0 +1,2 @@
+Dies ist keine REB-Datei.
+Zweite Zeile
