@@ -151,8 +151,10 @@ namespace Tests.aldenorDGM
             dgm.LadeRandPolygoneVektor(new[] { "1", "2", "3", "4" }.ToList(), false);
             dgm.LadeBruchkantenVektor(new[] { "2", "4" }.ToList(), false);
             dgm.Punkte[3].Beruecksichtigen = false;
-            dgm.FileName_Pkt = Path.Combine(csDir, "hang.dg1");
+            // the name as the user typed it, upper case extension included (file names are case sensitive here)
+            dgm.FileName_Pkt = Path.Combine(csDir, "hang.DG1");
             Assert.Equal(DGM_Result.OK, dgm.SaveDgmToFile());
+            Assert.True(File.Exists(Path.Combine(csDir, "hang.DG1")));
 
             // the header is read the way the .dg3 reader of the drawing part reads it
             using (BinaryReader r = new BinaryReader(File.OpenRead(dgm.FileName_Dg1)))
@@ -164,7 +166,7 @@ namespace Tests.aldenorDGM
             }
 
             CL_melbeVik clNeu = new CL_melbeVik(new CL_melbeVik_App());
-            clNeu.FileName_Pkt = Path.Combine(csDir, "hang.dg1");
+            clNeu.FileName_Pkt = Path.Combine(csDir, "hang.DG1");
             Assert.True(clNeu.LoadKomplett(false));
             Assert.Equal(Path.Combine(csDir, "hang.koo"), clNeu.FileName_Pkt);
             Assert.Equal("hang", clNeu.BaseName);

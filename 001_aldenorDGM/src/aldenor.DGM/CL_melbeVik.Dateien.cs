@@ -89,9 +89,10 @@ namespace aldenor.DGM
         {
             if (string.IsNullOrEmpty(csFilename)) return DGM_Result.ERR_Filename_NullOrEmpty;
             if (!File.Exists(csFilename)) return DGM_Result.ERR_OpeningInputFile;
-            string csBase = m_csBaseFile;
+            string csBase = m_csBaseFile, csEnd = m_csEndung;
             Clear();
             m_csBaseFile = csBase;
+            m_csEndung = csEnd;
             try
             {
                 using (BinaryReader r = new BinaryReader(new FileStream(csFilename, FileMode.Open, FileAccess.Read)))
@@ -137,13 +138,14 @@ namespace aldenor.DGM
         public bool LoadKomplett(bool bMitMeldung)
         {
             DGM_Result eRes;
-            string csBase = m_csBaseFile;
+            string csBase = m_csBaseFile, csEnd = m_csEndung;
             if (File.Exists(FileName_Dg1)) eRes = eLoadDgx(FileName_Dg1);
             else
             {
                 Clear();
                 eRes = eLoad_TIN_File(FileName_Pkt);
                 m_csBaseFile = csBase;
+                m_csEndung = csEnd;
             }
             if (eRes != DGM_Result.OK && bMitMeldung) PrintMessage(string.Format("{0}: {1}", BaseName, eRes));
             return eRes == DGM_Result.OK;

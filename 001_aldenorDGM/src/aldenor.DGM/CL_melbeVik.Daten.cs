@@ -22,6 +22,7 @@ namespace aldenor.DGM
 
         private CL_melbeVik_UCS m_clUCS = new CL_melbeVik_UCS();
         private string m_csBaseFile = string.Empty;     // Pfad ohne Endung
+        private string m_csEndung = string.Empty;       // zuletzt gesetzte Endung (Schreibweise bleibt erhalten)
         private StreamWriter m_clErrorWriter;
 
         public CL_melbeVik(CL_melbeVik_App clApp)
@@ -94,24 +95,37 @@ namespace aldenor.DGM
         /// <summary>Punktdatei (.koo); gespeichert wird der Pfad ohne die Endungen .koo/.dg1/.dg3</summary>
         public string FileName_Pkt
         {
-            get { return string.IsNullOrEmpty(m_csBaseFile) ? string.Empty : m_csBaseFile + ".koo"; }
+            get { return DateiName(".koo"); }
             set
             {
                 string cs = value ?? string.Empty;
-                string csExt = Path.GetExtension(cs).ToLowerInvariant();
-                if (csExt == ".koo" || csExt == ".dg1" || csExt == ".dg3") cs = cs.Substring(0, cs.Length - csExt.Length);
+                string csExt = Path.GetExtension(cs);
+                string csLow = csExt.ToLowerInvariant();
+                m_csEndung = string.Empty;
+                if (csLow == ".koo" || csLow == ".dg1" || csLow == ".dg3")
+                {
+                    cs = cs.Substring(0, cs.Length - csExt.Length);
+                    m_csEndung = csExt;
+                }
                 m_csBaseFile = cs;
             }
         }
 
         public string FileName_Dg1
         {
-            get { return string.IsNullOrEmpty(m_csBaseFile) ? string.Empty : m_csBaseFile + ".dg1"; }
+            get { return DateiName(".dg1"); }
         }
 
         public string FileName_Dg3
         {
-            get { return string.IsNullOrEmpty(m_csBaseFile) ? string.Empty : m_csBaseFile + ".dg3"; }
+            get { return DateiName(".dg3"); }
+        }
+
+        // Pfad mit Endung; eine gesetzte Endung behält ihre Schreibweise (z.B. ".DG1")
+        private string DateiName(string csEndung)
+        {
+            if (string.IsNullOrEmpty(m_csBaseFile)) return string.Empty;
+            return m_csBaseFile + (string.Equals(m_csEndung, csEndung, StringComparison.OrdinalIgnoreCase) ? m_csEndung : csEndung);
         }
 
         /// <summary>Name ohne Pfad und Endung</summary>

@@ -453,9 +453,10 @@ namespace aldenor.DGM
         {
             if (m_clPunkte.Count == 0)
             {
-                string csBase = m_csBaseFile;
+                string csBase = m_csBaseFile, csEnd = m_csEndung;
                 DGM_Result eRes = eLoad_TIN_File(FileName_Pkt);
                 m_csBaseFile = csBase;
+                m_csEndung = csEnd;
                 if (eRes != DGM_Result.OK)
                 {
                     PrintMessage(string.Format("{0}: {1}", FileName_Pkt, eRes));
