@@ -9,6 +9,7 @@ using VectorDraw.Professional.vdObjects;
 using VectorDraw.Professional.vdPrimaries;
 using Xunit;
 using static Tests.ZendaVex.Oberflaeche;
+using static Tests.aldenorDGMVD.Dialoge;
 
 namespace Tests.ZendaVex
 {
@@ -28,7 +29,7 @@ namespace Tests.ZendaVex
         }
 
         /// <summary>Creates and shows the main window, runs the job, closes the window.</summary>
-        static System.Collections.Generic.List<string> MitHauptfenster(Action<global::ZendaVex.FRM_Main> job, Action<Form> antwort = null)
+        static System.Collections.Generic.List<string> MitHauptfenster(Action<global::ZendaVex.FRM_Main> job, Func<Form, DialogResult> antwort = null)
         {
             return Ausfuehren(() =>
             {
@@ -166,10 +167,11 @@ namespace Tests.ZendaVex
                 Assert.False(Feld<bool>(clMain, "SchraffurAn"));
             }, f =>
             {
-                if (!(f is OBMENO_VD_UserInterface.Layer)) return;
+                if (!(f is OBMENO_VD_UserInterface.Layer)) return DialogResult.OK;
                 var clListe = (CheckedListBox)f.Controls.Find("LST_Layer", true)[0];
                 clListe.SetItemChecked(clListe.Items.IndexOf("DGM"), false);
                 ((Button)f.Controls.Find("BTN_Schraffur", true)[0]).PerformClick();
+                return DialogResult.OK;
             });
         }
 
@@ -201,11 +203,12 @@ namespace Tests.ZendaVex
                 Klick(clMain, "BTN_Hilfe_Click");
             }, f =>
             {
-                if (!(f is global::ZendaVex.FRM_Hilfe)) return;
+                if (!(f is global::ZendaVex.FRM_Hilfe)) return DialogResult.OK;
                 Control clFrame = f.Controls.Find("PNL_ZoomIn_Vorne", true)[0];
                 pFrame = clFrame.Parent.Location;
                 Rufe(f, "PNL_Click", clFrame, EventArgs.Empty);
                 csText = f.Controls.Find("TXT_Hilfe", true)[0].Text;
+                return DialogResult.OK;
             });
             Assert.Contains("FRM_Hilfe", gezeigt);
             Assert.Equal("Vergrößert die Plan-Ansicht.", csText);
@@ -223,6 +226,7 @@ namespace Tests.ZendaVex
             }, f =>
             {
                 if (f is OBMENO_Sprache.FRM_Flaggen) Rufe(f, "PIC_Flagge_Click", f.Controls.Find("PIC_en", true)[0], EventArgs.Empty);
+                return DialogResult.OK;
             });
         }
 
