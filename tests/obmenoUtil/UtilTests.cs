@@ -133,9 +133,9 @@ namespace Tests.obmenoUtil
             string csMessage = "Eintrag " + Guid.NewGuid();
             Logger.writeToLogFile(csMessage);
 
-            string csRoot = Path.GetFullPath(@"C:\obmeno-pilot-data");
-            string csLog = Directory.GetFiles(csRoot, "*.log", SearchOption.AllDirectories)
-                .First(f => ReadShared(f).Contains(csMessage));
+            // the log file as the logger named it: C:\obmeno-pilot-data/<entry assembly>/Log/<week>/<time>.log
+            string csLog = (string)typeof(Logger).GetField("fileNameLogFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            Assert.Contains(Path.Combine(@"C:\obmeno-pilot-data", "xunit.console", "Log"), csLog);
             Assert.Matches(@"\d\d\.\d\d\.\d{4} \d\d:\d\d:\d\d\.\d{3}: " + csMessage, ReadShared(csLog));
         }
 
