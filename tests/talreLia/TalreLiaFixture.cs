@@ -14,7 +14,7 @@ namespace Tests.talreLia
         public TempCwd()
         {
             // the logger fixes its folder from the working directory at its first use: start it here first
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(obmeno.Util.Logger).TypeHandle);
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::obmeno.Util.Logger).TypeHandle);
             m_csOld = Environment.CurrentDirectory;
             Dir = Path.Combine(Path.GetTempPath(), "talreLia_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
