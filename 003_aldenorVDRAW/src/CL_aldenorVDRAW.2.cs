@@ -508,7 +508,7 @@ namespace aldenor.VDRAW
             return clPoly;
         }
 
-        /// <summary>Höhe von PktKoord aus der Ebene durch drei Punkte; bei (fast) kollinearen Punkten linear auf P1-P2.</summary>
+        /// <summary>Höhe von PktKoord aus der Ebene durch drei Punkte; bei (fast) kollinearen Punkten linear auf P1-P2 (Lotfußpunkt).</summary>
         public static void InterpoliereHoehe(Point3D PktKoord, Point3D P1, Point3D P2, Point3D P3)
         {
             double ux = P2.X - P1.X, uy = P2.Y - P1.Y, uz = P2.Z - P1.Z;
@@ -519,8 +519,8 @@ namespace aldenor.VDRAW
                 PktKoord.Z = P1.Z - (nx * (PktKoord.X - P1.X) + ny * (PktKoord.Y - P1.Y)) / nz;
                 return;
             }
-            double d = P1.Distance2D(P2);
-            if (d > 0.0) PktKoord.Z = P1.Z + uz * PktKoord.Distance2D(P1) / d;
+            double d2 = ux * ux + uy * uy;
+            if (d2 > 0.0) PktKoord.Z = P1.Z + uz * ((PktKoord.X - P1.X) * ux + (PktKoord.Y - P1.Y) * uy) / d2;
         }
 
         /// <summary>Höhe im Schnittpunkt zweier Strecken: Mittel der linearen Höhen auf P1-P2 und P3-P4.</summary>

@@ -131,6 +131,12 @@ namespace aldenor.VDRAW
                             break;
                     }
                 }
+                else
+                {
+                    // parallele Segmente (gerader Verlauf): die Ecke bleibt mit der Höhe des Ausgangspunktes
+                    clPolyAttr.Add(new aldenor.GEO.aldenorPointAttr(clPolyPkt_Offset[i + 1]));
+                    if (!clPolyPkt_Offset[i + 1].IDENT_2D(clPolyPkt_Offset[i + 2])) clPolyAttr.Add(new aldenor.GEO.aldenorPointAttr(clPolyPkt_Offset[i + 2]));
+                }
             }
             clPolyAttr.Add(new aldenor.GEO.aldenorPointAttr(clPolyPkt_Offset[clPolyPkt_Offset.Count - 1]));
 

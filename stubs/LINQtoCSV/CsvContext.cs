@@ -10,20 +10,19 @@ using System.Text;
 namespace LINQtoCSV
 {
     /// <summary>
-    /// Reads CSV lines into objects and writes objects as CSV lines. Columns are the properties
-    /// marked with CsvColumn, ordered by FieldIndex (with EnforceCsvColumnAttribute false, the
-    /// other public properties follow in declaration order). Without a header, field i of a line
-    /// belongs to the i-th column. A blank or white-space separator lets runs of it count as one.
+    /// Reads CSV lines into objects and writes objects as CSV lines, without a header line (the
+    /// project's files have none). Columns are the properties marked with CsvColumn, ordered by
+    /// FieldIndex; field i of a line belongs to the i-th column. A blank or white-space separator
+    /// lets runs of it count as one.
     /// </summary>
     public class CsvContext
     {
         public IEnumerable<T> Read<T>(string fileName, CsvFileDescription fileDescription) where T : class, new()
         {
-            List<PropertyInfo> columns = Columns(typeof(T), fileDescription);
+            List<PropertyInfo> columns = Columns(typeof(T));
             CultureInfo culture = fileDescription.FileCultureInfo ?? CultureInfo.InvariantCulture;
             List<T> result = new List<T>();
             int nLine = 0;
-            bool bHeader = fileDescription.FirstLineHasColumnNames;
 
             foreach (string line in File.ReadAllLines(fileName))
             {
@@ -31,16 +30,6 @@ namespace LINQtoCSV
                 if (line.Trim().Length == 0)
                     continue;
                 List<string> fields = Split(line, fileDescription.SeparatorChar);
-                if (bHeader)
-                {
-                    // The header names the columns in file order.
-                    List<PropertyInfo> named = new List<PropertyInfo>();
-                    foreach (string name in fields)
-                        named.Add(columns.FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase)));
-                    columns = named;
-                    bHeader = false;
-                    continue;
-                }
                 if (fields.Count > columns.Count && !fileDescription.IgnoreUnknownColumns)
                     throw new FormatException(string.Format("Line {0} of {1} has {2} fields, only {3} columns are known",
                         nLine, fileName, fields.Count, columns.Count));
@@ -49,8 +38,6 @@ namespace LINQtoCSV
                 for (int i = 0; i < fields.Count && i < columns.Count; i++)
                 {
                     PropertyInfo prop = columns[i];
-                    if (prop == null)
-                        continue;
                     try
                     {
                         prop.SetValue(item, Convert(fields[i], prop.PropertyType, culture));
@@ -68,14 +55,12 @@ namespace LINQtoCSV
 
         public void Write<T>(IEnumerable<T> values, string fileName, CsvFileDescription fileDescription)
         {
-            List<PropertyInfo> columns = Columns(typeof(T), fileDescription);
+            List<PropertyInfo> columns = Columns(typeof(T));
             CultureInfo culture = fileDescription.FileCultureInfo ?? CultureInfo.InvariantCulture;
             char sep = fileDescription.SeparatorChar;
 
             using (StreamWriter writer = new StreamWriter(fileName, false, new UTF8Encoding(false)))
             {
-                if (fileDescription.FirstLineHasColumnNames)
-                    writer.WriteLine(string.Join(sep.ToString(), columns.Select(p => Quote(p.Name, sep))));
                 foreach (T item in values)
                 {
                     IEnumerable<string> fields = columns.Select(p =>
@@ -85,16 +70,12 @@ namespace LINQtoCSV
             }
         }
 
-        static List<PropertyInfo> Columns(Type type, CsvFileDescription fileDescription)
+        static List<PropertyInfo> Columns(Type type)
         {
-            PropertyInfo[] props = type.GetProperties(BindingFlags.Public | BindingFlags.Instance);
-            List<PropertyInfo> columns = props
+            return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(p => p.GetCustomAttributes(typeof(CsvColumnAttribute), true).Length > 0)
                 .OrderBy(p => ((CsvColumnAttribute)p.GetCustomAttributes(typeof(CsvColumnAttribute), true)[0]).FieldIndex)
                 .ToList();
-            if (!fileDescription.EnforceCsvColumnAttribute)
-                columns.AddRange(props.Where(p => p.CanRead && p.CanWrite && !columns.Contains(p)));
-            return columns;
         }
 
         static object Convert(string value, Type type, CultureInfo culture)

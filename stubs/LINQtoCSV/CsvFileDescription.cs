@@ -4,8 +4,9 @@ using System.Globalization;
 namespace LINQtoCSV
 {
     /// <summary>
-    /// Describes the layout of a CSV file: separator, header line, which properties are columns,
-    /// number culture and whether surplus fields are allowed.
+    /// Describes the layout of a CSV file: separator, number culture and whether surplus fields
+    /// are allowed. The project always sets no header line and CsvColumn properties only, which is
+    /// what CsvContext reads and writes.
     /// </summary>
     public class CsvFileDescription
     {

@@ -162,9 +162,14 @@ namespace Tests.ZendaVex
                 Rufe(clMain, "Datei_Importieren", Daten("gelaende.dxf"));
                 vdDocument clDoc = Zeichnung(clMain);
                 vdLayer clLayer = clDoc.Layers.FindName("DGM");
+                var clSchraffur = new vdPolyhatch();
+                clSchraffur.SetUnRegisterDocument(clDoc);
+                clSchraffur.setDocumentDefaults();
+                clDoc.ActiveLayOut.Entities.AddItem(clSchraffur);
                 Klick(clMain, "BTN_Layer_Click");
                 Assert.True(clLayer.Frozen);
                 Assert.False(Feld<bool>(clMain, "SchraffurAn"));
+                Assert.Equal(vdFigure.VisibilityEnum.Invisible, clSchraffur.visibility);
             }, f =>
             {
                 if (!(f is OBMENO_VD_UserInterface.Layer)) return DialogResult.OK;
@@ -193,9 +198,9 @@ namespace Tests.ZendaVex
         }
 
         [Fact]
-        public void Help_FrameClickShowsTheTextOfTheButtonBelowIt()
+        public void Help_FrameClickShowsTheTextOfTheButtonBelowIt_AndPdfButtonFindsTheManual()
         {
-            string csText = null;
+            string csText = null, csPdf = null;
             Point pZoomIn = Point.Empty, pFrame = Point.Empty;
             var gezeigt = MitHauptfenster(clMain =>
             {
@@ -203,16 +208,20 @@ namespace Tests.ZendaVex
                 Klick(clMain, "BTN_Hilfe_Click");
             }, f =>
             {
+                if (f is global::ZendaVex.FRM_Hilfe_PDF) csPdf = f.Controls.Find("LBL_Datei", true)[0].Text;
                 if (!(f is global::ZendaVex.FRM_Hilfe)) return DialogResult.OK;
                 Control clFrame = f.Controls.Find("PNL_ZoomIn_Vorne", true)[0];
                 pFrame = clFrame.Parent.Location;
                 Rufe(f, "PNL_Click", clFrame, EventArgs.Empty);
                 csText = f.Controls.Find("TXT_Hilfe", true)[0].Text;
+                Rufe(f, "BTN_PDF_Click", f, EventArgs.Empty);
                 return DialogResult.OK;
             });
-            Assert.Contains("FRM_Hilfe", gezeigt);
+            Assert.Equal(new[] { "FRM_Hilfe", "FRM_Hilfe_PDF" }, gezeigt);
             Assert.Equal("Vergrößert die Plan-Ansicht.", csText);
             Assert.Equal(pZoomIn.X, pFrame.X);
+            Assert.DoesNotContain("nicht gefunden", csPdf);
+            Assert.EndsWith("Handbuch.pdf", csPdf);
         }
 
         [Fact]
@@ -234,13 +243,19 @@ namespace Tests.ZendaVex
         public void InfoButton_OpensChangeLog_AndEndCloses()
         {
             bool bGeschlossen = false;
+            string csVersion = null;
             var gezeigt = MitHauptfenster(clMain =>
             {
                 Feld<Button>(clMain, "BTN_Version").PerformClick();
                 clMain.FormClosed += (s, e) => bGeschlossen = true;
                 Klick(clMain, "BTN_Ende_Click");
+            }, f =>
+            {
+                csVersion = f.Controls.Find("LBL_Version", true)[0].Text;
+                return DialogResult.OK;
             });
             Assert.Equal(new[] { "FRM_ChangeLog" }, gezeigt);
+            Assert.StartsWith("Version ", csVersion);
             Assert.True(bGeschlossen);
         }
     }

@@ -101,6 +101,20 @@ namespace Tests.aldenorDGM
         }
 
         [Fact]
+        public void EbenenParameter_FolgenGeaendertenPunkthoehen()
+        {
+            // the dynamic DGM raises point heights in place, then refreshes the planes with EbenenParameterBerechnen
+            CL_melbeVik dgm = DgmTestHilfe.Quadrat();
+            int nDreieck = -1;
+            Assert.True(dgm.InterpolPktHoehe(new Point3D(1005, 2002, 0), ref nDreieck));
+            for (int i = 0; i < dgm.Punkte.Count; i++) dgm.Punkte[i].Koordinaten.Z += 10;
+            Assert.True(dgm.EbenenParameterBerechnen());
+            Point3D p = new Point3D(1005, 2002, 0);
+            Assert.True(dgm.InterpolPktHoehe(p, ref nDreieck));
+            Assert.Equal(DgmTestHilfe.Ebene(1005, 2002) + 10, p.Z, 9);
+        }
+
+        [Fact]
         public void Attributinterpolation()
         {
             CL_melbeVik dgm = DgmTestHilfe.Quadrat();

@@ -51,6 +51,18 @@ namespace Tests.aldenorVDRAW
             Assert.DoesNotContain(doc.ActiveLayOut.Entities.Cast<vdFigure>(), f => f.Layer.Name.StartsWith("Test_"));
         }
 
+        // A vertex on a straight run (parallel offset segments) keeps its corner and height.
+        [Fact]
+        public void Poly3D_Offset_KeepsTheVertexOfAStraightRun()
+        {
+            List<PolyLine3D> clOffset;
+            PolyLine3D clTemp;
+            Assert.True(CL_aldenorVDRAW.Poly3D_Offset(new vdDocument(), Poly(0, 0, 10, 10, 0, 15, 20, 0, 10), out clOffset, out clTemp, 1.0, 0.5, true));
+
+            Assert.Single(clOffset);
+            AssertPoints(new double[] { 0, 1, 10.5, 10, 1, 15.5, 20, 1, 10.5 }, clOffset[0]);
+        }
+
         [Theory]
         [InlineData(true, 0.0, new double[] { 0, 1, 10.5, 9, 1, 10.5, 9, 10, 20.5 })]
         [InlineData(false, 0.0, new double[] { 0, -1, 10.5, 11, -1, 10.5, 11, 10, 20.5 })]

@@ -46,6 +46,22 @@ namespace Tests.obmeno
         }
 
         [Fact]
+        public void ReadCsv_BadLine_ShowsTheMessageBoxAndReadsNothing()
+        {
+            string csBad = Path.Combine(m_csDir, "bad.csv");
+            File.WriteAllText(csBad, "P1;1.0;2.0;3.0\nP2;x;2.0;3.0\n");
+            CL_obmenoFixAndStakeOutPoints clPoints = new CL_obmenoFixAndStakeOutPoints(m_csDir);
+            bool bGelesen = true;
+
+            var gezeigt = Tests.aldenorDGMVD.Dialoge.Ausfuehren(
+                () => bGelesen = clPoints.ReadCsv(csBad, default(eDateMode), eOBMENO_XDataID.ReferencePoint));
+
+            Assert.False(bGelesen);
+            Assert.Equal(new[] { "ObmenoMessageBox" }, gezeigt);
+            Assert.Empty(clPoints.FixPoints.PointEntries);
+        }
+
+        [Fact]
         public void Fixpoint_WriteToCsv_EmptyPath_IsRefused()
         {
             Assert.False(new CL_obmenoFixAndStakeOutPoints(m_csDir).Fixpoint_WriteToCsv(" "));

@@ -802,12 +802,19 @@ namespace aldenor.DGM
             return true;
         }
 
-        /// <summary>Ebenenparameter aller Dreiecke berechnen; false, wenn ein Dreieck keine Fläche hat</summary>
+        /// <summary>
+        /// Ebenenparameter aller Dreiecke neu berechnen (auch nach Höhenänderungen an den Punkten selbst);
+        /// false, wenn ein Dreieck keine Fläche hat
+        /// </summary>
         public bool EbenenParameterBerechnen()
         {
             bool bOk = true;
             foreach (CL_melbeVik_TRIANG t in m_clDreieck)
-                if (!t.Geloescht && !Ebene(t)) bOk = false;
+            {
+                if (t.Geloescht) continue;
+                t.m_bEbeneOk = false;
+                if (!Ebene(t)) bOk = false;
+            }
             return bOk;
         }
 

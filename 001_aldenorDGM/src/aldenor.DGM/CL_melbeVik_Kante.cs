@@ -1,7 +1,7 @@
 namespace aldenor.DGM
 {
     /// <summary>
-    /// Kante vom besitzenden Punkt (immer der kleinere Index) zum Punkt IndexPkt2 mit bis zu zwei anliegenden Dreiecken.
+    /// Kante vom besitzenden Punkt zum Punkt IndexPkt2 mit bis zu zwei anliegenden Dreiecken (jede Kante steht an beiden Endpunkten).
     /// </summary>
     public class CL_melbeVik_Kante
     {

@@ -5,7 +5,7 @@ namespace aldenor.DGM
 {
     /// <summary>
     /// Ein DGM-Punkt: Koordinaten (die gespeicherte Instanz), Punktnummer, Berücksichtigungs-Flag, Attribut
-    /// und die Kanten zu Punkten mit größerem Index (Topologie der Dreiecksvermaschung).
+    /// und seine Kanten (Topologie der Dreiecksvermaschung; jede Kante steht an beiden Endpunkten).
     /// </summary>
     public class CL_melbeVik_Punkt
     {

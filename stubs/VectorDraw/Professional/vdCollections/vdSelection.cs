@@ -15,7 +15,7 @@ namespace VectorDraw.Professional.vdCollections
 
         public vdSelection(string name) { Name = name; }
 
-        public string Name { get; set; }
+        internal string Name { get; private set; }
         internal vdDocument Document { get; private set; }
 
         public int Count { get { return m_Items.Count; } }

@@ -8,7 +8,7 @@ namespace VectorDraw.Professional.vdFigures
     /// <summary>A hatched area bounded by polylines; the code only finds it by its type name "vdPolyhatch".</summary>
     public class vdPolyhatch : vdFigure
     {
-        public System.Collections.Generic.List<vdPolyline> PolyCurves { get; set; } = new System.Collections.Generic.List<vdPolyline>();
+        internal System.Collections.Generic.List<vdPolyline> PolyCurves { get; set; } = new System.Collections.Generic.List<vdPolyline>();
 
         public override void Transformby(Matrix m)
         {
