@@ -83,22 +83,13 @@ namespace aldenor.DGM
             for (int n = clSpur.Count - 2; n >= 0; n--)
             {
                 Point3D pa = clSpur[n].m_clPunkt, pb = clSpur[n + 1].m_clPunkt;
-                double rx = pb.X - pa.X, ry = pb.Y - pa.Y;
                 SortedList<double, Point3D> vSchnitte = new SortedList<double, Point3D>();
-                for (int i = 0; i < m_clPunkte.Count; i++)
+                NetzkantenSchneiden(pa, pb, (nA, nB, t, u) =>
                 {
-                    foreach (CL_melbeVik_Kante k in m_clPunkte[i].Kanten)
-                    {
-                        if (k.IndexPkt2 < i) continue;
-                        Point3D pc = m_clPunkte[i].Koordinaten, pd = m_clPunkte[k.IndexPkt2].Koordinaten;
-                        double sx = pd.X - pc.X, sy = pd.Y - pc.Y, dNenner = rx * sy - ry * sx;
-                        if (dNenner == 0) continue;
-                        double t = ((pc.X - pa.X) * sy - (pc.Y - pa.Y) * sx) / dNenner;
-                        double u = ((pc.X - pa.X) * ry - (pc.Y - pa.Y) * rx) / dNenner;
-                        if (t <= 1e-9 || t >= 1 - 1e-9 || u < 0 || u > 1 || vSchnitte.ContainsKey(t)) continue;
-                        vSchnitte.Add(t, new Point3D(pa.X + t * rx, pa.Y + t * ry, pc.Z + u * (pd.Z - pc.Z)));
-                    }
-                }
+                    if (t <= 1e-9 || t >= 1 - 1e-9 || u < 0 || u > 1 || vSchnitte.ContainsKey(t)) return;
+                    Point3D pc = m_clPunkte[nA].Koordinaten, pd = m_clPunkte[nB].Koordinaten;
+                    vSchnitte.Add(t, new Point3D(pa.X + t * (pb.X - pa.X), pa.Y + t * (pb.Y - pa.Y), pc.Z + u * (pd.Z - pc.Z)));
+                });
                 for (int j = vSchnitte.Count - 1; j >= 0; j--)
                 {
                     CL_aldenorProfilePointItem clItem = new CL_aldenorProfilePointItem(vSchnitte.Values[j]);

@@ -780,6 +780,25 @@ namespace aldenor.DGM
         {
             double tMin = double.MaxValue, uMin = 0;
             int nA = -1, nB = -1;
+            NetzkantenSchneiden(clPkt1, clPkt2, (nPktA, nPktB, t, u) =>
+            {
+                if (t <= 1e-9 || t >= 1 - 1e-9 || u <= 1e-9 || u >= 1 - 1e-9 || t >= tMin) return;
+                tMin = t; uMin = u; nA = nPktA; nB = nPktB;
+            });
+            if (nA < 0) return false;
+            Point3D pa = m_clPunkte[nA].Koordinaten, pb = m_clPunkte[nB].Koordinaten;
+            double z = bHoeheAusDGM ? pa.Z + uMin * (pb.Z - pa.Z) : clPkt1.Z + tMin * (clPkt2.Z - clPkt1.Z);
+            clSchnitt = new Point3D(clPkt1.X + tMin * (clPkt2.X - clPkt1.X), clPkt1.Y + tMin * (clPkt2.Y - clPkt1.Y), z);
+            return true;
+        }
+
+        /// <summary>
+        /// ruft fnSchnitt(Kantenanfang, Kantenende, t, u) für jede Netzkante auf, die nicht parallel zur Strecke
+        /// clPkt1-clPkt2 liegt: der Schnitt der beiden Geraden liegt bei t auf der Strecke und bei u auf der Kante
+        /// (0 am Anfang, 1 am Ende).
+        /// </summary>
+        private void NetzkantenSchneiden(Point3D clPkt1, Point3D clPkt2, Action<int, int, double, double> fnSchnitt)
+        {
             double rx = clPkt2.X - clPkt1.X, ry = clPkt2.Y - clPkt1.Y;
             for (int i = 0; i < m_clPunkte.Count; i++)
             {
@@ -791,15 +810,9 @@ namespace aldenor.DGM
                     if (dNenner == 0) continue;
                     double t = ((pc.X - clPkt1.X) * sy - (pc.Y - clPkt1.Y) * sx) / dNenner;
                     double u = ((pc.X - clPkt1.X) * ry - (pc.Y - clPkt1.Y) * rx) / dNenner;
-                    if (t <= 1e-9 || t >= 1 - 1e-9 || u <= 1e-9 || u >= 1 - 1e-9 || t >= tMin) continue;
-                    tMin = t; uMin = u; nA = i; nB = k.IndexPkt2;
+                    fnSchnitt(i, k.IndexPkt2, t, u);
                 }
             }
-            if (nA < 0) return false;
-            Point3D pa = m_clPunkte[nA].Koordinaten, pb = m_clPunkte[nB].Koordinaten;
-            double z = bHoeheAusDGM ? pa.Z + uMin * (pb.Z - pa.Z) : clPkt1.Z + tMin * (clPkt2.Z - clPkt1.Z);
-            clSchnitt = new Point3D(clPkt1.X + tMin * rx, clPkt1.Y + tMin * ry, z);
-            return true;
         }
 
         /// <summary>
