@@ -7,8 +7,8 @@ using VectorDraw.Professional.vdObjects;
 namespace aldenor.VDRAW
 {
     /// <summary>
-    /// Member talreLia (CL_SelectedLine) needs: the offset line of a selected 3D line, as
-    /// obmeno.VD_Tools.CL_obmenoVDRAW.CreatePoly3DOffset builds it.
+    /// The offset line of a 3D polyline, called by talreLia (CL_SelectedLine) and by the 3-argument
+    /// obmeno.VD_Tools.CL_obmenoVDRAW.CreatePoly3DOffset; it builds it as that class's 4-argument overload does.
     /// </summary>
     public partial class CL_aldenorVDRAW
     {

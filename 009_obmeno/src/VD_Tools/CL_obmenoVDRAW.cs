@@ -396,7 +396,7 @@ namespace obmeno.VD_Tools
 
     public static vdHandle CreatePoly3DOffset(vdDocument clVdDocument, CL_aldenorPolyOffsetParameter clParameter, out PolyLine3D clPltPoly)
     {
-      return CreatePoly3DOffset(clVdDocument, clParameter, out clPltPoly, null);
+      return CL_aldenorVDRAW.CreatePoly3DOffset(clVdDocument, clParameter, out clPltPoly, null);
     }
 
     public static vdHandle CopyPoly3D(vdDocument clVdDocument, PolyLine3D clPolyLine, string csToLayer, double dPenWidth, int nColorIndex)
