@@ -17,6 +17,8 @@ namespace OBMENO_VD_UserInterface
 
         private readonly vdDocument m_vdDocument;
         private bool m_bSchraffurAn = true;
+        private bool m_bLayerAnlegen = true;
+        private bool m_bLayerUmbenennen = true;
         private CheckedListBox LST_Layer = new CheckedListBox { Name = "LST_Layer", Dock = DockStyle.Fill, CheckOnClick = true };
         private TextBox TXT_Name = new TextBox { Name = "TXT_Name", Dock = DockStyle.Bottom };
         private FlowLayoutPanel PNL_Buttons = new FlowLayoutPanel { Name = "PNL_Buttons", Dock = DockStyle.Bottom, Height = 48 };
@@ -59,8 +61,9 @@ namespace OBMENO_VD_UserInterface
         }
 
         public bool ButtonGruppenAnzeigen { set { BTN_Gruppen.Visible = value; } }
-        public bool ButtonLayerAnlegenAnzeigen { set { BTN_LayerAnlegen.Visible = value; TXT_Name.Visible = value || BTN_LayerUmbenennen.Visible; } }
-        public bool ButtonLayerUmbenennenAnzeigen { set { BTN_LayerUmbenennen.Visible = value; TXT_Name.Visible = value || BTN_LayerAnlegen.Visible; } }
+        // Das Namensfeld gehört zu Anlegen und Umbenennen; Visible eines Buttons ist vor dem Anzeigen immer false.
+        public bool ButtonLayerAnlegenAnzeigen { set { m_bLayerAnlegen = value; BTN_LayerAnlegen.Visible = value; TXT_Name.Visible = m_bLayerAnlegen || m_bLayerUmbenennen; } }
+        public bool ButtonLayerUmbenennenAnzeigen { set { m_bLayerUmbenennen = value; BTN_LayerUmbenennen.Visible = value; TXT_Name.Visible = m_bLayerAnlegen || m_bLayerUmbenennen; } }
         public bool ButtonSchraffurAnzeigen { set { BTN_Schraffur.Visible = value; } }
 
         /// <summary>
