@@ -282,7 +282,9 @@ namespace aldenor.DGM_VD
                             PunktUnterhalbVomDGM(m_vclDynDGM_Pkt_Re[m_nDynDGM_End], ref dHoeheTestpunkt))
                         {
                             // The new triple is inserted as copies, so offsetting it leaves the
-                            // last point unchanged.
+                            // last point unchanged; the last point stays the one the next sequence
+                            // starts at.
+                            m_nDynDGM_Anschluss = m_nDynDGM_End;
                             m_vclDynDGM_Pkt_Li.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Li[m_nDynDGM_End]));
                             m_vclDynDGM_Pkt_Mi.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End]));
                             m_vclDynDGM_Pkt_Re.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Re[m_nDynDGM_End]));
@@ -307,6 +309,8 @@ namespace aldenor.DGM_VD
                 {
                 }
             }
+            // A regular end hands its last measured cross-section on as the start of the next sequence.
+            if (!bDirectionChanged && m_nDynDGM_Anschluss < 0) m_nDynDGM_Anschluss = m_nDynDGM_End;
 
             if (clNewDgm.Dreiecke.Count > 0)
             {
@@ -637,6 +641,7 @@ namespace aldenor.DGM_VD
             if (m_nDynDGM_Status == 2)
             {
                 // append sequence to polygon
+                m_nDynDGM_Anschluss = -1;
                 try
                 {
                     bool bOK = DynDGM_InsertSequence_V4(bDrawTempDGM, clGridNet);
@@ -649,10 +654,14 @@ namespace aldenor.DGM_VD
                 {
                 }
 
-                // clear temporary arrays for next processing cycle
-                m_vclDynDGM_Pkt_Li.RemoveRange(0, m_nDynDGM_End + 1);
-                m_vclDynDGM_Pkt_Mi.RemoveRange(0, m_nDynDGM_End + 1);
-                m_vclDynDGM_Pkt_Re.RemoveRange(0, m_nDynDGM_End + 1);
+                // clear temporary arrays for next processing cycle; after a regular end the last
+                // cross-section stays as the first of the next sequence, so that the sequences join
+                foreach (List<Point3D> vclPkt in new[] { m_vclDynDGM_Pkt_Li, m_vclDynDGM_Pkt_Mi, m_vclDynDGM_Pkt_Re })
+                {
+                    Point3D clAnschluss = m_nDynDGM_Anschluss >= 0 ? vclPkt[m_nDynDGM_Anschluss] : null;
+                    vclPkt.RemoveRange(0, m_nDynDGM_End + 1);
+                    if (clAnschluss != null) vclPkt.Insert(0, clAnschluss);
+                }
                 m_nDynDGM_Status = 0;
                 m_nDynDGM_Start = -1;
                 m_nDynDGM_End = -1;

@@ -113,6 +113,7 @@ namespace ZendaVex
             m_vdDocument.EnableAutoFocus = true;
             m_vdDocument.ShowUCSAxis = false;
             obmeno.VD_Tools.CL_obmenoVDRAW.SetVisibilityOfAllHatches(m_vdDocument, false);
+            SchraffurAn = false;
             vdBaseControl1.ActiveDocument.ShowUCSAxis = false;
             m_vdDocument.CommandAction.Prompt(null);
             m_vdDocument.CommandAction.Zoom("E", 0, 0);

@@ -154,9 +154,11 @@ namespace Tests.ZendaVex
             });
         }
 
+        // An import hides the hatches, so the dialog opens with its switch off and the first click shows them.
         [Fact]
         public void LayerDialog_HidesLayerAndSwitchesHatches()
         {
+            bool? bSchalterBeimOeffnen = null;
             MitHauptfenster(clMain =>
             {
                 Rufe(clMain, "Datei_Importieren", Daten("gelaende.dxf"));
@@ -165,14 +167,17 @@ namespace Tests.ZendaVex
                 var clSchraffur = new vdPolyhatch();
                 clSchraffur.SetUnRegisterDocument(clDoc);
                 clSchraffur.setDocumentDefaults();
+                clSchraffur.visibility = vdFigure.VisibilityEnum.Invisible;
                 clDoc.ActiveLayOut.Entities.AddItem(clSchraffur);
                 Klick(clMain, "BTN_Layer_Click");
                 Assert.True(clLayer.Frozen);
-                Assert.False(Feld<bool>(clMain, "SchraffurAn"));
-                Assert.Equal(vdFigure.VisibilityEnum.Invisible, clSchraffur.visibility);
+                Assert.False(bSchalterBeimOeffnen);
+                Assert.True(Feld<bool>(clMain, "SchraffurAn"));
+                Assert.Equal(vdFigure.VisibilityEnum.Visible, clSchraffur.visibility);
             }, f =>
             {
                 if (!(f is OBMENO_VD_UserInterface.Layer)) return DialogResult.OK;
+                bSchalterBeimOeffnen = ((OBMENO_VD_UserInterface.Layer)f).SchraffurAn;
                 var clListe = (CheckedListBox)f.Controls.Find("LST_Layer", true)[0];
                 clListe.SetItemChecked(clListe.Items.IndexOf("DGM"), false);
                 ((Button)f.Controls.Find("BTN_Schraffur", true)[0]).PerformClick();

@@ -139,12 +139,12 @@ namespace Tests.aldenorDGM
         [Fact]
         public void Flaeche3D_EinerGeschlossenenLinie_WieCL_obmenoLine()
         {
-            // the way 009's CL_obmenoLine.Area3D asks for it: points without numbers, breakline "#1".."#n","#1"
+            // the way 009's CL_obmenoLine.Area3D asks for it: points without numbers, boundary "#1".."#n","#1"
             List<aldenorPointAttr> vPkt = new List<aldenorPointAttr>();
             foreach (double[] p in new[] { new[] { 0.0, 0 }, new[] { 10.0, 0 }, new[] { 10.0, 10 }, new[] { 0.0, 10 } })
                 vPkt.Add(new aldenorPointAttr(new Point3D(p[0], p[1], p[0] * 0.75)));
             CL_melbeVik dgm = new CL_melbeVik(new CL_melbeVik_App());
-            Assert.True(dgm.DoTriangulationVektor(vPkt, null, new List<string> { "#1", "#2", "#3", "#4", "#1" }, null, false));
+            Assert.True(dgm.DoTriangulationVektor(vPkt, new List<string> { "#1", "#2", "#3", "#4", "#1" }, null, null, false));
             double W = 0, d3D = 0;
             dgm.Flaechen(ref W, ref d3D);
             Assert.Equal(125, d3D, 9);

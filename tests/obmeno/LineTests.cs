@@ -14,8 +14,8 @@ namespace Tests.obmeno
     {
         readonly vdDocument m_Doc = new vdDocument();
 
-        /// <summary>A 10 x 5 rectangle measured as an open line (length 25 m) through the line manager.</summary>
-        CL_obmenoLine MeasureLine(string csDescription)
+        /// <summary>A line measured through the line manager, by default a 10 x 5 rectangle as an open line (length 25 m).</summary>
+        CL_obmenoLine MeasureLine(string csDescription, params Point3D[] vclPoints)
         {
             CL_obmenoLineSymbolCollection clSymbols = new CL_obmenoLineSymbolCollection();
             clSymbols.DefineStandard();
@@ -24,7 +24,8 @@ namespace Tests.obmeno
             CL_obmenoPointSymbol clMesspunkt = new CL_obmenoPointSymbol("Mess", "PS_Mess.vdcl", 0.5, "OBMENO_Mess", null);
 
             clManager.StartLine(m_Doc, clSymbols.GetItem("SolidRed"));
-            foreach (Point3D clPoint in new[] { new Point3D(0, 0, 0), new Point3D(10, 0, 0), new Point3D(10, 5, 0), new Point3D(0, 5, 0) })
+            if (vclPoints.Length == 0) vclPoints = new[] { new Point3D(0, 0, 0), new Point3D(10, 0, 0), new Point3D(10, 5, 0), new Point3D(0, 5, 0) };
+            foreach (Point3D clPoint in vclPoints)
                 clManager.AddPointToLine(clPoint, true, clMesspunkt, "0.01", "GPS", "OBMENO", "Lines");
             return clManager.EndLine(new CL_aldenorXData("OBMENO", "Lines", (int)eOBMENO_XDataID.Line));
         }
@@ -49,6 +50,18 @@ namespace Tests.obmeno
 
             clLine.TurnOffArea(m_Doc);
             Assert.Equal(string.Format("Zaun Nord {0:F2}m", 30.0), clLine.Attributes.Description);
+        }
+
+        // The ring of a concave area bounds it: an L of 20 x 20 less 10 x 10 has 300 m², not the 350 m² of its hull.
+        [Fact]
+        public void Area3D_OfAnLShapedArea_IsTheAreaInsideItsRing()
+        {
+            CL_obmenoLine clLine = MeasureLine("L", new Point3D(0, 0, 0), new Point3D(20, 0, 0), new Point3D(20, 10, 0),
+                new Point3D(10, 10, 0), new Point3D(10, 20, 0), new Point3D(0, 20, 0));
+            clLine.LineClose(m_Doc, true);
+            clLine.ChangeToArea(m_Doc);
+
+            Assert.Equal(300.0, clLine.Area3D(new aldenor.DGM.CL_melbeVik_App()), 6);
         }
 
         [Fact]

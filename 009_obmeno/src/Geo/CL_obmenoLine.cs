@@ -290,7 +290,7 @@ namespace obmeno.Geo
                 cs = string.Format("#{0}", f + 1);
                 pointAttribute.m_csPunktnr = cs;
                 // A fresh aldenorPointAttr without the "#n" number is added here, while pointAttribute
-                // carries the number. The break line refers to points by number, as "#1", "#2" and
+                // carries the number. The boundary refers to points by number, as "#1", "#2" and
                 // so on.
                 innerPointContainer.Add(new aldenorPointAttr(Polyline[f]));
 
@@ -303,7 +303,7 @@ namespace obmeno.Geo
             {
                 // When triangulation fails or throws, the area is reported as 0 rather than
                 // passing the error on.
-                if (melbeVik.DoTriangulationVektor(innerPointContainer, null, brkPointContainer, null, false))
+                if (melbeVik.DoTriangulationVektor(innerPointContainer, brkPointContainer, null, null, false))
                 {
                     double W = 0;
                     // Flaechen fills dValue by reference. W is requested but never used.

@@ -1,5 +1,7 @@
 // Plain stand-in of the VectorDraw CAD component, written from the calls the project makes (not the real library).
+using System.Drawing;
 using System.Windows.Forms;
+using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdObjects;
 
 namespace VectorDraw.Professional.Dialogs
@@ -21,9 +23,27 @@ namespace VectorDraw.Professional.Dialogs
                 using (ColorDialog dlg = new ColorDialog { Color = sample.BackColor })
                     if (dlg.ShowDialog(this) == DialogResult.OK) sample.BackColor = dlg.Color;
             };
-            ok.Click += (s, e) => color.FromSystemColor(sample.BackColor);
+            ok.Click += (s, e) =>
+            {
+                // a colour on a palette keeps a palette index: its own when unchanged, else the nearest entry's
+                if (color.Palette == null) color.FromSystemColor(sample.BackColor);
+                else if (sample.BackColor.ToArgb() != color.SystemColor.ToArgb() || color.ColorIndex < 0) color.ColorIndex = Nearest(color.Palette, sample.BackColor);
+            };
             Controls.AddRange(new System.Windows.Forms.Control[] { pick, ok, cancel, sample });
             AcceptButton = ok; CancelButton = cancel;
+        }
+
+        private static short Nearest(vdPalette palette, Color c)
+        {
+            short best = 0;
+            int bestDistance = int.MaxValue;
+            for (short i = 0; i < palette.Count; i++)
+            {
+                Color p = palette[i].SystemColor;
+                int d = (p.R - c.R) * (p.R - c.R) + (p.G - c.G) * (p.G - c.G) + (p.B - c.B) * (p.B - c.B);
+                if (d < bestDistance) { bestDistance = d; best = i; }
+            }
+            return best;
         }
     }
 }

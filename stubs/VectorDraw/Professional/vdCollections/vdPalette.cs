@@ -25,7 +25,8 @@ namespace VectorDraw.Professional.vdCollections
                     double h = ((i - 10) / 10) * 15.0, v = ((i % 10) < 5) ? 1.0 : 0.6;
                     c = FromHue(h, v);
                 }
-                m_Colors[i] = new vdColor(c);
+                m_Colors[i] = new vdColor(c) { Palette = this };
+                m_Colors[i].ColorIndex = (short)i;
             }
         }
 

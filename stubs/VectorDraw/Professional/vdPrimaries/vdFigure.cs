@@ -19,7 +19,10 @@ namespace VectorDraw.Professional.vdPrimaries
         public vdHandle Handle { get; set; }
         public VisibilityEnum visibility { get; set; }
         public vdLayer Layer { get; set; }
-        public vdColor PenColor { get; set; } = new vdColor();
+        private vdColor m_PenColor = new vdColor();
+
+        /// <summary>The figure's own colour: setting it takes a copy, so a palette entry is never changed through it.</summary>
+        public vdColor PenColor { get { return m_PenColor; } set { m_PenColor = value == null ? null : value.Copy(); } }
         public bool HighLight { get; set; }
         public TransparencyMethodEnum TransparencyMethod { get; set; }
         public vdXProperties XProperties { get; set; } = new vdXProperties();
