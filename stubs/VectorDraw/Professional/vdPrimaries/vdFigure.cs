@@ -51,7 +51,7 @@ namespace VectorDraw.Professional.vdPrimaries
             vdFigure c = (vdFigure)MemberwiseClone();
             c.Handle = null;
             c.Document = doc;
-            c.PenColor = PenColor == null ? null : PenColor.Copy();
+            c.PenColor = PenColor;
             c.XProperties = XProperties == null ? null : XProperties.Copy();
             if (doc != null && Layer != null && doc != Document)
                 c.Layer = doc.Layers.FindName(Layer.Name) ?? doc.Layers.CopyOf(Layer);
