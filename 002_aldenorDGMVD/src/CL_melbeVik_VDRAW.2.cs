@@ -62,6 +62,8 @@ namespace aldenor.DGM_VD
             int nDkIndexOffset = -1;
             bool bDirectionChanged = false;
             bool bPointSkipped = false;
+            // The last cross-section built, as measured: its outer points later take the surface height in the buffer.
+            Point3D[] vclGemessen = { new Point3D(m_vclDynDGM_Pkt_Li[m_nDynDGM_Start]), new Point3D(m_vclDynDGM_Pkt_Mi[m_nDynDGM_Start]), new Point3D(m_vclDynDGM_Pkt_Re[m_nDynDGM_Start]) };
             // The global rounding tolerance is tightened so points only a few centimetres apart
             // stay distinct. It is restored on every exit (finally).
             double dRoundoffSave = CLgtcTG.georoundoff;
@@ -192,6 +194,7 @@ namespace aldenor.DGM_VD
                             InterpolPktHoehe(m_vclDynDGM_Pkt_Re[i], ref nDkIndexOffset);
                         }
 
+                        vclGemessen = new[] { new Point3D(m_vclDynDGM_Pkt_Li[i]), new Point3D(m_vclDynDGM_Pkt_Mi[i]), new Point3D(m_vclDynDGM_Pkt_Re[i]) };
                         // The cut point sits 0.05 from Li toward Mi, with its height interpolated
                         // on the Li–Mi line. It forms the left inner border and break line.
                         dRichtungswinkel = m_vclDynDGM_Pkt_Li[i].Richtungswinkel(m_vclDynDGM_Pkt_Mi[i]);
@@ -281,10 +284,9 @@ namespace aldenor.DGM_VD
                             PunktUnterhalbVomDGM(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End], ref dHoeheTestpunkt) ||
                             PunktUnterhalbVomDGM(m_vclDynDGM_Pkt_Re[m_nDynDGM_End], ref dHoeheTestpunkt))
                         {
-                            // The new triple is inserted as copies, so offsetting it leaves the
-                            // last point unchanged; the last point stays the one the next sequence
-                            // starts at.
-                            m_nDynDGM_Anschluss = m_nDynDGM_End;
+                            // The next sequence starts at the last point as measured, not at the
+                            // new triple inserted after it.
+                            m_vclDynDGM_Anschluss = vclGemessen;
                             m_vclDynDGM_Pkt_Li.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Li[m_nDynDGM_End]));
                             m_vclDynDGM_Pkt_Mi.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End]));
                             m_vclDynDGM_Pkt_Re.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Re[m_nDynDGM_End]));
@@ -310,7 +312,7 @@ namespace aldenor.DGM_VD
                 }
             }
             // A regular end hands its last measured cross-section on as the start of the next sequence.
-            if (!bDirectionChanged && m_nDynDGM_Anschluss < 0) m_nDynDGM_Anschluss = m_nDynDGM_End;
+            if (!bDirectionChanged && m_vclDynDGM_Anschluss == null) m_vclDynDGM_Anschluss = vclGemessen;
 
             if (clNewDgm.Dreiecke.Count > 0)
             {
@@ -641,7 +643,7 @@ namespace aldenor.DGM_VD
             if (m_nDynDGM_Status == 2)
             {
                 // append sequence to polygon
-                m_nDynDGM_Anschluss = -1;
+                m_vclDynDGM_Anschluss = null;
                 try
                 {
                     bool bOK = DynDGM_InsertSequence_V4(bDrawTempDGM, clGridNet);
@@ -655,12 +657,12 @@ namespace aldenor.DGM_VD
                 }
 
                 // clear temporary arrays for next processing cycle; after a regular end the last
-                // cross-section stays as the first of the next sequence, so that the sequences join
-                foreach (List<Point3D> vclPkt in new[] { m_vclDynDGM_Pkt_Li, m_vclDynDGM_Pkt_Mi, m_vclDynDGM_Pkt_Re })
+                // cross-section, as measured, is the first of the next sequence, so that the sequences join
+                List<Point3D>[] vvclPkt = { m_vclDynDGM_Pkt_Li, m_vclDynDGM_Pkt_Mi, m_vclDynDGM_Pkt_Re };
+                for (int n = 0; n < vvclPkt.Length; n++)
                 {
-                    Point3D clAnschluss = m_nDynDGM_Anschluss >= 0 ? vclPkt[m_nDynDGM_Anschluss] : null;
-                    vclPkt.RemoveRange(0, m_nDynDGM_End + 1);
-                    if (clAnschluss != null) vclPkt.Insert(0, clAnschluss);
+                    vvclPkt[n].RemoveRange(0, m_nDynDGM_End + 1);
+                    if (m_vclDynDGM_Anschluss != null) vvclPkt[n].Insert(0, m_vclDynDGM_Anschluss[n]);
                 }
                 m_nDynDGM_Status = 0;
                 m_nDynDGM_Start = -1;

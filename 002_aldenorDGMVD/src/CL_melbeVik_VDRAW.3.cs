@@ -300,9 +300,9 @@ namespace aldenor.DGM_VD
         internal int m_nDynDGM_CountPoints = 0;
         // Gesamtrichtung der Sequenz (gon) von der Mitte des Anfangs zur Mitte des letzten Punktes.
         internal double m_dDynDGM_GlobalDirection = 0;
-        // Pufferindex des letzten gemessenen Querschnitts einer regulär beendeten Sequenz (-1: keiner);
+        // Letzter Querschnitt (Li, Mi, Re) einer regulär beendeten Sequenz, wie gemessen (null: keiner);
         // mit ihm beginnt die nächste Sequenz, damit aufeinanderfolgende Sequenzen anschließen.
-        internal int m_nDynDGM_Anschluss = -1;
+        internal aldenor.GEO.Point3D[] m_vclDynDGM_Anschluss = null;
         // Eine Sequenz wird spätestens nach so vielen Punkten eingefügt.
         internal const int DynDGM_MaxPunkteSequenz = 10;
 
