@@ -945,12 +945,12 @@ namespace talreLia
             }
             // The rectangle covers the terrain model's R/H extent. Intersecting the extended line
             // with it stretches the cut across the whole model.
-            vdRect clVdRect = new vdRect(m_vdDocument, new gPoint((clMelbeVik_VD_Akt).R_min, (clMelbeVik_VD_Akt).H_min, 0), (clMelbeVik_VD_Akt).R_max - (clMelbeVik_VD_Akt).R_min, (clMelbeVik_VD_Akt).H_max - (clMelbeVik_VD_Akt).H_min, 0);
+            vdRect clVdRect = (clMelbeVik_VD_Akt) == null ? null : new vdRect(m_vdDocument, new gPoint((clMelbeVik_VD_Akt).R_min, (clMelbeVik_VD_Akt).H_min, 0), (clMelbeVik_VD_Akt).R_max - (clMelbeVik_VD_Akt).R_min, (clMelbeVik_VD_Akt).H_max - (clMelbeVik_VD_Akt).H_min, 0);
             vdLine clVdLine = new vdLine(m_vdDocument, CL_aldenorVDRAW.New_gPoint(clPoint1), CL_aldenorVDRAW.New_gPoint(clPoint2));
             gPoints vdPoints = new gPoints();
             // VdIntExtendThis treats the line as infinite, so the intersection points can lie
             // beyond clPoint1 and clPoint2.
-            clVdLine.IntersectWith(clVdRect, VdConstInters.VdIntExtendThis, vdPoints);
+            if (clVdRect != null) clVdLine.IntersectWith(clVdRect, VdConstInters.VdIntExtendThis, vdPoints);
             PolyLine3D clPolyLine3DGrenze = new PolyLine3D();
             // Use the rectangle crossings only when there are exactly two of them. Otherwise, for
             // example when the line misses the model, the cut stays between the given points.
@@ -1572,7 +1572,7 @@ namespace talreLia
                     {
                         dMaxAbsViewY *= this.m_dRangeAutoZoom;
                         dMaxView *= ((double)m_vdDocument.ActiveLayOut.DisplayHeight / (double)m_vdDocument.ActiveLayOut.DisplayWidth);
-                        dMaxView -= m_vdDocument.ActiveLayOut.ViewSize - dMaxAbsViewY;
+                        dMaxView -= dRange - dMaxAbsViewY;
                     }
 
                     // Recentre only when the reference point leaves the band, so small movements
