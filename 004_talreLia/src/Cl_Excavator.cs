@@ -2638,7 +2638,7 @@ namespace talreLia
             {
                 m_vdEnts_Loeffel1.EraseAll();
                 m_vdEnts_Loeffel1.RemoveAll();
-                if (m_clLoeffel.Dimensions.IsTilting || ((m_vdEnts_Loeffel0 != null) && (m_vdEnts_Loeffel0.Count > 0)))
+                if ((m_vdEnts_Loeffel0 != null) && (m_clLoeffel.Dimensions.IsTilting || (m_vdEnts_Loeffel0.Count > 0)))
                 {
                     m_vdEnts_Loeffel0.EraseAll();
                     m_vdEnts_Loeffel0.RemoveAll();
