@@ -311,10 +311,10 @@ namespace talreLia
                 VectorDraw.Geometry.gPoint clRover = new VectorDraw.Geometry.gPoint (m_clAktBase_Position.X, m_clAktBase_Position.Y, m_clAktBase_Position.Z);
                 VectorDraw.Geometry.gPoint clTransformElement = m_vdDocument.ActiveLayOut.World2ViewMatrix.Transform(clRover);
 
-                // Distances are taken between the view centre and the working point, both in world
+                // Distances are taken between the view centre and the working point, both in view
                 // X/Y.
-                double dDX_View_Akt = Math.Abs ( m_vdDocument.ActiveLayOut.ViewCenter.x - m_clAktBase_Position.X );
-                double dDY_View_Akt = Math.Abs ( m_vdDocument.ActiveLayOut.ViewCenter.y - m_clAktBase_Position.Y );
+                double dDX_View_Akt = Math.Abs ( m_vdDocument.ActiveLayOut.ViewCenter.x - clTransformElement.x );
+                double dDY_View_Akt = Math.Abs ( m_vdDocument.ActiveLayOut.ViewCenter.y - clTransformElement.y );
 
                 // Die halbe Ansicht in view...
                 double dHalbeAnsicht = m_vdDocument.ActiveLayOut.ViewSize * 0.5;
@@ -413,8 +413,9 @@ namespace talreLia
                 aldenor.GEO.Point3D clAkt = new aldenor.GEO.Point3D (m_clAktBase_Position );
 
                 // Der Winkel für die Richtung...
-                VectorDraw.Geometry.Vector clXDir = new VectorDraw.Geometry.Vector ( aldenor.GEO.aldenorGeo.Grad2Rad ( 90.0 - dParRotation ) );
-                VectorDraw.Geometry.Vector clYDir = new VectorDraw.Geometry.Vector ( aldenor.GEO.aldenorGeo.Grad2Rad ( 180.0 - dParRotation ) );
+                double dRotRad = aldenor.GEO.aldenorGeo.Angle2Rad ( dParRotation, UnitAngles );
+                VectorDraw.Geometry.Vector clXDir = new VectorDraw.Geometry.Vector ( Math.PI * 0.5 - dRotRad );
+                VectorDraw.Geometry.Vector clYDir = new VectorDraw.Geometry.Vector ( Math.PI - dRotRad );
                 m_vdDocument.ActiveLayOut.World2ViewMatrix.Xdir = clXDir;
                 m_vdDocument.ActiveLayOut.World2ViewMatrix.Ydir = clYDir;
 
@@ -423,7 +424,7 @@ namespace talreLia
                 double dHeight = m_vdDocument.ViewSize; // ViewSize = Vertical size -> Height...
 
                 // Nach unten verschieben in Meter...
-                clAkt.AddOffset2D_RiWklGon ( (90.0 - dParRotation) / 180.0 * 200, // Die Rotation in gon...
+                clAkt.AddOffset2D_RiWklGon ( (Math.PI * 0.5 - dRotRad) / Math.PI * 200, // Die Rotation in gon...
                                              dHeight * 0.5 );
 
                 VectorDraw.Geometry.gPoint pParam = new VectorDraw.Geometry.gPoint (clAkt.X, clAkt.Y, clAkt.Z );
