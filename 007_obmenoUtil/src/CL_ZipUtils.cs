@@ -33,7 +33,8 @@ namespace obmeno.Util
             // C:\data\in\a.txt into in\a.txt.
             int TrimLength = (Directory.GetParent(inputFolderPath)).ToString().Length;
             //find number of chars to remove     //from orginal file path
-            TrimLength += 1; //remove '\'
+            if (!Directory.GetParent(inputFolderPath).ToString().EndsWith(Path.DirectorySeparatorChar.ToString()))
+                TrimLength += 1; //remove '\'
             FileStream ostream;
             byte[] obuffer;
             ZipOutputStream oZipStream = new ZipOutputStream(File.Create(outputPathAndFile)); // create zip stream
