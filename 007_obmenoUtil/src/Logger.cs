@@ -214,9 +214,9 @@ namespace obmeno.Util
             {
             }
 
-            // The new file name is computed but its result is not stored, so the log path stays
-            // the same.
-            UpdateFileName();
+            // The new file name is computed and stored, so the next write opens a new log file.
+            fileNameLogFile = Path.ChangeExtension(UpdateFileName(), ".log");
+            Directory.CreateDirectory(Path.GetDirectoryName(fileNameLogFile));
         }
 
         static private string UpdateFileName()
