@@ -4,11 +4,16 @@ using System.Windows.Media;
 using System.Drawing;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
+using System.Runtime.InteropServices;
 
 namespace obmeno.WPF
 {
     public static class Util
     {
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// Hàm chuyển từ Drawing.Image sang ImageSource để binding với Img Control
         /// </summary>
@@ -16,10 +21,19 @@ namespace obmeno.WPF
         {
             // Copies the source into a GDI+ bitmap, then asks GDI for an HBITMAP handle; the
             // result is wrapped by WPF from that handle.
-            Bitmap bmp = new Bitmap(Image);
-            IntPtr hBitmap = bmp.GetHbitmap();
-            ImageSource objImageSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-            return objImageSource;
+            using (Bitmap bmp = new Bitmap(Image))
+            {
+                IntPtr hBitmap = bmp.GetHbitmap();
+                try
+                {
+                    ImageSource objImageSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    return objImageSource;
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
+            }
         }
     }
 }
