@@ -13,6 +13,7 @@ namespace Tests.obmeno
     public class LineTests : ObmenoTestDir
     {
         readonly vdDocument m_Doc = new vdDocument();
+        string m_csUserLayer;
 
         /// <summary>A line measured through the line manager, by default a 10 x 5 rectangle as an open line (length 25 m).</summary>
         CL_obmenoLine MeasureLine(string csDescription, params Point3D[] vclPoints)
@@ -21,6 +22,7 @@ namespace Tests.obmeno
             clSymbols.DefineStandard();
             CL_obmenoLineManager clManager = new CL_obmenoLineManager(new CL_obmenoPointManager());
             clManager.DescriptionText = csDescription;
+            clManager.Layername = m_csUserLayer;
             CL_obmenoPointSymbol clMesspunkt = new CL_obmenoPointSymbol("Mess", "PS_Mess.vdcl", 0.5, "OBMENO_Mess", null);
 
             clManager.StartLine(m_Doc, clSymbols.GetItem("SolidRed"));
@@ -62,6 +64,16 @@ namespace Tests.obmeno
             clLine.ChangeToArea(m_Doc);
 
             Assert.Equal(300.0, clLine.Area3D(new aldenor.DGM.CL_melbeVik_App()), 6);
+        }
+
+        [Fact]
+        public void Line_MeasuredOnTheUsersLayer_IsDrawnOnThatLayer()
+        {
+            m_csUserLayer = "Zaeune";
+            CL_obmenoLine clLine = MeasureLine("Zaun");
+
+            Assert.Equal("Zaeune", clLine.Attributes.Layername);
+            Assert.Equal("Zaeune", ((vdPolyline)m_Doc.FindFromHandle(clLine.Attributes.VdrawHandle, typeof(vdPolyline))).Layer.Name);
         }
 
         [Fact]

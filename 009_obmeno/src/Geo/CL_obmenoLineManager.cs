@@ -255,9 +255,9 @@ namespace obmeno.Geo
         if (this.m_obmenoCurrentLine.Polyline.Count == 2)
            {
            if (this.m_obmenoCurrentLineSymbol.Linetype != null)
-             this.m_vdHndlDigiPolyLine = aldenor.VDRAW.CL_aldenorVDRAW.CreatePolyline3D(this.m_clVdDocument, this.m_obmenoCurrentLine.Polyline, this.m_obmenoCurrentLineSymbol.Width, this.m_obmenoCurrentLineSymbol.Layername, this.m_obmenoCurrentLineSymbol.aldenorColor.SysColor, this.m_obmenoCurrentLineSymbol.Linetype,1.00, null);
+             this.m_vdHndlDigiPolyLine = aldenor.VDRAW.CL_aldenorVDRAW.CreatePolyline3D(this.m_clVdDocument, this.m_obmenoCurrentLine.Polyline, this.m_obmenoCurrentLineSymbol.Width, this.m_obmenoCurrentLine.Attributes.Layername, this.m_obmenoCurrentLineSymbol.aldenorColor.SysColor, this.m_obmenoCurrentLineSymbol.Linetype,1.00, null);
              else
-             this.m_vdHndlDigiPolyLine = aldenor.VDRAW.CL_aldenorVDRAW.CreatePolyline3D(this.m_clVdDocument, this.m_obmenoCurrentLine.Polyline, this.m_obmenoCurrentLineSymbol.Width, this.m_obmenoCurrentLineSymbol.Layername, this.m_obmenoCurrentLineSymbol.aldenorColor.SysColor, null);
+             this.m_vdHndlDigiPolyLine = aldenor.VDRAW.CL_aldenorVDRAW.CreatePolyline3D(this.m_clVdDocument, this.m_obmenoCurrentLine.Polyline, this.m_obmenoCurrentLineSymbol.Width, this.m_obmenoCurrentLine.Attributes.Layername, this.m_obmenoCurrentLineSymbol.aldenorColor.SysColor, null);
            } // if (this.m_obmenoCurrentLine.Polyline.Count == 2)
         else
           {
@@ -563,9 +563,9 @@ namespace obmeno.Geo
         aldenor.VDRAW.CL_aldenorXData clXData = new aldenor.VDRAW.CL_aldenorXData(csApplicationName, csTheme, 210); // mit Standard und PlineObjektType füllen
         VectorDraw.Professional.vdObjects.vdHandle clHandle = null;
         if (this.m_obmenoCurrentLineSymbol.Linetype != null)
-          clHandle = aldenor.VDRAW.CL_aldenorVDRAW.CreatePolyline3D(this.m_clVdDocument, clPolyline, this.m_obmenoCurrentLineSymbol.Width, this.m_obmenoCurrentLineSymbol.Layername, this.m_obmenoCurrentLineSymbol.aldenorColor.SysColor, this.m_obmenoCurrentLineSymbol.Linetype,1.00, clXData);
+          clHandle = aldenor.VDRAW.CL_aldenorVDRAW.CreatePolyline3D(this.m_clVdDocument, clPolyline, this.m_obmenoCurrentLineSymbol.Width, this.m_obmenoCurrentLine.Attributes.Layername, this.m_obmenoCurrentLineSymbol.aldenorColor.SysColor, this.m_obmenoCurrentLineSymbol.Linetype,1.00, clXData);
           else
-          clHandle = aldenor.VDRAW.CL_aldenorVDRAW.CreatePolyline3D(this.m_clVdDocument, clPolyline, this.m_obmenoCurrentLineSymbol.Width, this.m_obmenoCurrentLineSymbol.Layername, this.m_obmenoCurrentLineSymbol.aldenorColor.SysColor, clXData);
+          clHandle = aldenor.VDRAW.CL_aldenorVDRAW.CreatePolyline3D(this.m_clVdDocument, clPolyline, this.m_obmenoCurrentLineSymbol.Width, this.m_obmenoCurrentLine.Attributes.Layername, this.m_obmenoCurrentLineSymbol.aldenorColor.SysColor, clXData);
         this.m_obmenoCurrentLine.Polyline = clPolyline;
         this.m_obmenoCurrentLine.Attributes.m_VdHandle = clHandle;
 
