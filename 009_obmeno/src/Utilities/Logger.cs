@@ -27,13 +27,15 @@ namespace obmeno.Utilities
 
 
             int KW = ci.Calendar.GetWeekOfYear(DateTime.Now, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
-            // Keeps the current week and the three before it. Near the new year the result wraps:
-            // for KW 2, KW_old is -1, which becomes 53 - (-1) = 54, so every numbered folder is
-            // removed.
+            // Keeps the current week and the three before it. Near the new year the cutoff wraps
+            // into the previous year's week numbers, and only folders between the current week
+            // and that cutoff are removed.
             int KW_old = KW - 3;
+            bool wrapped = false;
             if (KW_old < 1)
             {
-                KW_old = 53 - KW_old;
+                KW_old = 53 + KW_old;
+                wrapped = true;
             }
             
             //Log Ordner anlegen 
@@ -55,7 +57,7 @@ namespace obmeno.Utilities
                     int.TryParse(s, out e);
 
                     // alte Datein löschen
-                    if (e <= KW_old)
+                    if (wrapped ? (e > KW && e <= KW_old) : e <= KW_old)
                     {
                         string delFile = Path.Combine(@"C:\obmeno-pilot-data", exeName, "Log", e.ToString());
                         if (Directory.Exists(delFile))
