@@ -108,6 +108,7 @@ namespace Tests.obmeno
 
         [Theory]
         [InlineData("1001 1.0 2.0 3.0 Gully\nkaputt 1.0\n1003 1.0 2.0 3.0 Gully\n", obmenoResult.ErrorFileFormat, 1)]
+        [InlineData("1001 1.0 2.0 3.0 Gully\n1002 1.0 zwei 3.0 Gully\n", obmenoResult.ErrorFileFormat, 1)]
         [InlineData("1001 1.0 2.0 3.0 Gully\n1002 1.0 2.0 3.0 RingRed\n", obmenoResult.PointSymbolNotFound, 1)]
         public void LoadKooFileIntoDrawing_StopsAtBadLineOrMissingSymbol(string csText, obmenoResult eExpected, int nInserted)
         {

@@ -193,7 +193,9 @@ namespace obmeno.VD_Tools
 
       if (eStatus != StatusCode.Success) return false;
 
-      return CheckPickedItemAsValidPointOrPolyLine(clVdDocument, clVdHndlFigure, out clPoint, out clPolyline, bIsPoint);
+      bool bValid = CheckPickedItemAsValidPointOrPolyLine(clVdDocument, clVdHndlFigure, out clPoint, out clPolyline, bIsPoint);
+      bIsPoint = bIsPoint || clPoint != null;
+      return bValid;
     }
 
     public static bool PickPointOrPolyLine_Org(vdDocument clVdDocument, ref vdHandle clVdHndlFigure, out Point3D clPoint, out PolyLine3D clPolyline, out bool bIsPoint)
@@ -309,7 +311,7 @@ namespace obmeno.VD_Tools
 
         // Der nächstgelegene Polygon-Knoten soll der Mittelpunkt des Winkels sein, der die Lage links oder rechts vom Polygon-Abschnitt bestimmt
         if (iEckNr > clPolyPkt.Count - 3) iEckNr = clPolyPkt.Count - 3;
-        else if (iEckNr > 1) iEckNr--;
+        else if (iEckNr > 0) iEckNr--;
 
         // The point counts as left when its angle at vertex iEckNr + 1 is smaller than the
         // polygon's own break angle at that vertex.
@@ -346,7 +348,7 @@ namespace obmeno.VD_Tools
       // original side.
       clParameter.m_bDoLinksVomPolygon = !clParameter.m_bDoLinksVomPolygon;
 
-      vdHandle pclHndl = CreatePoly3DOffset(clVdDocument, clParameter, out clPltPoly);
+      vdHandle pclHndl = CreatePoly3DOffset(clVdDocument, clParameter, out clPltPoly, clXData);
 
       return pclHndl;
     }
@@ -706,19 +708,22 @@ namespace obmeno.VD_Tools
 
         csPointNo = asWords[0];
 
-        // A coordinate that does not parse keeps its previous value and gives no error.
+        // A coordinate that does not parse gives a file format error.
         if (double.TryParse(asWords[1], global::System.Globalization.NumberStyles.Number, TheFormatProvider, out dVal))
         {
           clPoint.X = dVal;
         }
+        else return obmenoResult.ErrorFileFormat;
 
         if (double.TryParse(asWords[2], global::System.Globalization.NumberStyles.Number, TheFormatProvider, out dVal))
         {
           clPoint.Y = dVal;
         }
+        else return obmenoResult.ErrorFileFormat;
 
         if (double.TryParse(asWords[3], global::System.Globalization.NumberStyles.Number, TheFormatProvider, out dVal))
           clPoint.Z = dVal;
+        else return obmenoResult.ErrorFileFormat;
 
         // Schritt 2: Symbol für Punkt besorgen ----------------------
         if (asWords.Length > 4) csKzSymbol = asWords[4];
