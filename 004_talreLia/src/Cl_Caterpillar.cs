@@ -986,7 +986,7 @@ namespace talreLia
                             {
                                 dWorkSizeY *= m_dRangeAutoZoom;
                                 dWorkSizeX *= (double)m_vdDocument.ActiveLayOut.DisplayHeight / m_vdDocument.ActiveLayOut.DisplayWidth;
-                                dWorkSizeX -= m_vdDocument.ActiveLayOut.ViewSize - dWorkSizeY;
+                                dWorkSizeX -= dWorkSize - dWorkSizeY;
                             }
                             // X is compared with the Y work size and Y with the X work size. The
                             // view is re-centred on the reference point only when one of the
@@ -1051,7 +1051,7 @@ namespace talreLia
                             {
                                 dWorkSizeY *= m_dRangeAutoZoom;
                                 dWorkSizeX *= (double)m_vdDocument.ActiveLayOut.DisplayHeight / m_vdDocument.ActiveLayOut.DisplayWidth;
-                                dWorkSizeX -= m_vdDocument.ActiveLayOut.ViewSize - dWorkSizeY;
+                                dWorkSizeX -= dWorkSize - dWorkSizeY;
                             }
                             // If the reference point drifts out of the usable window, the forward
                             // offset moves by 2 units in the opposite direction on each call. The

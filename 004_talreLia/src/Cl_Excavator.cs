@@ -2737,7 +2737,7 @@ namespace talreLia
                     {
                         dDeltaY *= m_dRangeAutoZoom;
                         dDeltaX *= (double)m_vdDocument.ActiveLayOut.DisplayHeight / (double)m_vdDocument.ActiveLayOut.DisplayWidth;
-                        dDeltaX -= m_vdDocument.ActiveLayOut.ViewSize - dDeltaY;
+                        dDeltaX -= dViewSizeHalf - dDeltaY;
                     }
                     if ((dX > dDeltaY) || (dY > dDeltaX))
                     {
@@ -2788,7 +2788,7 @@ namespace talreLia
                     {
                         dDeltaY *= m_dRangeAutoZoom;
                         dDeltaX *= (double)m_vdDocument.ActiveLayOut.DisplayHeight / (double)m_vdDocument.ActiveLayOut.DisplayWidth;
-                        dDeltaX -= m_vdDocument.ActiveLayOut.ViewSize - dDeltaY;
+                        dDeltaX -= dViewSizeHalf - dDeltaY;
                     }
 
                     if (Math.Abs(dY) > dDeltaX)

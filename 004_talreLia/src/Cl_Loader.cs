@@ -1191,7 +1191,7 @@ namespace talreLia
           {
             dRangeHW *= m_dRangeAutoZoom;
             dRangeHH *= (double)m_vdDocument.ActiveLayOut.DisplayHeight / (double)m_vdDocument.ActiveLayOut.DisplayWidth;
-            dRangeHH -= (m_vdDocument.ActiveLayOut.ViewSize - dRangeHW);
+            dRangeHH -= (dSizeH - dRangeHW);
           }
 
           if (dX > dRangeHW || dY > dRangeHH)
@@ -1258,7 +1258,7 @@ namespace talreLia
             {
               dRangeHW *= m_dRangeAutoZoom;
               dRangeHH *= (double)m_vdDocument.ActiveLayOut.DisplayHeight / (double)m_vdDocument.ActiveLayOut.DisplayWidth;
-              dRangeHH -= (m_vdDocument.ActiveLayOut.ViewSize - dRangeHW);
+              dRangeHH -= (dSizeH - dRangeHW);
             }
 
             // When the projected rod end leaves the vertical range, the offset is moved by 2 m

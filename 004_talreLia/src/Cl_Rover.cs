@@ -337,7 +337,7 @@ namespace talreLia
                 {
                     dDY_DetektorCenter *= m_dRangeAutoZoom; 
                     dDX_DetektorCenter *= (  (double)m_vdDocument.ActiveLayOut.DisplayHeight/ (double)m_vdDocument.ActiveLayOut.DisplayWidth);
-                    dDX_DetektorCenter -= m_vdDocument.ActiveLayOut.ViewSize - dDY_DetektorCenter;
+                    dDX_DetektorCenter -= dHalbeAnsicht - dDY_DetektorCenter;
                 }
 
                 // Jetzt Solange die Differenz größer als ein gewisser Differenz is, den Viewpoint verändern...
