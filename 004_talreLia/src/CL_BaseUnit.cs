@@ -1597,7 +1597,8 @@ namespace talreLia
                 Vector clNewVerticalVectorYLeft;
                 
                 // The view axes are turned so the machine heading points up on the screen.
-                // dParRotation is taken as degrees here, whatever UnitAngles is.
+                // dParRotation comes in UnitAngles and is turned into degrees here.
+                dParRotation = aldenorGeo.Rad2Angle(aldenorGeo.Angle2Rad(dParRotation, UnitAngles), eAldenorUnitAngle.Grad);
                 clNewVerticalVectorXLeft = new Vector(aldenorGeo.Grad2Rad(90d - dParRotation));
                 clNewVerticalVectorYLeft = new Vector(aldenorGeo.Grad2Rad(180d - dParRotation));
 

@@ -1009,6 +1009,7 @@ namespace talreLia
                         ClipViewOff();
 
                         Point3D Pnt = new Point3D(AktBasisPkt);
+                        dParRotation = aldenorGeo.Rad2Angle(aldenorGeo.Angle2Rad(dParRotation, UnitAngles), eAldenorUnitAngle.Grad);
 
                         // The view X axis is 90 degrees minus the heading and Y is 180 degrees
                         // minus the heading, so the top view turns with the machine and the

@@ -2752,6 +2752,7 @@ namespace talreLia
             {
                 ClipViewOff();
                 aldenor.GEO.Point3D HalfSizePoint = new aldenor.GEO.Point3D(AktBasisPkt_Drehkreuz);
+                dParRotation = aldenorGeo.Rad2Angle(aldenorGeo.Angle2Rad(dParRotation, UnitAngles), eAldenorUnitAngle.Grad);
                 // View axes for forward-top: X points along 90° − heading and Y along 180° −
                 // heading, which turns the travel direction upwards on screen.
                 VectorDraw.Geometry.Vector vFirst = new VectorDraw.Geometry.Vector(aldenor.GEO.aldenorGeo.Grad2Rad(90.0 - dParRotation)); // 90.0 -RotationsWinkel

@@ -1212,8 +1212,9 @@ namespace talreLia
           ClipViewOff();
 
           Point3D clTarget = new Point3D(AktBasisPkt_Drehkreuz);
-          // Degrees are used here regardless of UnitAngles. The view's X axis points along 90 -
-          // rotation, and its Y axis along 180 - rotation.
+          // The rotation is turned from UnitAngles into degrees. The view's X axis points along
+          // 90 - rotation, and its Y axis along 180 - rotation.
+          dParRotation = aldenorGeo.Rad2Angle(aldenorGeo.Angle2Rad(dParRotation, UnitAngles), eAldenorUnitAngle.Grad);
           VectorDraw.Geometry.Vector clRiVec = new VectorDraw.Geometry.Vector(aldenorGeo.Grad2Rad(90 - dParRotation)); // RiVec nach rechts-Norden
           VectorDraw.Geometry.Vector clRoVec = new VectorDraw.Geometry.Vector(aldenorGeo.Grad2Rad(180 - dParRotation)); // RoVec nach Norden oben 
           m_vdDocument.ActiveLayOut.World2ViewMatrix.Xdir = clRiVec;  //Rechtsvektor
