@@ -756,7 +756,7 @@ namespace obmeno.Geo
       aldenor.GEO.PolyLine3D clPolyline;
       Int32 nColorIndex=aldenor.VDRAW.CL_aldenorVDRAW.ColorArgbToIndex(clVdDocument, clLineSymbol.aldenorColor.Argb);
       clOffsetParameter.m_dPenWidth = clLineSymbol.Width;
-      clOffsetParameter.m_csLayer = clLineSymbol.Layername;
+      clOffsetParameter.m_csLayer = ActualLayername(clLineSymbol.Layername);
       clOffsetParameter.m_nColorIndex=nColorIndex;
 
       aldenor.VDRAW.CL_aldenorXData clXData = new aldenor.VDRAW.CL_aldenorXData(csApplicationName, csTheme, 220); // mit Standard und PlineObjektType füllen
