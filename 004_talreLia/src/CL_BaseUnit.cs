@@ -945,7 +945,7 @@ namespace talreLia
             }
             // The rectangle covers the terrain model's R/H extent. Intersecting the extended line
             // with it stretches the cut across the whole model.
-            vdRect clVdRect = (clMelbeVik_VD_Akt) == null ? null : new vdRect(m_vdDocument, new gPoint((clMelbeVik_VD_Akt).R_min, (clMelbeVik_VD_Akt).H_min, 0), (clMelbeVik_VD_Akt).R_max - (clMelbeVik_VD_Akt).R_min, (clMelbeVik_VD_Akt).H_max - (clMelbeVik_VD_Akt).H_min, 0);
+            vdRect clVdRect = clMelbeVik_VD_Akt == null ? null : new vdRect(m_vdDocument, new gPoint(clMelbeVik_VD_Akt.R_min, clMelbeVik_VD_Akt.H_min, 0), clMelbeVik_VD_Akt.R_max - clMelbeVik_VD_Akt.R_min, clMelbeVik_VD_Akt.H_max - clMelbeVik_VD_Akt.H_min, 0);
             vdLine clVdLine = new vdLine(m_vdDocument, CL_aldenorVDRAW.New_gPoint(clPoint1), CL_aldenorVDRAW.New_gPoint(clPoint2));
             gPoints vdPoints = new gPoints();
             // VdIntExtendThis treats the line as infinite, so the intersection points can lie
@@ -972,9 +972,9 @@ namespace talreLia
             // Jetzt soll der Schnitt durch das GeländeModell durghegführt werden
             m_vdHDL_PolyCutDgm = null;
             m_vdHDL_PolyCutDgmWithOffset = null;
-            if ((clMelbeVik_VD_Akt) != null)
+            if (clMelbeVik_VD_Akt != null)
             {
-                double dMaxHeight = (clMelbeVik_VD_Akt).Punkte.m_dZ_max + 10;
+                double dMaxHeight = clMelbeVik_VD_Akt.Punkte.m_dZ_max + 10;
 
 
                 // This value marks a height the terrain model could not supply. Extrema, drawing
@@ -988,8 +988,8 @@ namespace talreLia
                 clAldenorProfilePoly[0].m_dZinterpoliert = dHeightUnknown;
                 clAldenorProfilePoly[1].m_bOrgPkt = true;
                 clAldenorProfilePoly[1].m_dZinterpoliert = dHeightUnknown;
-                (clMelbeVik_VD_Akt).SchnittspurErweitern(clAldenorProfilePoly, false);
-                (clMelbeVik_VD_Akt).SchnittspurInterpolieren(clAldenorProfilePoly, dHeightUnknown);
+                clMelbeVik_VD_Akt.SchnittspurErweitern(clAldenorProfilePoly, false);
+                clMelbeVik_VD_Akt.SchnittspurInterpolieren(clAldenorProfilePoly, dHeightUnknown);
 
                 double dMinHeight = 0;
 
@@ -1123,17 +1123,17 @@ namespace talreLia
             {
                 // The profile through the terrain model is computed and drawn only while the
                 // DebugDrawSpurInterpoliert flag is set.
-                if (!m_bDebugDrawSpurInterpoliert || (m_clMelbeVik_VD_Akt) == null) return;
+                if (!m_bDebugDrawSpurInterpoliert || m_clMelbeVik_VD_Akt == null) return;
 
-                double dMaxHeight = (m_clMelbeVik_VD_Akt).Punkte.m_dZ_max + 10;
+                double dMaxHeight = m_clMelbeVik_VD_Akt.Punkte.m_dZ_max + 10;
                 double dHeightUnknown = 99999.999;
                 CL_aldenorProfilePoly clAldenorProfilePoly = new CL_aldenorProfilePoly(clPolyLine3DGrenze);
                 clAldenorProfilePoly[0].m_bOrgPkt = true;
                 clAldenorProfilePoly[0].m_dZinterpoliert = dHeightUnknown;
                 clAldenorProfilePoly[1].m_bOrgPkt = true;
                 clAldenorProfilePoly[1].m_dZinterpoliert = dHeightUnknown;
-                (m_clMelbeVik_VD_Akt).SchnittspurErweitern(clAldenorProfilePoly, false);
-                (m_clMelbeVik_VD_Akt).SchnittspurInterpolieren(clAldenorProfilePoly, dHeightUnknown);
+                m_clMelbeVik_VD_Akt.SchnittspurErweitern(clAldenorProfilePoly, false);
+                m_clMelbeVik_VD_Akt.SchnittspurInterpolieren(clAldenorProfilePoly, dHeightUnknown);
 
                 double dMinHeight = 0;
 
