@@ -26,7 +26,8 @@ namespace obmeno.Utilities
             // gives 8. "C:\data\proj\a.txt" then becomes entry "proj\a.txt", so the folder name
             // itself is the archive root.
             int TrimLength = (Directory.GetParent(inputFolderPath)).ToString().Length; // find number of chars to remove  from orginal file path
-            TrimLength += 1; //remove '\'
+            if (!Directory.GetParent(inputFolderPath).ToString().EndsWith(Path.DirectorySeparatorChar.ToString()))
+                TrimLength += 1; //remove '\'
             FileStream ostream;
             byte[] obuffer;
 
