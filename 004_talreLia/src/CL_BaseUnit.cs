@@ -636,14 +636,14 @@ namespace talreLia
         {
             // This is the same selection rule as LotPunkt2D_EX, but it starts from the 3D foot
             // point.
-            Point3D cl2DLotPoint = LotPunkt3D(clAktPunkt, clPolyline);
+            Point3D cl3DLotPoint = LotPunkt3D(clAktPunkt, clPolyline);
             Point3D clTotenWinkelTesrPunkt = clPolyline.PunktImTotenWinkel(clAktPunkt);
 
-            if (cl2DLotPoint != null)
+            if (cl3DLotPoint != null)
             {//Hat der 2D-Lotpunkt einen Wert
-                if (clTotenWinkelTesrPunkt != null && clTotenWinkelTesrPunkt.Distance2D(clAktPunkt) < cl2DLotPoint.Distance2D(clAktPunkt))
+                if (clTotenWinkelTesrPunkt != null && clTotenWinkelTesrPunkt.Distance2D(clAktPunkt) < cl3DLotPoint.Distance2D(clAktPunkt))
                     return clTotenWinkelTesrPunkt;//Punkt im Toten Winkel ist kürzer
-                return cl2DLotPoint; // 2DLotpunkt ist kürzer
+                return cl3DLotPoint; // 2DLotpunkt ist kürzer
             }
             else return clTotenWinkelTesrPunkt;
         }

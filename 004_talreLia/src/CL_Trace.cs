@@ -72,10 +72,10 @@ namespace talreLia
       {
         // A log over 1 MB becomes the backup, replacing any older backup, so at most two files
         // exist. The write below then starts a new log.
-        FileInfo length = new FileInfo(path);
+        FileInfo fileInfo = new FileInfo(path);
 
         // Prüfen der Dateigröße
-        if (length.Length > MAX_FILE_SIZE)
+        if (fileInfo.Length > MAX_FILE_SIZE)
         {
           // Wenn die Backup-Datei existiert, löschen wir diese vorher
           if (File.Exists(csDrive + BACKUP_FILENAME)) File.Delete(csDrive + BACKUP_FILENAME);

@@ -496,7 +496,7 @@ namespace talreLia
         {
             double dNormalizedAngle;
             double dAngle;
-            double dInclineX_RAD;
+            double dNeigungY_RAD;
             double dInclineX_DEG;
             double dAngleDEG;
 
@@ -529,7 +529,7 @@ namespace talreLia
             else
             {
                 dNormalizedAngle = 0.0;
-                dInclineX_RAD = aldenorGeo.Angle2Rad(dNeigungY, eUnitAngle);
+                dNeigungY_RAD = aldenorGeo.Angle2Rad(dNeigungY, eUnitAngle);
                 // The negative vertical offset in degrees is added to the reading so that the
                 // levelling direction becomes 0.
                 dInclineX_DEG = -aldenorGeo.Rad2Angle(m_dWinkelVerticalRad, eAldenorUnitAngle.DEG);
@@ -599,7 +599,7 @@ namespace talreLia
 
             Point3D clDeltaLocal = new Point3D();
             Point3D clDeltaInclined = new Point3D();
-            double dInclineX_RAD = aldenorGeo.Angle2Rad(dNeigungY, eUnitAngle);
+            double dNeigungY_RAD = aldenorGeo.Angle2Rad(dNeigungY, eUnitAngle);
             // The normalized angle comes back in eUnitAngle and is converted to radians for the
             // trigonometry.
             double dMeasuredAngleX_RAD = aldenorGeo.Angle2Rad(NormalizedAngle(dMeasuredAngleX, dNeigungY, eUnitAngle), eUnitAngle);
@@ -610,9 +610,9 @@ namespace talreLia
             double dDeltaZ = dLength * Math.Sin(dMeasuredAngleX_RAD);
             clDeltaInclined.Z += dDeltaZ;
             // Y wert berechen und zu DeltaInclined addieren
-            double dDeltaY = dDeltaZ * 2 * Math.Cos(dInclineX_RAD * 0.5) * Math.Sin(dInclineX_RAD * 0.5);
+            double dDeltaY = dDeltaZ * 2 * Math.Cos(dNeigungY_RAD * 0.5) * Math.Sin(dNeigungY_RAD * 0.5);
             // Z wird verändert
-            dDeltaZ = dDeltaZ * 2 * Math.Sin(dInclineX_RAD * 0.5) * Math.Sin(dInclineX_RAD * 0.5);
+            dDeltaZ = dDeltaZ * 2 * Math.Sin(dNeigungY_RAD * 0.5) * Math.Sin(dNeigungY_RAD * 0.5);
             // 2·cos(a/2)·sin(a/2) equals sin a and 2·sin²(a/2) equals 1-cos a. The net result is
             // therefore Y = -dz·sin a and Z = dz·cos a, a rotation of the vertical part by the
             // incline a.

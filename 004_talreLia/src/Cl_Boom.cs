@@ -255,27 +255,27 @@ namespace talreLia
                 if (!clBucket.m_clDimensions.m_bDistinctSensorX)
                 {
                     // GF is used as the shared triangle side for all the steps below.
-                    double dLength_KJ = clBucket.m_clDimensions.m_dLength_GF;
+                    double dLength_GF = clBucket.m_clDimensions.m_dLength_GF;
 
                     icount = 1;
                     double dRadBGK = CosinusSatz1(clBucket.m_clDimensions.m_dLength_GH,
                                                                 this.m_clDimensions.m_dLength_FH,
-                                                               dLength_KJ);
+                                                               dLength_GF);
 
                     icount = 2;
                     double dRadBGK2 = CosinusSatz1(this.m_clDimensions.m_dLength_DF,
                                                                this.m_clDimensions.m_dLength_DG,
-                                                               dLength_KJ);
+                                                               dLength_GF);
 
                     icount = 3;
                     double dRadBGK5 = aldenorGeo.Rad2Angle(CosinusSatz1(this.m_clDimensions.Length_DG,
-                                                 dLength_KJ,
+                                                 dLength_GF,
                                                  this.m_clDimensions.Length_DF),
                                                 eAldenorUnitAngle.eAldenorUnitAngle_DEG);
 
                     icount = 4;
                     double dRadDGH = aldenorGeo.Rad2Angle(CosinusSatz1(clBucket.m_clDimensions.m_dLength_GH,
-                                                dLength_KJ,
+                                                dLength_GF,
                                                 this.m_clDimensions.Length_FH),
                                                eAldenorUnitAngle.eAldenorUnitAngle_DEG);
 
@@ -387,12 +387,12 @@ namespace talreLia
             {
                 gPoint clDelta = new gPoint(clNewPoint.X - this.m_clLastPointPosition1.X, clNewPoint.Y - this.m_clLastPointPosition1.Y, clNewPoint.Z - this.m_clLastPointPosition1.Z);
                 this.m_clLastPointPosition1.Set(clNewPoint);
-                Matrix clZRotationMatrix = new Matrix();
-                clZRotationMatrix.IdentityMatrix();
-                clZRotationMatrix.Offset = clDelta;
+                Matrix clMoveMatrix = new Matrix();
+                clMoveMatrix.IdentityMatrix();
+                clMoveMatrix.Offset = clDelta;
 
                 vdPolyface clOldPoint = (vdPolyface)clVdDocument.FindFromHandle(m_vdHDL_PointPosition1, typeof(vdPolyface));
-                clOldPoint.Transformby(clZRotationMatrix);
+                clOldPoint.Transformby(clMoveMatrix);
                 clOldPoint.Update();
                 clOldPoint.Invalidate();
             }
@@ -423,12 +423,12 @@ namespace talreLia
             {
                 gPoint clDelta = new gPoint(clNewPoint.X - this.m_clLastPointPosition2.X, clNewPoint.Y - this.m_clLastPointPosition2.Y, clNewPoint.Z - this.m_clLastPointPosition2.Z);
                 this.m_clLastPointPosition2.Set(clNewPoint);
-                Matrix clZRotationMatrix = new Matrix();
-                clZRotationMatrix.IdentityMatrix();
-                clZRotationMatrix.Offset = clDelta;
+                Matrix clMoveMatrix = new Matrix();
+                clMoveMatrix.IdentityMatrix();
+                clMoveMatrix.Offset = clDelta;
 
                 vdPolyface clOldPoint = (vdPolyface)clVdDocument.FindFromHandle(m_vdHDL_PointPosition2, typeof(vdPolyface));
-                clOldPoint.Transformby(clZRotationMatrix);
+                clOldPoint.Transformby(clMoveMatrix);
                 clOldPoint.Update();
                 clOldPoint.Invalidate();
             }

@@ -1156,14 +1156,14 @@ namespace talreLia
         {
             // The base class handles the camera switch around the base point. The section is then
             // drawn again, so the cut stays visible after leaving the oblique view.
-            eView old_View = ChangeToView(_eNewView, AktBasisPkt, dRotation, clOldView, bDGM_On);
+            eView eViewResult = ChangeToView(_eNewView, AktBasisPkt, dRotation, clOldView, bDGM_On);
             // The forward offset is reset after every switch into Top_Forward, so the auto-zoom
             // correction starts again from zero.
             if (_eNewView == eView.Top_Forward) m_dTopForwardOffsetY = 0.0; 
             // damit der schnitt auch noch da i  (beim umschalten von der schrägsicht auf das normale 2D)
 			DrawSchnitt( dRotation,  _eNewView); 
 				
-            return old_View;
+            return eViewResult;
         }
 
         /// <summary>

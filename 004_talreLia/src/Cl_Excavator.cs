@@ -2772,8 +2772,8 @@ namespace talreLia
                 //Wenn der Bagger außerhalb ist, wird der Bildschirmausschnitt neu bestimmt.
                 if (m_bAutoZoomCenter)
                 {
-                    VectorDraw.Geometry.gPoint gpVdViewCenter2 = new VectorDraw.Geometry.gPoint(m_clLoeffel.ActualReferencePoint.X, m_clLoeffel.ActualReferencePoint.Y, m_clLoeffel.ActualReferencePoint.Z);
-                    VectorDraw.Geometry.gPoint vp = m_vdDocument.ActiveLayOut.World2ViewMatrix.Transform(gpVdViewCenter2);
+                    VectorDraw.Geometry.gPoint gpBucketRefPoint = new VectorDraw.Geometry.gPoint(m_clLoeffel.ActualReferencePoint.X, m_clLoeffel.ActualReferencePoint.Y, m_clLoeffel.ActualReferencePoint.Z);
+                    VectorDraw.Geometry.gPoint vp = m_vdDocument.ActiveLayOut.World2ViewMatrix.Transform(gpBucketRefPoint);
 
                     double dY = np.y - vp.y;
                     double dViewSizeHalf = m_vdDocument.ActiveLayOut.ViewSize / 2.0;
@@ -2845,8 +2845,8 @@ namespace talreLia
                     // centre gives the clip distances. Example: a midpoint 6 m ahead with front 1
                     // m and back 1 m clips at 7 m in front and -5 m behind.
                     aldenorGeo.Rotate(clBucketMidPoint, clCenterPoint, -dRotation);
-                    double dBucketMidY = clBucketMidPoint.X - clCenterPoint.X;
-                    ClipView(clCenterPoint, dRotation, dBucketMidY + m_dClipDistBucketFront, -(dBucketMidY - m_dClipDistBucketBack));
+                    double dBucketMidX = clBucketMidPoint.X - clCenterPoint.X;
+                    ClipView(clCenterPoint, dRotation, dBucketMidX + m_dClipDistBucketFront, -(dBucketMidX - m_dClipDistBucketBack));
                 }
                 else
                     ClipView(AktBasisPkt_Drehkreuz, dRotation, m_dClipDistLeft, m_dClipDistRight);

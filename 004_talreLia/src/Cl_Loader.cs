@@ -1121,9 +1121,9 @@ namespace talreLia
     /// </summary>
     public override void SetVisibilityOfSelectedFigure(eView eNewView)
     {
-      bool bIsTopView = eNewView == eView.Crosswise || eNewView == eView.Lengthwise ||
+      bool bIsSectionView = eNewView == eView.Crosswise || eNewView == eView.Lengthwise ||
                         eNewView == eView.Start_3D || eNewView == eView.Start_3D;
-      bool bDGM_Section = m_bDGM_On && bIsTopView;
+      bool bDGM_Section = m_bDGM_On && bIsSectionView;
       bool bD_Section_Offset = bDGM_Section && m_clOffsetParameter != null && !(m_clOffsetParameter.m_dVertDist == 0);
       base.SetVisibilityOfSelectedFigure(eNewView);
 
