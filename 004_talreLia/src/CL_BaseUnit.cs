@@ -568,17 +568,17 @@ namespace talreLia
             // Choose between the perpendicular foot and the point PunktImTotenWinkel returns by
             // horizontal distance to clAktPunkt.
             Point3D cl2DLotPoint = LotPunkt2D(clAktPunkt, clPolyline);//Lotpunkt 2D
-            Point3D clTotenWinkelTesrPunkt = clPolyline.PunktImTotenWinkel(clAktPunkt); //Punkt im Toten Winkel
+            Point3D clTotenWinkelTestPunkt = clPolyline.PunktImTotenWinkel(clAktPunkt); //Punkt im Toten Winkel
 
             if (cl2DLotPoint != null)
             {//Hat der 2D-Lotpunkt einen Wert
                 // The dead-angle point is used only when it is strictly closer. On a tie the foot
                 // point is returned. When both are null the result is null.
-                if (clTotenWinkelTesrPunkt != null && clTotenWinkelTesrPunkt.Distance2D(clAktPunkt) < cl2DLotPoint.Distance2D(clAktPunkt))
-                    return clTotenWinkelTesrPunkt;//Punkt im Toten Winkel ist kürzer
+                if (clTotenWinkelTestPunkt != null && clTotenWinkelTestPunkt.Distance2D(clAktPunkt) < cl2DLotPoint.Distance2D(clAktPunkt))
+                    return clTotenWinkelTestPunkt;//Punkt im Toten Winkel ist kürzer
                 return cl2DLotPoint; // 2DLotpunkt ist kürzer
             }
-            else return clTotenWinkelTesrPunkt;
+            else return clTotenWinkelTestPunkt;
         }
         /// <summary>
         /// Lotet einen 3-D-Punkt auf eine Polyline.
@@ -637,15 +637,15 @@ namespace talreLia
             // This is the same selection rule as LotPunkt2D_EX, but it starts from the 3D foot
             // point.
             Point3D cl3DLotPoint = LotPunkt3D(clAktPunkt, clPolyline);
-            Point3D clTotenWinkelTesrPunkt = clPolyline.PunktImTotenWinkel(clAktPunkt);
+            Point3D clTotenWinkelTestPunkt = clPolyline.PunktImTotenWinkel(clAktPunkt);
 
             if (cl3DLotPoint != null)
             {//Hat der 2D-Lotpunkt einen Wert
-                if (clTotenWinkelTesrPunkt != null && clTotenWinkelTesrPunkt.Distance2D(clAktPunkt) < cl3DLotPoint.Distance2D(clAktPunkt))
-                    return clTotenWinkelTesrPunkt;//Punkt im Toten Winkel ist kürzer
+                if (clTotenWinkelTestPunkt != null && clTotenWinkelTestPunkt.Distance2D(clAktPunkt) < cl3DLotPoint.Distance2D(clAktPunkt))
+                    return clTotenWinkelTestPunkt;//Punkt im Toten Winkel ist kürzer
                 return cl3DLotPoint; // 2DLotpunkt ist kürzer
             }
-            else return clTotenWinkelTesrPunkt;
+            else return clTotenWinkelTestPunkt;
         }
 
         internal void DeleteAllHatches(vdDocument vdDoc)
@@ -672,19 +672,19 @@ namespace talreLia
 
             // Each rotation method uses a temporary selection named "Rotation". It is emptied and
             // removed from the document at the end, so calls do not accumulate selections.
-            vdSelection vdSelcetedFigures = m_vdDocument.Selections.Add("Rotation");
+            vdSelection vdSelectedFigures = m_vdDocument.Selections.Add("Rotation");
 
             gPoints vdPoints = new gPoints(4);
 
             Matrix vdViewMat = m_vdDocument.ActiveLayOut.World2UserMatrix;
 
-            vdSelcetedFigures.RemoveAll();
+            vdSelectedFigures.RemoveAll();
 
             foreach (vdFigure vdEntity in Entities)
             {
                 // Nochecking adds each entity without duplicate checks. Update is called before
                 // the rotation so each entity's geometry is current.
-                vdSelcetedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
+                vdSelectedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
                 vdEntity.Update();
                 vdEntity.Invalidate();
             }
@@ -699,11 +699,11 @@ namespace talreLia
             
             // The "2P" mode rotates about the axis through the two points in vdPoints by
             // dRotation.
-            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelcetedFigures, vdPoints, dRotation);
+            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelectedFigures, vdPoints, dRotation);
 
             vdPoints.RemoveAll();
-            vdSelcetedFigures.RemoveAll();
-            m_vdDocument.Selections.RemoveItem(vdSelcetedFigures);
+            vdSelectedFigures.RemoveAll();
+            m_vdDocument.Selections.RemoveItem(vdSelectedFigures);
             vdPoints = null;
             vdViewMat = null;
         }
@@ -711,16 +711,16 @@ namespace talreLia
         {
             if (Entities == null || Entities.Count == 0) return;
 
-            vdSelection vdSelcetedFigures = m_vdDocument.Selections.Add("Rotation");
+            vdSelection vdSelectedFigures = m_vdDocument.Selections.Add("Rotation");
 
             gPoints vdPoints = new gPoints(4);
 
             Matrix vdViewMat = m_vdDocument.ActiveLayOut.World2UserMatrix;
-            vdSelcetedFigures.RemoveAll();
+            vdSelectedFigures.RemoveAll();
 
             foreach (vdFigure vdEntity in Entities)
             {
-                vdSelcetedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
+                vdSelectedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
                 vdEntity.Update();
                 vdEntity.Invalidate();
             }
@@ -731,11 +731,11 @@ namespace talreLia
             vdPoints.Add(vdViewMat.Transform(clRotationPoint.X, clRotationPoint.Y + 10, clRotationPoint.Z));
             vdPoints.Add(vdViewMat.Transform(clRotationPoint.X, clRotationPoint.Y - 10, clRotationPoint.Z));
 
-            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelcetedFigures, vdPoints, dRotation);
+            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelectedFigures, vdPoints, dRotation);
 
             vdPoints.RemoveAll();
-            vdSelcetedFigures.RemoveAll();
-            m_vdDocument.Selections.RemoveItem(vdSelcetedFigures);
+            vdSelectedFigures.RemoveAll();
+            m_vdDocument.Selections.RemoveItem(vdSelectedFigures);
             vdPoints = null;
             vdViewMat = null;
         }
@@ -743,17 +743,17 @@ namespace talreLia
         {
             if (Entities == null || Entities.Count == 0) return;
 
-            vdSelection vdSelcetedFigures = m_vdDocument.Selections.Add("Rotation");
+            vdSelection vdSelectedFigures = m_vdDocument.Selections.Add("Rotation");
 
             gPoints vdPoints = new gPoints(4);
 
             Matrix vdViewMat = m_vdDocument.ActiveLayOut.World2UserMatrix;
 
-            vdSelcetedFigures.RemoveAll();
+            vdSelectedFigures.RemoveAll();
 
             foreach (vdFigure vdEntity in Entities)
             {
-                vdSelcetedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
+                vdSelectedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
                 vdEntity.Update();
                 vdEntity.Invalidate();
             }
@@ -765,11 +765,11 @@ namespace talreLia
             vdPoints.Add(vdViewMat.Transform(clRotationPoint.X, clRotationPoint.Y, clRotationPoint.Z - 10));
             vdPoints.Add(vdViewMat.Transform(clRotationPoint.X, clRotationPoint.Y, clRotationPoint.Z + 10));
 
-            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelcetedFigures, vdPoints, dRotation);
+            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelectedFigures, vdPoints, dRotation);
 
             vdPoints.RemoveAll();
-            vdSelcetedFigures.RemoveAll();
-            m_vdDocument.Selections.RemoveItem(vdSelcetedFigures);
+            vdSelectedFigures.RemoveAll();
+            m_vdDocument.Selections.RemoveItem(vdSelectedFigures);
             vdPoints = null;
             vdViewMat = null;
         }
@@ -784,27 +784,27 @@ namespace talreLia
         {
             if (Entities == null || Entities.Count == 0) return;
 
-            vdSelection vdSelcetedFigures = m_vdDocument.Selections.Add("Rotation");
+            vdSelection vdSelectedFigures = m_vdDocument.Selections.Add("Rotation");
 
             gPoints vdPoints = new gPoints(4);
 
             Matrix vdViewMat = m_vdDocument.ActiveLayOut.World2UserMatrix;
 
-            vdSelcetedFigures.RemoveAll();
+            vdSelectedFigures.RemoveAll();
 
             foreach (vdFigure vdEntity in Entities)
             {
-                vdSelcetedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
+                vdSelectedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
                 vdEntity.Update();
                 vdEntity.Invalidate();
             }
 
             // dRotationUmZ is always converted as degrees, regardless of UnitAngles.
-            double dDreRancRad = aldenorGeo.Angle2Rad(dRotationUmZ, eAldenorUnitAngle.Grad); //Drehwert um AutoAchse in Rad
+            double dDrehwertRad = aldenorGeo.Angle2Rad(dRotationUmZ, eAldenorUnitAngle.Grad); //Drehwert um AutoAchse in Rad
             // The axis lies in the horizontal plane, turned dRotationUmZ counterclockwise from X.
             // For example, 90 degrees gives a difference of about (0, 10), an axis along Y.
-            double dcDiffX = 10d * Math.Cos(dDreRancRad); //Winkelneigung in X
-            double dcDiffY = 10d * Math.Sin(dDreRancRad); //WinkelNeigung in Y
+            double dcDiffX = 10d * Math.Cos(dDrehwertRad); //Winkelneigung in X
+            double dcDiffY = 10d * Math.Sin(dDrehwertRad); //WinkelNeigung in Y
             // Unlike the X, Y and Z variants, this axis starts at the rotation point itself and
             // does not straddle it.
             gPoint vdRotationPoint = vdViewMat.Transform(clRotationPoint.X, clRotationPoint.Y, clRotationPoint.Z); //Rotationspunkt1
@@ -814,11 +814,11 @@ namespace talreLia
             vdPoints.Add(vdRotationPoint);
             vdPoints.Add(vdRotationPoint2);
 
-            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelcetedFigures, vdPoints, dRotation);
+            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelectedFigures, vdPoints, dRotation);
 
             vdPoints.RemoveAll();
-            vdSelcetedFigures.RemoveAll();
-            m_vdDocument.Selections.RemoveItem(vdSelcetedFigures);
+            vdSelectedFigures.RemoveAll();
+            m_vdDocument.Selections.RemoveItem(vdSelectedFigures);
             vdPoints = null;
             vdViewMat = null;
         }
@@ -833,17 +833,17 @@ namespace talreLia
         {
             if (Entities == null || Entities.Count == 0) return;
 
-            vdSelection vdSelcetedFigures = m_vdDocument.Selections.Add("Rotation");
+            vdSelection vdSelectedFigures = m_vdDocument.Selections.Add("Rotation");
 
             gPoints vdPoints = new gPoints(4);
 
             Matrix vdViewMat = m_vdDocument.ActiveLayOut.World2UserMatrix;
 
-            vdSelcetedFigures.RemoveAll();
+            vdSelectedFigures.RemoveAll();
 
             foreach (vdFigure vdEntity in Entities)
             {
-                vdSelcetedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
+                vdSelectedFigures.AddItem(vdEntity, false, vdSelection.AddItemCheck.Nochecking);
                 vdEntity.Update();
                 vdEntity.Invalidate();
             }
@@ -853,12 +853,12 @@ namespace talreLia
             // The axis is tilted in the XZ plane by 90 + dNeigung degrees from X. With dNeigung =
             // 0 the offset is (0, 0, 10), a vertical axis. With dNeigung = -90 it lies along X.
             double dNeigRad = aldenorGeo.Angle2Rad(90d + dNeigung, eAldenorUnitAngle.Grad); //NeigungsWinkel in RAd
-            double dDreRancRad = aldenorGeo.Angle2Rad(dRotation, eAldenorUnitAngle.Grad); //Drehwert um AutoAchse in Rad
+            double dDrehwertRad = aldenorGeo.Angle2Rad(dRotation, eAldenorUnitAngle.Grad); //Drehwert um AutoAchse in Rad
             double dcDiffYX = 10d * Math.Cos(dNeigRad); //X-Diff in obere Ach
             double dcDiffZ = 10d * Math.Sin(dNeigRad); //Z-Diff in obere ACh
 
-            double dcDiffX = dcDiffYX * Math.Sin(dDreRancRad);
-            double dcDiffY = dcDiffYX * Math.Cos(dDreRancRad);
+            double dcDiffX = dcDiffYX * Math.Sin(dDrehwertRad);
+            double dcDiffY = dcDiffYX * Math.Cos(dDrehwertRad);
             
             gPoint vdRotationPoint = vdViewMat.Transform( clRotationPoint.X, clRotationPoint.Y, clRotationPoint.Z);
             // The second axis point uses only the X and Z parts of the tilt, so the axis stays in
@@ -885,11 +885,11 @@ namespace talreLia
             vdPoints.Add(vdRotationPoint);
             vdPoints.Add(vdRotationPoint2);
 
-            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelcetedFigures, vdPoints, dRotation);
+            m_vdDocument.CommandAction.CmdRotate3d("2P", vdSelectedFigures, vdPoints, dRotation);
 
             vdPoints.RemoveAll();
-            vdSelcetedFigures.RemoveAll();
-            m_vdDocument.Selections.RemoveItem(vdSelcetedFigures);
+            vdSelectedFigures.RemoveAll();
+            m_vdDocument.Selections.RemoveItem(vdSelectedFigures);
             vdPoints = null;
             vdViewMat = null;
         }
@@ -1486,8 +1486,8 @@ namespace talreLia
         {
            gPoint vdOrigin = new gPoint();
             gPoint vdEnd = new gPoint();
-            Vector vdDriectionV = new Vector();
-            Vector vdDriectionR = new Vector();
+            Vector vdDirectionV = new Vector();
+            Vector vdDirectionR = new Vector();
 
 
             vdOrigin = new gPoint(clBasepoint.X, clBasepoint.Y, clBasepoint.Z);
@@ -1495,13 +1495,13 @@ namespace talreLia
             // along the heading from the base point.
             vdEnd = new gPoint(clBasepoint.X + dDistanceFront * Math.Cos(dRotation), clBasepoint.Y + dDistanceFront * Math.Sin(dRotation), clBasepoint.Z);
             // The normal points from the front plane back toward the base point.
-            vdDriectionV.CalculateFrom2Points(vdEnd, vdOrigin);
+            vdDirectionV.CalculateFrom2Points(vdEnd, vdOrigin);
 
             vdSectionClip vdFront = m_vdDocument.Model.Sections.FindName("FRONT");
             if (vdFront== null)
                 vdFront = m_vdDocument.Model.Sections.Add("FRONT");
             vdFront.OriginPoint = vdEnd;
-            vdFront.Direction = vdDriectionV;
+            vdFront.Direction = vdDirectionV;
             vdFront.Enable = true;
 
 
@@ -1510,15 +1510,15 @@ namespace talreLia
             // The sign of dDistanceBack flips the normal so that it always points from the plane
             // toward the base point side.
             if (dDistanceBack > 0)
-                vdDriectionR.CalculateFrom2Points(vdEnd, vdOrigin);
+                vdDirectionR.CalculateFrom2Points(vdEnd, vdOrigin);
             else
-                vdDriectionR.CalculateFrom2Points(vdOrigin, vdEnd );
+                vdDirectionR.CalculateFrom2Points(vdOrigin, vdEnd );
 
             vdSectionClip vdBack = m_vdDocument.Model.Sections.FindName("BACK");
             if (vdBack == null)
                 vdBack = m_vdDocument.Model.Sections.Add("BACK");
             vdBack.OriginPoint = vdEnd;
-            vdBack.Direction = vdDriectionR;
+            vdBack.Direction = vdDirectionR;
             vdBack.Enable = true;
 
         }

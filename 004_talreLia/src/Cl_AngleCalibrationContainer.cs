@@ -697,7 +697,7 @@ namespace talreLia
                 double dSummeAngle2 = 0.0;
                 double dResult = 0.0;
                 int nAnzahl = 0;
-                int nFistActive = FirstActive;
+                int nFirstActive = FirstActive;
                 int nSecondActive = -1;
 
                 // With a single point the direction cannot be determined, so the counter-clockwise
@@ -706,12 +706,12 @@ namespace talreLia
                 if (CountActiveItems == 1)
                 {
                     m_bClockwise = false;
-                    dAngle0 = m_clItems[nFistActive].CalibrAngle(eAldenorUnitAngle.DEG);
-                    dAngle = aldenorGeo.Rad2Angle(Math.Asin((m_clItems[nFistActive]).CalibrHeight / m_dLength), eAldenorUnitAngle.DEG);
+                    dAngle0 = m_clItems[nFirstActive].CalibrAngle(eAldenorUnitAngle.DEG);
+                    dAngle = aldenorGeo.Rad2Angle(Math.Asin((m_clItems[nFirstActive]).CalibrHeight / m_dLength), eAldenorUnitAngle.DEG);
                     dComplementAngle = 90.0 - dAngle;
                     dResult = dAngle0 + dComplementAngle;
 
-                    m_clItems[nFistActive].m_dVerticalWinkel = dResult;
+                    m_clItems[nFirstActive].m_dVerticalWinkel = dResult;
                 }
                 else
                 {
@@ -729,10 +729,10 @@ namespace talreLia
                     //
                     //  Achtung: die Sortierung kann sich bei der Kalibrierung ändern
                     //
-                    // nFistActive bzw. nSecondActive können sich nach der 
+                    // nFirstActive bzw. nSecondActive können sich nach der 
                     // geänderten Sortierung ändern
                     //
-                    nFistActive = FirstActive;
+                    nFirstActive = FirstActive;
                     // Both indices must be re-read after the re-sort. The direction comes from
                     // comparing the heights of the first two active points in calibrated-angle
                     // order: a falling height means clockwise.
@@ -742,13 +742,13 @@ namespace talreLia
                     // ab jetzt auf jeden Fall SortAngle() durchführen !!!
                     //
 
-                    m_bClockwise = (m_clItems[nSecondActive].CalibrHeight < m_clItems[nFistActive].CalibrHeight);
+                    m_bClockwise = (m_clItems[nSecondActive].CalibrHeight < m_clItems[nFirstActive].CalibrHeight);
 
                     // The remaining steps and later callers expect the view in measurement-angle
                     // order again.
                     SortAngle();
 
-                    nFistActive = FirstActive;
+                    nFirstActive = FirstActive;
                     nSecondActive = SecondActive;
 
                     for (nIndex = 0; nIndex < m_clItems.Count; nIndex++)

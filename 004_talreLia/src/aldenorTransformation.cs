@@ -399,8 +399,8 @@ namespace talreLia
             
             // This is |cos(beta)|; when it is zero the matrix is in gimbal lock, Y is plus or
             // minus 90 degrees and only a combined X/Z rotation is determined, so Z is fixed at 0.
-            double dSaSignBeta = Math.Sqrt((m_RotationsMatrix[0, 0] * m_RotationsMatrix[0, 0]) + (m_RotationsMatrix[1, 0] * m_RotationsMatrix[1, 0]));
-            if(dSaSignBeta == 0)
+            double dAbsCosBeta = Math.Sqrt((m_RotationsMatrix[0, 0] * m_RotationsMatrix[0, 0]) + (m_RotationsMatrix[1, 0] * m_RotationsMatrix[1, 0]));
+            if(dAbsCosBeta == 0)
             {
                 if (m_RotationsMatrix[2, 0] < 0)
                 {
@@ -619,17 +619,17 @@ namespace talreLia
 
             m_dSaklierungsfaktor = dLambda;
             m_TranslationsVektor = new double[m_nDimension];
-            double[] tmpOne = new double[nMaxCols];
+            double[] dOnes = new double[nMaxCols];
 
             m_RotationsMatrix = clMat_CR.Transpose();
             // Summing the rows of (Pm - lambda*Pn*R)/n gives the translation as the mean target
             // minus the scaled, rotated mean source.
             for (int i=0;i < nAnzPnt; i++)
             {
-                tmpOne[i] = 1.0;
+                dOnes[i] = 1.0;
             }
             
-            m_TranslationsVektor = clMat_Pn_Quer.Multiply(tmpOne);
+            m_TranslationsVektor = clMat_Pn_Quer.Multiply(dOnes);
             
             // Abgeleitete Orientierungselemente und Transformation aller Punkte des linken Modells in das Koordinatensystem des rechten Modells (14-22).        
 
