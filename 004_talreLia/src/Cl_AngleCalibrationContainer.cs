@@ -707,7 +707,7 @@ namespace talreLia
                 {
                     m_bClockwise = false;
                     dAngle0 = m_clItems[nFirstActive].CalibrAngle(eAldenorUnitAngle.DEG);
-                    dAngle = aldenorGeo.Rad2Angle(Math.Asin((m_clItems[nFirstActive]).CalibrHeight / m_dLength), eAldenorUnitAngle.DEG);
+                    dAngle = aldenorGeo.Rad2Angle(Math.Asin(m_clItems[nFirstActive].CalibrHeight / m_dLength), eAldenorUnitAngle.DEG);
                     dComplementAngle = 90.0 - dAngle;
                     dResult = dAngle0 + dComplementAngle;
 
@@ -767,7 +767,7 @@ namespace talreLia
                         }
 
                         dAngle0 = m_clItems[nIndex].CalibrAngle(eAldenorUnitAngle.DEG);
-                        dAngle = aldenorGeo.Rad2Angle(Math.Asin((m_clItems[nIndex]).CalibrHeight / m_dLength), eAldenorUnitAngle.DEG);
+                        dAngle = aldenorGeo.Rad2Angle(Math.Asin(m_clItems[nIndex].CalibrHeight / m_dLength), eAldenorUnitAngle.DEG);
 
                         dComplementAngle = 90.0 - dAngle;
 

@@ -1402,13 +1402,13 @@ namespace talreLia
 
     public static Cl_Loader DeserializeXML(String strFileName)
     {
-      Cl_Loader clBagger = null;
+      Cl_Loader clLoader = null;
 
       // An empty name returns null without touching the file system.
       if (String.IsNullOrEmpty(strFileName))
       {
-        clBagger = null;
-        return clBagger;
+        clLoader = null;
+        return clLoader;
       }
 
       try
@@ -1417,14 +1417,14 @@ namespace talreLia
         FileStream txtReader = new FileStream(strFileName, FileMode.Open);
         try
         {
-          clBagger = (Cl_Loader)xmlSerializer.Deserialize(txtReader);
+          clLoader = (Cl_Loader)xmlSerializer.Deserialize(txtReader);
           txtReader.Close();
           // The boom calibration is computed only from its deserialized inputs, so it must run
           // after loading. Any failure returns null and writes the inner exception chain to the
           // log.
-          clBagger.Ausleger1.m_clWklCalibration.Calculate();
+          clLoader.Ausleger1.m_clWklCalibration.Calculate();
 
-          return clBagger;
+          return clLoader;
 
         }
         catch (Exception e)
@@ -1439,8 +1439,8 @@ namespace talreLia
           }
           if (txtReader != null)
             txtReader.Close();
-          clBagger = null;
-          return clBagger;
+          clLoader = null;
+          return clLoader;
         }
       }
       catch (Exception e)
@@ -1453,8 +1453,8 @@ namespace talreLia
           Logger.writeToLogFile(ie.Message);
           ie = ie.InnerException;
         }
-        clBagger = null;
-        return clBagger;
+        clLoader = null;
+        return clLoader;
       }
 
     }

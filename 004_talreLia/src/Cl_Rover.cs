@@ -238,7 +238,7 @@ namespace talreLia
             m_vdHDL_Rover = aldenor.VDRAW.CL_aldenorVDRAW.BlockInsert_HDL( m_vdDocument, m_csBlockRover, m_clAktBase_Position,
                                                   m_dDiameter, m_dDiameter, m_dBasePntHoehe, 0.0,
                                                   m_csLayerRover,
-                                                  (aldenor.VDRAW.CL_aldenorXData)null);
+                                                  null);
 
             // u.U. xData...
             VectorDraw.Professional.vdFigures.vdInsert vdInsert_Rover;
@@ -448,7 +448,7 @@ namespace talreLia
                 dParAlpha = aldenor.GEO.aldenorGeo.Angle2Rad(dParRotation, UnitAngles);
 
                 // Wenn die Ausrichtung längs erfolgen soll...
-                if (eAktView == eView.Lengthwise as eView? )
+                if (eAktView == eView.Lengthwise )
                 {
                     dParAlpha -= 0.5 * Math.PI;
                 }
