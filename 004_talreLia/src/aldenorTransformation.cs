@@ -466,7 +466,7 @@ namespace talreLia
         /// </summary>
         public aldenorTransResult EstimateParameter(aldenorTransDimension eWhatToDo, bool bMitVerbesserungen)
         {
-            // bestimmen der parameter deines pro-krunch algorithmus
+            // bestimmen der parameter deines Procrustes-Algorithmus
             m_eDimension = eWhatToDo;
             m_nDimension = (eWhatToDo == aldenorTransDimension.Trans_3D) ? 3 : 2;
             
