@@ -391,7 +391,7 @@ namespace aldenor.DGM {
             string csHeader = _csHeader;
             string csText      = string.Empty;
             string csWert      = string.Empty;
-            StringFormat clAlignFarLeftingPkts = new StringFormat();
+            StringFormat clAlignFar = new StringFormat();
             Font clFontBold = new Font("Arial", 11, System.Drawing.FontStyle.Bold );
             Font clFontHead = new Font("Arial", 14);
             // The layout is given in millimetres and converted to points for the PDF, e.g. 20 mm
@@ -413,7 +413,7 @@ namespace aldenor.DGM {
             PointF ptTL2= new PointF(fX2, fY1);
             PointF ptTR = new PointF(fX21, fY3);
             // Far alignment at the 150 mm position right-aligns all numeric values on one edge.
-            clAlignFarLeftingPkts.Alignment = StringAlignment.Far;
+            clAlignFar.Alignment = StringAlignment.Far;
 
             // write output
             // header
@@ -457,14 +457,14 @@ namespace aldenor.DGM {
             csText = "Abtrag:";
             csWert = string.Format( "{0:F3} m³", dAbtrag );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Auftrag
             ptTL2.Y += fY;
             ptTR. Y = ptTL2.Y;
             csText = "Auftrag:";
             csWert = string.Format( "{0:F3} m³", dAuftrag );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Gesamtvolumen
             ptTL2.Y += fY;
             ptTR. Y = ptTL2.Y;
@@ -472,7 +472,7 @@ namespace aldenor.DGM {
             // Total volume is the sum of fill and cut as passed in.
             csWert = string.Format( "{0:F3} m³", (dAuftrag+dAbtrag) );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
 
             // Section Auftrag
             ptTL.Y = ptTL2.Y + fYm;
@@ -484,7 +484,7 @@ namespace aldenor.DGM {
             csText = "Projektionsfläche oberes DGM:";
             csWert = string.Format( "{0:F3} m²", dGrundflaecheAuftrag );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Projektionsfläche unteres DGM
             ptTL2.Y += fY;
             ptTR. Y = ptTL2.Y;
@@ -493,28 +493,28 @@ namespace aldenor.DGM {
             // project onto the same base area.
             csWert = string.Format( "{0:F3} m²", dGrundflaecheAuftrag );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Oberfläche oberes DGM
             ptTL2.Y += fY* 2;
             ptTR. Y = ptTL2.Y;
             csText = "Oberfläche oberes DGM:";
             csWert = string.Format( "{0:F3} m²", dOberflaecheAuftrag2 );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Oberfläche unteres DGM
             ptTL2.Y += fY;
             ptTR. Y = ptTL2.Y;
             csText = "Oberfläche unteres DGM:";
             csWert = string.Format( "{0:F3} m²", dOberflaecheAuftrag1 );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Volumen
             ptTL2.Y += fY* 2;
             ptTR. Y = ptTL2.Y;
             csText = "Volumen:";
             csWert = string.Format( "{0:F3} m³", dAuftrag );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
 
             // Section Abtrag
             ptTL.Y = ptTL2.Y + fYm;
@@ -526,14 +526,14 @@ namespace aldenor.DGM {
             csText = "Projektionsfläche oberes DGM:";
             csWert = string.Format( "{0:F3} m²", dGrundflaecheAbtrag );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Projektionsfläche unteres DGM
             ptTL2.Y += fY;
             ptTR. Y = ptTL2.Y;
             csText = "Projektionsfläche unteres DGM:";
             csWert = string.Format( "{0:F3} m²", dGrundflaecheAbtrag );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Oberfläche oberes DGM
             ptTL2.Y += fY* 2;
             ptTR. Y = ptTL2.Y;
@@ -542,21 +542,21 @@ namespace aldenor.DGM {
             // the lower, the reverse of the fill section.
             csWert = string.Format( "{0:F3} m²", dOberflaecheAbtrag1 );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Oberfläche unteres DGM
             ptTL2.Y += fY;
             ptTR. Y = ptTL2.Y;
             csText = "Oberfläche unteres DGM:";
             csWert = string.Format( "{0:F3} m²", dOberflaecheAbtrag2 );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             // Volumen
             ptTL2.Y += fY* 2;
             ptTR. Y = ptTL2.Y;
             csText = "Volumen:";
             csWert = string.Format( "{0:F3} m³", dAbtrag );
             clPDF.DrawString(csText, clFontBold, Brushes.Black, ptTL2 );
-            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFarLeftingPkts );
+            clPDF.DrawString(csWert, clFontBold, Brushes.Black, ptTR, clAlignFar );
             
             // Save to disk
             clPDF.Save(csFilename);
@@ -598,7 +598,7 @@ namespace aldenor.DGM {
             char[] delimiterChars = { ' ', '\n', '\r' };
             string[] asLine;
             double dRW=0, dHW=0, dZW=0;
-            int nRW = 0;
+            int nIndPkt = 0;
             string csPunktNr = string.Empty;
 
             // get Nodes from indexed Pnts node
@@ -630,7 +630,7 @@ namespace aldenor.DGM {
                     clRow = clRow.NextSibling;
 
                     // add Point
-                    m_clPunkte.AddNewPunkt( new Point3D(dHW, dRW, dZW), csPunktNr, out nRW );
+                    m_clPunkte.AddNewPunkt( new Point3D(dHW, dRW, dZW), csPunktNr, out nIndPkt );
                 }
             }
 
@@ -663,9 +663,9 @@ namespace aldenor.DGM {
 
                     // Faces refer to points by their id, found through the sorted point numbers; a
                     // face with any unknown id is silently skipped.
-                    nIndPkt1 = m_clPunkte.IndexNrSorted( csPnt1, out bool bRears );
-                    nIndPkt2 = m_clPunkte.IndexNrSorted( csPnt2, out bRears );
-                    nIndPkt3 = m_clPunkte.IndexNrSorted( csPnt3, out bRears );
+                    nIndPkt1 = m_clPunkte.IndexNrSorted( csPnt1, out bool bGefunden );
+                    nIndPkt2 = m_clPunkte.IndexNrSorted( csPnt2, out bGefunden );
+                    nIndPkt3 = m_clPunkte.IndexNrSorted( csPnt3, out bGefunden );
                     if( nIndPkt1 >= 0 && nIndPkt2 >= 0 && nIndPkt3 >= 0) AddDreieck( nIndPkt1, nIndPkt2, nIndPkt3);
                 }
             }
@@ -808,7 +808,7 @@ namespace aldenor.DGM {
             string csLine = string.Empty;
             string[] asLine = null;
             char[] delimiterChars = { ' ', '\t' };
-            bool bBRiCH = false;
+            bool bMehrDaten = false;
             int nIndPkt;
 
             // Öffnen der Datei incl. einlesen 
@@ -817,15 +817,15 @@ namespace aldenor.DGM {
                     if( clDGMinput == null ) return DGM_Result.ERR_OpeningInputFile;
 
                     // find 1. "TIN"
-                    while( !csLine.StartsWith("TIN") && (bBRiCH = (clDGMinput.Peek() > -1)) ) csLine = clDGMinput.ReadLine();
-                    if( !bBRiCH ) return DGM_Result.ERR_ReadingFile;
+                    while( !csLine.StartsWith("TIN") && (bMehrDaten = (clDGMinput.Peek() > -1)) ) csLine = clDGMinput.ReadLine();
+                    if( !bMehrDaten ) return DGM_Result.ERR_ReadingFile;
 
                     // serach BEGT
-                    while( !csLine.StartsWith("BEGT") && (bBRiCH = (clDGMinput.Peek() > -1)) ) csLine = clDGMinput.ReadLine();
-                    if( !bBRiCH ) return DGM_Result.ERR_ReadingFile;
+                    while( !csLine.StartsWith("BEGT") && (bMehrDaten = (clDGMinput.Peek() > -1)) ) csLine = clDGMinput.ReadLine();
+                    if( !bMehrDaten ) return DGM_Result.ERR_ReadingFile;
 
                     // header data: read TNAM
-                    while( !csLine.StartsWith("VERT") && (bBRiCH = (clDGMinput.Peek() > -1)) ) {
+                    while( !csLine.StartsWith("VERT") && (bMehrDaten = (clDGMinput.Peek() > -1)) ) {
                         csLine = clDGMinput.ReadLine();
                         // TNAM name
                         if( csLine.StartsWith("TNAM") ) {
@@ -833,14 +833,14 @@ namespace aldenor.DGM {
                             FileName_Pkt = asLine[1] + ".koo";
                         }
                     }
-                    if( !bBRiCH ) return DGM_Result.ERR_ReadingFile;
+                    if( !bMehrDaten ) return DGM_Result.ERR_ReadingFile;
 
                     asLine = csLine.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries );
                     // The VERT line carries the number of point records that follow directly, one
                     // point per line.
                     int nCount = int.Parse( asLine[1] );
                     for( int i=0; (i<nCount); i++ ) {
-                        if( !bBRiCH ) return DGM_Result.ERR_ReadingFile;
+                        if( !bMehrDaten ) return DGM_Result.ERR_ReadingFile;
                         csLine = clDGMinput.ReadLine();
                         asLine = csLine.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries );
                         double dRW = double.Parse( asLine[0], clCultureInfo );
@@ -863,22 +863,22 @@ namespace aldenor.DGM {
                     m_clPunkte.DefineMinMax();
                     // Punktanzahl kleiner 3 ?
                     if( m_clPunkte.Count < 3 ) return DGM_Result.ERR_LessThan3Points;
-                    if( !bBRiCH ) return DGM_Result.ERR_ReadingFile;
+                    if( !bMehrDaten ) return DGM_Result.ERR_ReadingFile;
 
                     // TRI_... suchen
-                    while( (!csLine.StartsWith("TRI") && !csLine.StartsWith("ENDT")) && (bBRiCH = (clDGMinput.Peek() > -1)) ) csLine = clDGMinput.ReadLine();
+                    while( (!csLine.StartsWith("TRI") && !csLine.StartsWith("ENDT")) && (bMehrDaten = (clDGMinput.Peek() > -1)) ) csLine = clDGMinput.ReadLine();
                     if( csLine.StartsWith("TRI") ) {
                         asLine = csLine.Split( delimiterChars, StringSplitOptions.RemoveEmptyEntries );
                         int nCount_DGM = int.Parse( asLine[1] );
                         for( int j=0; (j<nCount_DGM); j++ ) {
-                            if( !bBRiCH ) return DGM_Result.ERR_ReadingFile;
+                            if( !bMehrDaten ) return DGM_Result.ERR_ReadingFile;
                             csLine = clDGMinput.ReadLine();
                             asLine = csLine.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries );
                             // Punkt-Nummer
-                            int nRW = int.Parse( asLine[0] ) - 1;
-                            int nHW = int.Parse( asLine[1] ) - 1;
-                            int nZW = int.Parse( asLine[2] ) - 1;
-                            AddDreieck( nRW, nHW, nZW );
+                            int nPkt1 = int.Parse( asLine[0] ) - 1;
+                            int nPkt2 = int.Parse( asLine[1] ) - 1;
+                            int nPkt3 = int.Parse( asLine[2] ) - 1;
+                            AddDreieck( nPkt1, nPkt2, nPkt3 );
                         }
                     }
                 }

@@ -2263,7 +2263,7 @@ namespace aldenor.DGM
             int nPosAkt;
             int nPosLast;
             double dVolumen;
-            string szSqlColumn;
+            string szSqlTable;
             string szSql;
 
             CL_aldenorDB_Command clCmd = null;
@@ -2277,12 +2277,12 @@ namespace aldenor.DGM
             nAnzElemente = m_nAnzBlk[0] * m_nAnzBlk[1] * m_nAnzBlk[2];
             nPosLast = nAnzElemente - 1;
 
-            if (bUseView) szSqlColumn = csView;
-            else szSqlColumn = "BL_VOLUMEN";
+            if (bUseView) szSqlTable = csView;
+            else szSqlTable = "BL_VOLUMEN";
 
             // The table or view name is built into the SQL as text, so it is limited to letters,
             // digits, '_' and '.'.
-            if (!IsValidSqlName(szSqlColumn))
+            if (!IsValidSqlName(szSqlTable))
             {
                 FreeVolAtt();
                 return false;
@@ -2295,7 +2295,7 @@ namespace aldenor.DGM
             {
 
                 szSql = "SELECT modell_id, raster_id, index_r, index_h, index_z, volumen_id, volumen " +
-                        "FROM " + szSqlColumn + " WHERE modell_id=" + m_nId_Modell + " AND raster_id=" + m_nId
+                        "FROM " + szSqlTable + " WHERE modell_id=" + m_nId_Modell + " AND raster_id=" + m_nId
                             + " AND volumen_id=" + nVolumenID;
                 clCmd = clDB.NewCommand(szSql);
                 clReader = clCmd.ExecuteReader();
@@ -2448,7 +2448,7 @@ namespace aldenor.DGM
             int nPosAkt;
             int nPosLast;
             double dWert;
-            string szSqlColumn;
+            string szSqlTable;
             string szSql;
 
             CL_aldenorDB_Command clCmd = null;
@@ -2462,10 +2462,10 @@ namespace aldenor.DGM
             nAnzElemente = m_nAnzBlk[0] * m_nAnzBlk[1] * m_nAnzBlk[2];
             nPosLast = nAnzElemente - 1;
 
-            if (bUseView) szSqlColumn = csView;
-            else szSqlColumn = "BL_ATTRIBUT";
+            if (bUseView) szSqlTable = csView;
+            else szSqlTable = "BL_ATTRIBUT";
 
-            if (!IsValidSqlName(szSqlColumn))
+            if (!IsValidSqlName(szSqlTable))
             {
                 FreeVolAtt();
                 return false;
@@ -2476,7 +2476,7 @@ namespace aldenor.DGM
             try
             {
                 szSql =  "SELECT modell_id, raster_id, index_r, index_h, index_z, attribute_id, wert "
-                        +"FROM " + szSqlColumn + " WHERE modell_id=" + m_nId_Modell + " AND raster_id=" + m_nId
+                        +"FROM " + szSqlTable + " WHERE modell_id=" + m_nId_Modell + " AND raster_id=" + m_nId
                         + " AND attribute_id=" + nAttributID;
                 clCmd = clDB.NewCommand(szSql);
                 clReader = clCmd.ExecuteReader();
@@ -2562,7 +2562,7 @@ namespace aldenor.DGM
 
             if (clDB == null) return false;
 
-            string szSqlColumn;
+            string szSqlTable;
             string szSql;
 
             CL_aldenorDB_Command clCmd = null;
@@ -2570,10 +2570,10 @@ namespace aldenor.DGM
 
             bool bLastTransaction = clDB.IsClosed;
 
-            if (bUseView) szSqlColumn = csView;
-            else szSqlColumn = "BL_ATTRIBUT";
+            if (bUseView) szSqlTable = csView;
+            else szSqlTable = "BL_ATTRIBUT";
 
-            if (!IsValidSqlName(szSqlColumn))
+            if (!IsValidSqlName(szSqlTable))
             {
                 return false;
             }
@@ -2583,7 +2583,7 @@ namespace aldenor.DGM
             try
             {
                 szSql = "SELECT MIN(wert) AS MIN_VAL, MAX(wert) AS MAX_VAL " +
-                        "FROM " + szSqlColumn + " WHERE modell_id=" + m_nId_Modell + " AND attribute_id=" + nAttributID;
+                        "FROM " + szSqlTable + " WHERE modell_id=" + m_nId_Modell + " AND attribute_id=" + nAttributID;
                 clCmd = clDB.NewCommand(szSql);
                 clReader = clCmd.ExecuteReader();
 

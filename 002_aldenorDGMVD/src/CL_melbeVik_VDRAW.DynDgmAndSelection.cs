@@ -529,10 +529,10 @@ namespace aldenor.DGM_VD
         internal bool KanteEinpassen(int nPktInd1, int nPktInd2, out CL_melbeVik_Punkt clNewPoint)
         {
             int nIndexKante = 0;
-            int nDkNewLowestIndex = Punkte.GetKante(nPktInd1, nPktInd2, ref nIndexKante);
+            int nKantePkt = Punkte.GetKante(nPktInd1, nPktInd2, ref nIndexKante);
             clNewPoint = null;
 
-            if (nDkNewLowestIndex != -1)
+            if (nKantePkt != -1)
                 return false;
 
             // search for two triangles whose swap creates the edge
@@ -544,16 +544,16 @@ namespace aldenor.DGM_VD
                 {
                     CL_melbeVik_Kante clKt = clPkt.Kanten[j];
                     if (clKt.CountTriang < 2) continue;
-                    int DkNewLowestIndex1 = clKt.Dreieck1.Index3(i, clKt.IndexPkt2);
-                    int DkNewLowestIndex2 = clKt.Dreieck2.Index3(i, clKt.IndexPkt2);
+                    int nGegenPkt1 = clKt.Dreieck1.Index3(i, clKt.IndexPkt2);
+                    int nGegenPkt2 = clKt.Dreieck2.Index3(i, clKt.IndexPkt2);
 
                     // The points opposite the shared edge in its two triangles must be exactly the
                     // requested pair, in either order. Only then does swapping that edge create
                     // the requested edge.
-                    if (DkNewLowestIndex1 == nPktInd1 && DkNewLowestIndex2 == nPktInd2 ||
-                        DkNewLowestIndex1 == nPktInd2 && DkNewLowestIndex2 == nPktInd1)
+                    if (nGegenPkt1 == nPktInd1 && nGegenPkt2 == nPktInd2 ||
+                        nGegenPkt1 == nPktInd2 && nGegenPkt2 == nPktInd1)
                     {
-                        bTest = TauscheDreiecke(clKt.Dreieck1, clKt.Dreieck2, i, clKt.IndexPkt2, DkNewLowestIndex1, DkNewLowestIndex2);
+                        bTest = TauscheDreiecke(clKt.Dreieck1, clKt.Dreieck2, i, clKt.IndexPkt2, nGegenPkt1, nGegenPkt2);
                         if (bTest) return true;
                     }
                 }
@@ -916,11 +916,11 @@ namespace aldenor.DGM_VD
                         Tools.CL_aldenorString.DefLines(melbeVikVdRes.ERR_OpenDG1File1),
                         FileName_Dg1);
                     
-                    System.Windows.Forms.DialogResult a =
+                    System.Windows.Forms.DialogResult eAntwort =
                         System.Windows.Forms.MessageBox.Show(csMessage, "melbeVik_CAD",
                         System.Windows.Forms.MessageBoxButtons.YesNo);
                     
-                    if (a == System.Windows.Forms.DialogResult.No)
+                    if (eAntwort == System.Windows.Forms.DialogResult.No)
                         return false;
 
                     bok_for_use_koo_directly = true;

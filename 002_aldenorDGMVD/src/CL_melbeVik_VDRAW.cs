@@ -643,8 +643,8 @@ namespace aldenor.DGM_VD
                 List<string> names = new List<string>();
                 for (int i = 0; i < sel.Count; i++)
                 {
-                    vd3DFace bs = (vd3DFace)sel[i];
-                    if (!names.Contains(bs.Layer.Name)) names.Add(bs.Layer.Name);
+                    vd3DFace vdFace = (vd3DFace)sel[i];
+                    if (!names.Contains(vdFace.Layer.Name)) names.Add(vdFace.Layer.Name);
                 }
                 // With no 3D faces in the drawing nothing is imported and false is returned.
                 if (names.Count == 0) return false;
@@ -665,15 +665,15 @@ namespace aldenor.DGM_VD
 
                 for (int i = 0; i < sel.Count; i++)
                 {
-                    vd3DFace bs = (vd3DFace)sel[i];
+                    vd3DFace vdFace = (vd3DFace)sel[i];
 
-                    if (bs.Layer.Name != csLayer) continue;
+                    if (vdFace.Layer.Name != csLayer) continue;
 
                     // Only the first three corners are read, so every face becomes one triangle
                     // and a fourth corner is ignored.
                     for (int j = 0; j < 3; j++) // Jedes Vertex einzeln betrachten
                     {
-                        clPoint = new aldenor.GEO.Point3D(bs.VertexList[j].x, bs.VertexList[j].y, bs.VertexList[j].z);
+                        clPoint = new aldenor.GEO.Point3D(vdFace.VertexList[j].x, vdFace.VertexList[j].y, vdFace.VertexList[j].z);
 
                         // Corners within 0.01 of an existing point reuse that point, so
                         // neighbouring faces share their vertices instead of doubling them.
