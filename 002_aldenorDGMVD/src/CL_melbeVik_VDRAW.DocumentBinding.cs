@@ -273,7 +273,7 @@ namespace aldenor.DGM_VD
                             aldenor.GEO.Point3D clPoint = new aldenor.GEO.Point3D(v.x, v.y, v.z);
 
                             if (!Punkte.PunktExistiert(clPoint, 0.01, ref nIndexPunkt))
-                                Punkte.AddNewPunkt(clPoint, (string)null, out nIndexPunkt);
+                                Punkte.AddNewPunkt(clPoint, null, out nIndexPunkt);
                             iVertexPunkt[j] = nIndexPunkt;
                         }
                         AddDreieck(iVertexPunkt[0], iVertexPunkt[1], iVertexPunkt[2]);

@@ -536,7 +536,6 @@ namespace aldenor.DGM_VD
                 return false;
 
             // search for two triangles whose swap creates the edge
-            bool bTest = false;
             for (int i = 0; i < Punkte.Count; i++)
             {
                 CL_melbeVik_Punkt clPkt = Punkte[i];
@@ -553,8 +552,7 @@ namespace aldenor.DGM_VD
                     if (nGegenPkt1 == nPktInd1 && nGegenPkt2 == nPktInd2 ||
                         nGegenPkt1 == nPktInd2 && nGegenPkt2 == nPktInd1)
                     {
-                        bTest = TauscheDreiecke(clKt.Dreieck1, clKt.Dreieck2, i, clKt.IndexPkt2, nGegenPkt1, nGegenPkt2);
-                        if (bTest) return true;
+                        if (TauscheDreiecke(clKt.Dreieck1, clKt.Dreieck2, i, clKt.IndexPkt2, nGegenPkt1, nGegenPkt2)) return true;
                     }
                 }
             }
@@ -682,14 +680,12 @@ namespace aldenor.DGM_VD
 
         public DGM_Result DynDGM_Add_Points(Point3D clPointLi, Point3D clPointMi, Point3D clPointRe, bool bRedrawDGM, bool bColored, bool bDrawTempDGM, bool bDrawTempPkt)
         {
-            DGM_Result nResult = DynDGM_Add_Points(clPointLi, clPointMi, clPointRe, bRedrawDGM, bColored, bDrawTempDGM, bDrawTempPkt, null);
-            return nResult;
+            return DynDGM_Add_Points(clPointLi, clPointMi, clPointRe, bRedrawDGM, bColored, bDrawTempDGM, bDrawTempPkt, null);
         }
 
         public DGM_Result DynDGM_Add_Points(Point3D clPointLi, Point3D clPointMi, Point3D clPointRe, bool bRedrawDGM, bool bColored)
         {
-            DGM_Result nResult = DynDGM_Add_Points(clPointLi, clPointMi, clPointRe, bRedrawDGM, bColored, false, false, null);
-            return nResult;
+            return DynDGM_Add_Points(clPointLi, clPointMi, clPointRe, bRedrawDGM, bColored, false, false, null);
         }
 
         /// <summary>

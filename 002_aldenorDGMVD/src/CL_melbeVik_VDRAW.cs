@@ -75,7 +75,7 @@ namespace aldenor.DGM_VD
                 if (Application.m_sDgmAlphaBlending != 255)
                 {
                     curEntity.PenColor.AlphaBlending = Application.m_sDgmAlphaBlending;
-                    curEntity.TransparencyMethod = (vdFigure.TransparencyMethodEnum.Alpha);
+                    curEntity.TransparencyMethod = vdFigure.TransparencyMethodEnum.Alpha;
                 }
             
                 Add_XData_Standard(curEntity, DGM_XDKZ_3DFLAECHE);
@@ -295,7 +295,7 @@ namespace aldenor.DGM_VD
                 if (Application.m_sDgmAlphaBlending != 255)
                 {
                     curEntity.PenColor.AlphaBlending = Application.m_sDgmAlphaBlending;
-                    curEntity.TransparencyMethod = (vdFigure.TransparencyMethodEnum.Alpha);
+                    curEntity.TransparencyMethod = vdFigure.TransparencyMethodEnum.Alpha;
                 }
             
                 Add_XData_Standard(curEntity, DGM_XDKZ_MAS_FL);
@@ -355,7 +355,7 @@ namespace aldenor.DGM_VD
                 if (Application.m_sDgmAlphaBlending != 255)
                 {
                     curEntity.PenColor.AlphaBlending = Application.m_sDgmAlphaBlending;
-                    curEntity.TransparencyMethod = (vdFigure.TransparencyMethodEnum.Alpha);
+                    curEntity.TransparencyMethod = vdFigure.TransparencyMethodEnum.Alpha;
                 }
             
                 Add_XData_Standard(curEntity, DGM_XDKZ_MAS_FL);
@@ -683,7 +683,7 @@ namespace aldenor.DGM_VD
                         }
                         else
                         {
-                            Punkte.AddNewPunkt(clPoint, (string)null, out nIndexPunkt);
+                            Punkte.AddNewPunkt(clPoint, null, out nIndexPunkt);
                             iVertexPunkt[j] = nIndexPunkt;
                         }
                     }
@@ -742,7 +742,7 @@ namespace aldenor.DGM_VD
                         }
                         else
                         {
-                            Punkte.AddNewPunkt(clPoint, (string)null, out nIndexPunkt);
+                            Punkte.AddNewPunkt(clPoint, null, out nIndexPunkt);
                             iVertexPunkt[j] = nIndexPunkt;
                         }
                     }

@@ -47,7 +47,7 @@ namespace aldenor.VDRAW
             int iEnd = (clPolyPkt.Closed ? clPolyPkt.Count - 1 : clPolyPkt.Count - 2);
             for (int i = 0; i < clPolyPkt.Count; i++)
             {
-                CreateCircle(clVdDocument, clPolyPkt[i], dHorizDist, "Test_Circle", (short)20, null);
+                CreateCircle(clVdDocument, clPolyPkt[i], dHorizDist, "Test_Circle", 20, null);
             }
             for (int j = 0; j <= iEnd; j++)
             {
@@ -378,7 +378,7 @@ namespace aldenor.VDRAW
                         {   // rueckwaerts Kante
                             clPolyPkt_Offset2[i].m_dAttribut = 1.0;
                             clPolyPkt_Offset2[i + 1].m_dAttribut = 1.0;
-                            CreateCircle(clVdDocument, clPoiClosed, 0.01, "Test_GCP", (short)0, null);
+                            CreateCircle(clVdDocument, clPoiClosed, 0.01, "Test_GCP", 0, null);
                         }
                     }
                 }
