@@ -196,9 +196,9 @@ namespace TelsaNex
         /// Every pixel with alpha above zero is replaced by newColor at full opacity, whatever its
         /// colour, so soft edges lose their alpha. The source bitmap is left unchanged.
         /// </summary>
-        private static Bitmap ChangeColor(Bitmap scrBitmap, Color actualColor, Color newColor)
+        private static Bitmap ChangeColor(Bitmap srcBitmap, Color actualColor, Color newColor)
         {
-            Bitmap newBitmap = new Bitmap(scrBitmap);
+            Bitmap newBitmap = new Bitmap(srcBitmap);
 
             for (int y = 0; y < newBitmap.Height; y++)
             {

@@ -145,8 +145,8 @@ namespace Tests.aldenorDGM
                 vPkt.Add(new aldenorPointAttr(new Point3D(p[0], p[1], p[0] * 0.75)));
             CL_melbeVik dgm = new CL_melbeVik(new CL_melbeVik_App());
             Assert.True(dgm.DoTriangulationVektor(vPkt, new List<string> { "#1", "#2", "#3", "#4", "#1" }, null, null, false));
-            double W = 0, d3D = 0;
-            dgm.Flaechen(ref W, ref d3D);
+            double dGrundflaeche = 0, d3D = 0;
+            dgm.Flaechen(ref dGrundflaeche, ref d3D);
             Assert.Equal(125, d3D, 9);
         }
 

@@ -100,11 +100,11 @@ namespace obmeno.Geo
         {
             vdHandle vdh = null;
             Point3D pnt3D = null;
-            bool bIsLayouHit = false;
+            bool bIsPoint = false;
 
             clPoint = null;
 
-            StatusCode status = CL_obmenoVDRAW.PickDrawingItem(clVdDocument, ref vdh, out pnt3D, out bIsLayouHit);
+            StatusCode status = CL_obmenoVDRAW.PickDrawingItem(clVdDocument, ref vdh, out pnt3D, out bIsPoint);
 
 
             if (status != StatusCode.Success)
@@ -495,13 +495,12 @@ namespace obmeno.Geo
         }
 
         /// <summary>
-        /// Copies the source file to csTempDir with every run of spaces, commas, semicolons and
+        /// Copies the source file to csTargetFile with every run of spaces, commas, semicolons and
         /// tabs turned into one space, so mixed separators become a single space-separated layout.
-        /// Despite its name csTempDir is the target file path.
         /// </summary>
-        public bool ConvertCsvtoKoo(string csSourceFilePath, string csTempDir)
+        public bool ConvertCsvtoKoo(string csSourceFilePath, string csTargetFile)
         {
-            string csFilePath = string.Empty;
+            string csFileText = string.Empty;
 
             CultureInfo clProvider = new CultureInfo("en-US");
             eSeparatorChar eActSeparatorChar = eSeparatorChar.Leerzeichen;
@@ -564,7 +563,7 @@ namespace obmeno.Geo
 
             //*** Datei einlesen wegen mehrerer Separatorzeichen ***//
 
-            csFilePath = System.IO.File.ReadAllText(csSourceFilePath);
+            csFileText = System.IO.File.ReadAllText(csSourceFilePath);
 
             Regex rgx = null;
             string regPattern = string.Empty, regEvaluator = string.Empty, str = string.Empty;
@@ -575,9 +574,9 @@ namespace obmeno.Geo
 
             rgx = new Regex(regPattern);
 
-            str = rgx.Replace(csFilePath, regEvaluator);
+            str = rgx.Replace(csFileText, regEvaluator);
 
-            System.IO.File.WriteAllText(csTempDir, str);
+            System.IO.File.WriteAllText(csTargetFile, str);
 
             return true;
         }
@@ -590,19 +589,19 @@ namespace obmeno.Geo
         /// </summary>
         public void Draw(vdDocument clVdDocument, CL_obmenoPoint clPointEntry, eOBMENO_XDataID ePunktTyp, string csApplicationName)
         {
-            string csRelPath = string.Empty;
+            string csSymbolPath = string.Empty;
 
             switch (ePunktTyp)
             {
                 case eOBMENO_XDataID.ReferencePoint:
-                    csRelPath = Path.Combine(RootPath, DefaultFixPointSymbol.PathRelative_Symbol);
-                    clPointEntry.Draw(clVdDocument, csRelPath,
+                    csSymbolPath = Path.Combine(RootPath, DefaultFixPointSymbol.PathRelative_Symbol);
+                    clPointEntry.Draw(clVdDocument, csSymbolPath,
                                       csApplicationName, "FixPoints");
                     break;
 
                 case eOBMENO_XDataID.StakeOutPoint:
-                    csRelPath = Path.Combine(RootPath, DefaultStakeOutPointSymbol.PathRelative_Symbol);
-                    clPointEntry.Draw(clVdDocument, csRelPath,
+                    csSymbolPath = Path.Combine(RootPath, DefaultStakeOutPointSymbol.PathRelative_Symbol);
+                    clPointEntry.Draw(clVdDocument, csSymbolPath,
                                       csApplicationName, "StakeOutPoints");
                     break;
             }

@@ -80,15 +80,15 @@ namespace obmeno.Geo
             Polyline.Invers();
             if (Attributes.VdrawHandle != null)
             {
-                var porygonObject =
+                var clVdPolyline =
                     (VectorDraw.Professional.vdFigures.vdPolyline)clVdDocument.FindFromHandle(
                         Attributes.VdrawHandle, typeof(VectorDraw.Professional.vdFigures.vdPolyline));
 
-                if (porygonObject != null)
+                if (clVdPolyline != null)
                 {
-                    porygonObject.Reverse();
-                    porygonObject.Invalidate();
-                    porygonObject.Update();
+                    clVdPolyline.Reverse();
+                    clVdPolyline.Invalidate();
+                    clVdPolyline.Update();
                 }
             }
             Attributes.LastChangedAt = System.DateTime.Now;
@@ -161,22 +161,22 @@ namespace obmeno.Geo
             // stays unchanged.
             if (Attributes.VdrawHandle == null) { return; }
 
-            var porygonObject = (VectorDraw.Professional.vdFigures.vdPolyline)
+            var clVdPolyline = (VectorDraw.Professional.vdFigures.vdPolyline)
                 clVdDocument.FindFromHandle(Attributes.VdrawHandle,
                                             typeof(VectorDraw.Professional.vdFigures.vdPolyline));
 
-            if (porygonObject != null)
+            if (clVdPolyline != null)
             {
                 // An area must stay closed, so the open and close requests are ignored for it.
                 if (Attributes.IsArea) { return; }
 
                 if (Close)
                 {
-                    porygonObject.Flag = VectorDraw.Professional.Constants.VdConstPlineFlag.VdPLINE_CLOSED;
+                    clVdPolyline.Flag = VectorDraw.Professional.Constants.VdConstPlineFlag.VdPLINE_CLOSED;
                 }
                 else
                 {
-                    porygonObject.Flag =
+                    clVdPolyline.Flag =
                         VectorDraw.Professional.Constants.VdConstPlineFlag.VdPLINE_NORMAL;
                 }
 
@@ -185,10 +185,10 @@ namespace obmeno.Geo
 
                 // The label is recomputed after Polyline.Closed changes, so the length shown
                 // belongs to the new closed state.
-                SetAttributesDescriptionLenghtOrSurface(porygonObject, clVdDocument);
+                SetAttributesDescriptionLenghtOrSurface(clVdPolyline, clVdDocument);
 
-                porygonObject.Invalidate();
-                porygonObject.Update();
+                clVdPolyline.Invalidate();
+                clVdPolyline.Update();
             }
         }
 
@@ -202,33 +202,33 @@ namespace obmeno.Geo
 
             if (Attributes.VdrawHandle == null) { return; }
 
-            var porygonObject = (VectorDraw.Professional.vdFigures.vdPolyline)
+            var clVdPolyline = (VectorDraw.Professional.vdFigures.vdPolyline)
                 clVdDocument.FindFromHandle(Attributes.VdrawHandle,
                                             typeof(VectorDraw.Professional.vdFigures.vdPolyline));
 
-            if (porygonObject != null)
+            if (clVdPolyline != null)
             {
                 // An area is always closed, both in the drawing and in the model.
-                porygonObject.Flag = VectorDraw.Professional.Constants.VdConstPlineFlag.VdPLINE_CLOSED;
+                clVdPolyline.Flag = VectorDraw.Professional.Constants.VdConstPlineFlag.VdPLINE_CLOSED;
 
                 Polyline.Closed = true;
                 Attributes.Closed = true;
                 Attributes.IsArea = true;
 
                 // IsArea is set before relabelling, so the label gains the surface figure.
-                SetAttributesDescriptionLenghtOrSurface(porygonObject, clVdDocument);
+                SetAttributesDescriptionLenghtOrSurface(clVdPolyline, clVdDocument);
 
-                porygonObject.HatchProperties = new VectorDraw.Professional.vdObjects.vdHatchProperties();
-                porygonObject.HatchProperties.FillMode =
+                clVdPolyline.HatchProperties = new VectorDraw.Professional.vdObjects.vdHatchProperties();
+                clVdPolyline.HatchProperties.FillMode =
                     VectorDraw.Professional.Constants.VdConstFill.VdFillModeHatch;
 
-                porygonObject.HatchProperties.FillColor.ColorIndex = porygonObject.PenColor.ColorIndex;
+                clVdPolyline.HatchProperties.FillColor.ColorIndex = clVdPolyline.PenColor.ColorIndex;
                 // Alpha 155 of 255 gives a semi-transparent fill in the pen color, the same value
                 // that Draw uses.
-                porygonObject.HatchProperties.FillColor.AlphaBlending = 155;
+                clVdPolyline.HatchProperties.FillColor.AlphaBlending = 155;
 
-                porygonObject.Invalidate();
-                porygonObject.Update();
+                clVdPolyline.Invalidate();
+                clVdPolyline.Update();
             }
         }
 
@@ -242,22 +242,22 @@ namespace obmeno.Geo
 
             if (Attributes.VdrawHandle == null) { return; }
 
-            var porygonObject = (VectorDraw.Professional.vdFigures.vdPolyline)
+            var clVdPolyline = (VectorDraw.Professional.vdFigures.vdPolyline)
                 clVdDocument.FindFromHandle(Attributes.VdrawHandle,
                                             typeof(VectorDraw.Professional.vdFigures.vdPolyline));
 
-            if (porygonObject != null)
+            if (clVdPolyline != null)
             {
                 // IsArea is cleared first, so the relabel drops the surface figure. The line stays
                 // closed.
                 Attributes.IsArea = false;
 
-                SetAttributesDescriptionLenghtOrSurface(porygonObject, clVdDocument);
+                SetAttributesDescriptionLenghtOrSurface(clVdPolyline, clVdDocument);
 
-                porygonObject.HatchProperties = null;
+                clVdPolyline.HatchProperties = null;
 
-                porygonObject.Invalidate();
-                porygonObject.Update();
+                clVdPolyline.Invalidate();
+                clVdPolyline.Update();
             }
         }
 
@@ -305,9 +305,9 @@ namespace obmeno.Geo
                 // passing the error on.
                 if (melbeVik.DoTriangulationVektor(innerPointContainer, brkPointContainer, null, null, false))
                 {
-                    double W = 0;
-                    // Flaechen fills dValue by reference. W is requested but never used.
-                    melbeVik.Flaechen(ref W, ref dValue);
+                    double dGrundflaeche = 0;
+                    // Flaechen fills dValue by reference. dGrundflaeche is requested but never used.
+                    melbeVik.Flaechen(ref dGrundflaeche, ref dValue);
                 }
             }
             catch
@@ -354,11 +354,11 @@ namespace obmeno.Geo
             {
                 // The area is only computed when IsArea is set, because Area3D returns 0 for any
                 // line that is not an area.
-                double m3 = Area3D(new aldenor.DGM.CL_melbeVik_App());
+                double dArea = Area3D(new aldenor.DGM.CL_melbeVik_App());
                 // Two decimals, for example 12.5 m and 3.25 m² give " 12.50m 3.25m²". This order
                 // has to match the two cuts above, so that the next relabel removes exactly these
                 // figures.
-                Attributes.Description = Attributes.Description + " " + Polyline.Length3D().ToString("F2") + "m" + " " + m3.ToString("F2") + "m²";
+                Attributes.Description = Attributes.Description + " " + Polyline.Length3D().ToString("F2") + "m" + " " + dArea.ToString("F2") + "m²";
             }
             else
             {
@@ -377,7 +377,7 @@ namespace obmeno.Geo
         public void UpdateLineDescription(VectorDraw.Professional.vdObjects.vdDocument clVdDocument)
         {
             // The figure found here is never used, and only the description is rebuilt.
-            var porygonObject = (VectorDraw.Professional.vdFigures.vdPolyline)
+            var clVdPolyline = (VectorDraw.Professional.vdFigures.vdPolyline)
                 clVdDocument.FindFromHandle(Attributes.VdrawHandle,
                                             typeof(VectorDraw.Professional.vdFigures.vdPolyline));
 
@@ -400,8 +400,8 @@ namespace obmeno.Geo
 
             if (Attributes.IsArea)
             {
-                double m3 = Area3D(new aldenor.DGM.CL_melbeVik_App());
-                Attributes.Description = Attributes.Description + " " + Polyline.Length3D().ToString("F2") + "m" + " " + m3.ToString("F2") + "m²";
+                double dArea = Area3D(new aldenor.DGM.CL_melbeVik_App());
+                Attributes.Description = Attributes.Description + " " + Polyline.Length3D().ToString("F2") + "m" + " " + dArea.ToString("F2") + "m²";
             }
             else
             {

@@ -232,17 +232,17 @@ namespace obmeno.Geo
             /// delete a VD figure
             if (clLineEntry.Value.Attributes.m_VdHandle != null)
             {
-                VectorDraw.Professional.vdPrimaries.vdFigure clVB_figure =
+                VectorDraw.Professional.vdPrimaries.vdFigure clVdFigure =
                     (VectorDraw.Professional.vdPrimaries.vdFigure)VdDocument.FindFromHandle(clLineEntry.Value.Attributes.m_VdHandle,
                                                                                              typeof(VectorDraw.Professional.vdPrimaries.vdFigure)
                                                                                              );
 
-                if (clVB_figure != null)
+                if (clVdFigure != null)
                 {
 
-                    clVB_figure.Deleted = true;
-                    clVB_figure.Invalidate();
-                    clVB_figure.Update();
+                    clVdFigure.Deleted = true;
+                    clVdFigure.Invalidate();
+                    clVdFigure.Update();
                     VdDocument.Redraw(true);
                 }
             }

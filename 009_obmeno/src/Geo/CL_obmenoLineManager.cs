@@ -261,15 +261,15 @@ namespace obmeno.Geo
            } // if (this.m_obmenoCurrentLine.Polyline.Count == 2)
         else
           {
-          VectorDraw.Professional.vdFigures.vdPolyline clPoline = (VectorDraw.Professional.vdFigures.vdPolyline)this.m_clVdDocument.FindFromHandle(this.m_vdHndlDigiPolyLine, typeof(VectorDraw.Professional.vdFigures.vdPolyline));
+          VectorDraw.Professional.vdFigures.vdPolyline clPolyline = (VectorDraw.Professional.vdFigures.vdPolyline)this.m_clVdDocument.FindFromHandle(this.m_vdHndlDigiPolyLine, typeof(VectorDraw.Professional.vdFigures.vdPolyline));
           VectorDraw.Geometry.gPoint clGPoint = new VectorDraw.Geometry.gPoint(clAktNewPoint.X, clAktNewPoint.Y,clAktNewPoint.Z);
           // If the handle no longer resolves, only the stored list and the control points gain the
           // point, and the drawing falls behind.
-          if (clPoline != null)
+          if (clPolyline != null)
             {
-            if (bAppend) clPoline.VertexList.Add(clGPoint); else clPoline.VertexList.InsertAt(0,new VectorDraw.Geometry.Vertex(clGPoint));
-            clPoline.Invalidate();
-            clPoline.Update();
+            if (bAppend) clPolyline.VertexList.Add(clGPoint); else clPolyline.VertexList.InsertAt(0,new VectorDraw.Geometry.Vertex(clGPoint));
+            clPolyline.Invalidate();
+            clPolyline.Update();
             } // if (clDigiPolyLine != null)
           } // else
 
@@ -380,13 +380,13 @@ namespace obmeno.Geo
          else
            {
            // die POLYLINE ist zu entfernen 
-           VectorDraw.Professional.vdFigures.vdPolyline clPoline = (VectorDraw.Professional.vdFigures.vdPolyline)this.m_clVdDocument.FindFromHandle(this.m_vdHndlDigiPolyLine, typeof(VectorDraw.Professional.vdFigures.vdPolyline));
-           if (clPoline != null)
+           VectorDraw.Professional.vdFigures.vdPolyline clPolyline = (VectorDraw.Professional.vdFigures.vdPolyline)this.m_clVdDocument.FindFromHandle(this.m_vdHndlDigiPolyLine, typeof(VectorDraw.Professional.vdFigures.vdPolyline));
+           if (clPolyline != null)
              {
-             clPoline.Deleted = true;
-             clPoline.Invalidate();
-             clPoline.Update();
-             } // if (clPoline != null)
+             clPolyline.Deleted = true;
+             clPolyline.Invalidate();
+             clPolyline.Update();
+             } // if (clPolyline != null)
            // die MESSPUNKTE zu entfernen 
            this.m_obmenoCurrentLine.ControlPoints.RemoveAll(this.m_clVdDocument);
 
@@ -652,14 +652,14 @@ namespace obmeno.Geo
 
       if (clXData != null)
         {
-        VectorDraw.Professional.vdFigures.vdPolyline clPoline = (VectorDraw.Professional.vdFigures.vdPolyline)this.m_clVdDocument.FindFromHandle(this.m_vdHndlDigiPolyLine, typeof(VectorDraw.Professional.vdFigures.vdPolyline));
-        if (clPoline != null)
+        VectorDraw.Professional.vdFigures.vdPolyline clPolyline = (VectorDraw.Professional.vdFigures.vdPolyline)this.m_clVdDocument.FindFromHandle(this.m_vdHndlDigiPolyLine, typeof(VectorDraw.Professional.vdFigures.vdPolyline));
+        if (clPolyline != null)
           {
 
-          clXData.Add_Standard(clPoline);
+          clXData.Add_Standard(clPolyline);
 
-          clPoline.Invalidate();
-          clPoline.Update();
+          clPolyline.Invalidate();
+          clPolyline.Update();
           } // if (clDigiPolyLine != null)
         } // if (clXData != null)
 
@@ -688,13 +688,13 @@ namespace obmeno.Geo
       if (clObmenoLine.Attributes.Closed == false)
         {
 
-        int dIndex = -1;
+        int nIndex = -1;
         bool bEtwasEntfernt = true;
         aldenor.GEO.Point3D clPoint3DFestpunkt = new aldenor.GEO.Point3D();
-        double dDistanz = clObmenoLine.Polyline.Distance2D_EX(clMeasuredPoint, ref clPoint3DFestpunkt, ref dIndex, ref bEtwasEntfernt);
+        double dDistanz = clObmenoLine.Polyline.Distance2D_EX(clMeasuredPoint, ref clPoint3DFestpunkt, ref nIndex, ref bEtwasEntfernt);
         // Chooses the end from which segment lies nearest the measured point: a segment in the
         // first half of the line means the start.
-        bAtStart = (dIndex < clObmenoLine.Polyline.Count / 2);
+        bAtStart = (nIndex < clObmenoLine.Polyline.Count / 2);
 
         // With only two vertices the half split above does not work, so the nearer vertex to the
         // foot point decides instead.
@@ -715,20 +715,20 @@ namespace obmeno.Geo
           // eine neue Distanz brauchen Punkte
           if (bAtStart)
             {
-            for (Int32 n = 0; n < dIndex; n++) clObmenoLine.RemovePoint(0, clVdDocument);
-            dIndex = 0;
+            for (Int32 n = 0; n < nIndex; n++) clObmenoLine.RemovePoint(0, clVdDocument);
+            nIndex = 0;
             }
           else
             {
-            if (clObmenoLine.Polyline.Count == 2) dIndex = 1;
+            if (clObmenoLine.Polyline.Count == 2) nIndex = 1;
             else
               {
-              Int32 n2 = clObmenoLine.Polyline.Count - dIndex-1;
+              Int32 n2 = clObmenoLine.Polyline.Count - nIndex-1;
               for (Int32 n = 0; n < n2; n++) clObmenoLine.RemovePoint(clObmenoLine.Polyline.Count - 1, clVdDocument);
               }
             }
           
-          clObmenoLine.UpdatePoint(clMeasuredPoint, dIndex);
+          clObmenoLine.UpdatePoint(clMeasuredPoint, nIndex);
           clObmenoLine.ControlPoints.Add(clObmenoPoint);
           }
         else
@@ -789,16 +789,16 @@ namespace obmeno.Geo
       // Of the four end-to-end distances the smallest decides the joining ends. The lines are
       // turned so that the end of line 1 meets the start of line 2. Ties are checked in this
       // order: end–end, then start–start, then start–end.
-      double drr = clPolyline1[0].Distance3D(clPolyline2[0]);
+      double dDistanceStartStart = clPolyline1[0].Distance3D(clPolyline2[0]);
 
       double dDistance1 = clPolyline1[0].Distance3D(clPolyline2[clPolyline2.Count - 1]);
-      double dDistance=System.Math.Min(drr, dDistance1);
+      double dDistance=System.Math.Min(dDistanceStartStart, dDistance1);
              dDistance = System.Math.Min(clPolyline1[clPolyline1.Count - 1].Distance3D(clPolyline2[0]), dDistance);
       double dDistance2= clPolyline1[clPolyline1.Count - 1].Distance3D(clPolyline2[clPolyline2.Count - 1]);
       dDistance = System.Math.Min(dDistance2, dDistance);
       if (dDistance == dDistance2)
         clPolyline2.Invers();
-      else if (dDistance == drr)
+      else if (dDistance == dDistanceStartStart)
         clPolyline1.Invers();
       else if (dDistance == dDistance1)
         {

@@ -174,12 +174,12 @@ namespace obmeno.Geo
         }
 
         //hier nochmal über ein alternativen Input? zu csCode (Das Symbol direkt aus der Quelle gelesen)
-        private CL_obmenoLineSymbol GetItemOrNull_Symbol(string csSysmbol)
+        private CL_obmenoLineSymbol GetItemOrNull_Symbol(string csSymbol)
         {
             CL_obmenoLineSymbol clLineSymbol = null;
             foreach (KeyValuePair<string, CL_obmenoLineSymbol> kvp in m_Items)
             {
-                if (kvp.Value.Symbol.Equals(csSysmbol))
+                if (kvp.Value.Symbol.Equals(csSymbol))
                 {
                     clLineSymbol = kvp.Value;
                     break;
@@ -325,7 +325,7 @@ namespace obmeno.Geo
         {
             string currentLine = String.Empty;
 
-            String isClass41;
+            String csCode;
             double isWidth;
             String isLayername;
             String isColorname;
@@ -358,7 +358,7 @@ namespace obmeno.Geo
 
                     isSplitV = currentLine.Split(new Char[] { ';' });
 
-                    isClass41 = String.Empty;
+                    csCode = String.Empty;
                     isWidth = 0.0;
                     isLayername = String.Empty;
                     isColorname = String.Empty;
@@ -371,7 +371,7 @@ namespace obmeno.Geo
                     {
                         // Field order is class/code; layer; width; colour name; path. Surrounding
                         // spaces and quotes are removed from each field.
-                        isClass41 = isSplitV[0].Trim().Trim('\"');
+                        csCode = isSplitV[0].Trim().Trim('\"');
                         isWidth = 0.0;
                         isLayername = isSplitV[1].Trim().Trim('\"');
                         if (!double.TryParse(isSplitV[2].Trim(), NumberStyles.Float, culture, out isWidth))
@@ -384,7 +384,7 @@ namespace obmeno.Geo
                     //WithPath
                     else if (isSplitV.Length == 6)
                     {
-                        isClass41 = isSplitV[0].Trim().Trim('\"');
+                        csCode = isSplitV[0].Trim().Trim('\"');
                         isWidth = 0.0;
                         isLayername = isSplitV[1].Trim().Trim('\"');
                         if (!double.TryParse(isSplitV[2].Trim(), NumberStyles.Float, culture, out isWidth))
@@ -401,7 +401,7 @@ namespace obmeno.Geo
                         continue;
                     }
               
-                    CL_obmenoLineSymbol clSymbol = new CL_obmenoLineSymbol(isClass41, isWidth, isLayername, isColorname,isPath, this, isClass41, isPathRel);
+                    CL_obmenoLineSymbol clSymbol = new CL_obmenoLineSymbol(csCode, isWidth, isLayername, isColorname,isPath, this, csCode, isPathRel);
 
                     // Key examples: counter 1 gives "button_Line_User01" and 10 gives
                     // "button_Line_User010". Counter 11 gives "button_Line_User12" and 19 gives
@@ -444,7 +444,7 @@ namespace obmeno.Geo
             string relPath=string.Empty;
             //set ,/.to .(Decimal), encoding for Cultureinfo?
 
-            CsvFileDescription inputFileDescription = new CsvFileDescription
+            CsvFileDescription outputFileDescription = new CsvFileDescription
             {
                 SeparatorChar = ';',
                 FirstLineHasColumnNames = false,
@@ -463,7 +463,7 @@ namespace obmeno.Geo
             try
             {
                 CsvContext cc = new CsvContext();
-                cc.Write(listOut, FilePath, inputFileDescription);
+                cc.Write(listOut, FilePath, outputFileDescription);
             }
             catch
             {

@@ -235,7 +235,7 @@ namespace obmeno.Geo
         /// </summary>        
         private CL_obmenoPointSymbol GetItemOrNull(string csCode)
         {
-            CL_obmenoPointSymbol GetItemOrNull = null;
+            CL_obmenoPointSymbol clFound = null;
 
             // A linear scan that stops at the first value whose code matches, compared
             // case-sensitively and with ordinal equality; with duplicate codes the earlier entry
@@ -245,11 +245,11 @@ namespace obmeno.Geo
                 // Throws a NullReferenceException if an item has a null code.
                 if (keyValue.Value.Code.Equals(csCode))
                 {
-                    GetItemOrNull = keyValue.Value;
+                    clFound = keyValue.Value;
                     break;
                 }
             }
-            return GetItemOrNull;
+            return clFound;
         }
         /// <summary>
         /// Zurückgabe des PointSymbols aufgrund des Codes
@@ -340,7 +340,7 @@ namespace obmeno.Geo
         /// </summary>        
         private CL_obmenoPointSymbol GetItemOrNull_Symbol(string csSymbol)
         {
-            CL_obmenoPointSymbol GetItemOrNull = null;
+            CL_obmenoPointSymbol clFound = null;
 
             foreach (KeyValuePair<string, CL_obmenoPointSymbol> keyValue in this.m_Items)
             {
@@ -352,11 +352,11 @@ namespace obmeno.Geo
                 // does not match.
                 if (symbol.Equals(csSymbol))
                 {
-                    GetItemOrNull = keyValue.Value;
+                    clFound = keyValue.Value;
                     break;
                 }
             }
-            return GetItemOrNull;
+            return clFound;
         }
         /// <summary>
         /// Zurückgabe des PointSymbols aufgrund des Symboles

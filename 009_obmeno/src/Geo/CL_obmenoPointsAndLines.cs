@@ -377,10 +377,10 @@ namespace obmeno.Geo
         public vdHandle Select_Point(vdDocument clVdDocument, string csPrompt, out CL_obmenoPoint clPoint) {
             vdHandle clVdHndlFigure = null;
             Point3D clPickedPoint = null;
-            bool bControlKeyPressed = false;
+            bool bIsPoint = false;
 
             clPoint = null;
-            StatusCode clStatusCode = CL_obmenoVDRAW.PickDrawingItem(clVdDocument, ref clVdHndlFigure, out clPickedPoint, out bControlKeyPressed);
+            StatusCode clStatusCode = CL_obmenoVDRAW.PickDrawingItem(clVdDocument, ref clVdHndlFigure, out clPickedPoint, out bIsPoint);
 
             // A cancelled or failed pick returns null without throwing. A figure that is not a
             // stored point throws after its highlight is removed.
@@ -428,14 +428,14 @@ namespace obmeno.Geo
 
         public bool Select_PointOrLine(vdDocument clVdDocument, string csPrompt, out CL_obmenoPoint clPoint, out CL_obmenoLine clLine, out bool bPointSelected, out vdHandle clVdHndlFigure) {
             Point3D clPickedPoint = null;
-            bool bControlKeyPressed = false;
+            bool bIsPoint = false;
 
             clPoint = null;
             clLine = null;
             bPointSelected = false;
             clVdHndlFigure = null;
 
-            StatusCode clStatusCode = CL_obmenoVDRAW.PickDrawingItem(clVdDocument, ref clVdHndlFigure, out clPickedPoint, out bControlKeyPressed);
+            StatusCode clStatusCode = CL_obmenoVDRAW.PickDrawingItem(clVdDocument, ref clVdHndlFigure, out clPickedPoint, out bIsPoint);
 
             if (clStatusCode != StatusCode.Success) return false;
 
@@ -480,13 +480,13 @@ namespace obmeno.Geo
         public vdHandle Select_PointOrLine_Org(vdDocument clVdDocument, string csPrompt, out CL_obmenoPoint clPoint, out CL_obmenoLine clLine, out bool bPointSelected) {
             vdHandle clVdHndlFigure = null;
             Point3D clPickedPoint = null;
-            bool bControlKeyPressed = false;
+            bool bIsPoint = false;
 
             clPoint = null;
             clLine = null;
             bPointSelected = false;
 
-         StatusCode clStatusCode = CL_obmenoVDRAW.PickDrawingItem(clVdDocument, ref clVdHndlFigure, out clPickedPoint, out bControlKeyPressed);
+         StatusCode clStatusCode = CL_obmenoVDRAW.PickDrawingItem(clVdDocument, ref clVdHndlFigure, out clPickedPoint, out bIsPoint);
 
             if (clStatusCode != StatusCode.Success) return null;
 
@@ -517,7 +517,7 @@ namespace obmeno.Geo
             out bool bPicked)
         {
             vdHandle clVdHndlFigure = null;
-            bool bControlKeyPressed = false;
+            bool bIsPoint = false;
 
             clPoint3D = null;
             clOBMENOPoint = null;
@@ -526,9 +526,7 @@ namespace obmeno.Geo
             bIsObmeno = true;
             bPicked = false;
 
-            // bControlKeyPressed receives the point flag of the inner selection here. From this
-            // line on it means "a point was picked", not the state of the key.
-            bool bResult = Select_PointOrLine(clVdDocument, "Punkt oder Linie wählen", out clOBMENOPoint, out clOBMENOLine, out bControlKeyPressed, out clVdHndlFigure);
+            bool bResult = Select_PointOrLine(clVdDocument, "Punkt oder Linie wählen", out clOBMENOPoint, out clOBMENOLine, out bIsPoint, out clVdHndlFigure);
 
             // The fallback looks at the handle that the inner selection left as picked. Fix points
             // are checked before stake-out points. Only when neither matches is the figure tested
@@ -541,16 +539,16 @@ namespace obmeno.Geo
                 if (clOBMENOPoint == null)
                 {
                     bIsObmeno = false;
-                    bPicked = (CL_obmenoVDRAW.CheckPickedItemAsValidPointOrPolyLine(clVdDocument, clVdHndlFigure, out clPoint3D, out clPolyline, bControlKeyPressed));
+                    bPicked = (CL_obmenoVDRAW.CheckPickedItemAsValidPointOrPolyLine(clVdDocument, clVdHndlFigure, out clPoint3D, out clPolyline, bIsPoint));
                     if (!bPicked) clVdHndlFigure = null; 
                     // A plain 3D point found in foreign geometry is reported as a point selection,
                     // just like a fix or stake-out point.
-                    if (clPoint3D != null) bControlKeyPressed = true;
+                    if (clPoint3D != null) bIsPoint = true;
                 }
-                else bControlKeyPressed = true;
+                else bIsPoint = true;
             }
 
-            bPointSelected = bControlKeyPressed;
+            bPointSelected = bIsPoint;
             if (clVdHndlFigure != null) CL_aldenorVDRAW.HighLightEntity(clVdDocument, clVdHndlFigure, true);
 
             return clVdHndlFigure;

@@ -449,7 +449,7 @@ namespace obmeno.VD_Tools
     {
       CLgtcTG.aldenorIntersectionPosition eISP = new CLgtcTG.aldenorIntersectionPosition();
       int I1, I2;
-      double dDmax;
+      double dDist;
       LINE_2D clLineStreck = new LINE_2D();
       LINE_2D clLinePoly = new LINE_2D();
       Point3D clIS = new Point3D();
@@ -495,13 +495,13 @@ namespace obmeno.VD_Tools
         // Only points inside both segments count, not points on their extensions.
         if (eISP != CLgtcTG.aldenorIntersectionPosition.IntersectionPositionInsideBounds) continue;
         bIntersection = true;
-        dDmax = clIS.Distance2D(clReferencePkt);
+        dDist = clIS.Distance2D(clReferencePkt);
 
         // Of several hits, the one nearest clReferencePkt in 2D wins. Its height comes from the
         // polyline segment, not from clPkt1..clPkt2.
-        if (dDmax >= dMinDistance) continue;
+        if (dDist >= dMinDistance) continue;
         //gewünschte Kante ist besser als die letzte gefundene
-        dMinDistance = dDmax;
+        dMinDistance = dDist;
         clIntersection.Set(clIS);
         //Höhen-Interpolation am Kanten-Abschnitt:      
         InterpoliereHoehe(clIntersection, clPolyLine[I1], clPolyLine[I2]);
@@ -519,7 +519,7 @@ namespace obmeno.VD_Tools
       LINE_2D clLine2 = new LINE_2D();
       Point3D clIS = new Point3D();
       bool bIntersection = false;
-      double dDmax, xMin, xMax, yMin, yMax;
+      double dDist, xMin, xMax, yMin, yMax;
 
       double dMinDistance = double.MaxValue;
       
@@ -568,11 +568,11 @@ namespace obmeno.VD_Tools
           if (!CLgtcTG.intersect_ls_where(clLine1, clLine2, clIS, ref eISP)) continue;
           if (eISP != CLgtcTG.aldenorIntersectionPosition.IntersectionPositionInsideBounds) continue;
           bIntersection = true;
-          dDmax = clIS.Distance2D(clReferencePkt);
+          dDist = clIS.Distance2D(clReferencePkt);
 
-          if (dDmax >= dMinDistance) continue;
+          if (dDist >= dMinDistance) continue;
           //gewünschte Kante ist besser als die letzte gefundene
-          dMinDistance = dDmax;
+          dMinDistance = dDist;
           clIntersection.Set(clIS);
           //Höhen-Interpolation am Kanten-Abschnitt:
           InterpoliereHoehe(clIntersection, clPolyLine2[J1], clPolyLine2[J2]);
@@ -596,7 +596,7 @@ namespace obmeno.VD_Tools
       Point3D clP3 = new Point3D();
       Point3D clP4 = new Point3D();
       bool bIntersection = false;
-      double dDmax, xMin, xMax, yMin, yMax;
+      double dDist, xMin, xMax, yMin, yMax;
 
       double dMinDistance = double.MaxValue;
       clIntersection = new Point3D();
@@ -665,13 +665,13 @@ namespace obmeno.VD_Tools
           if (!CLgtcTG.intersect_ls_where(clLine1, clLine2, clIS, ref eISP)) continue;
           if (eISP != CLgtcTG.aldenorIntersectionPosition.IntersectionPositionInsideBounds) continue;
           bIntersection = true;
-          dDmax = clIS.Distance2D(clReferencePkt);
+          dDist = clIS.Distance2D(clReferencePkt);
 
           // Hits farther than dMaxDistance from the reference point are ignored, even when they
           // are the nearest.
-          if (dDmax >= dMinDistance || dDmax > dMaxDistance) continue;
+          if (dDist >= dMinDistance || dDist > dMaxDistance) continue;
           //gewünschte Kante ist besser als die letzte gefundene
-          dMinDistance = dDmax;
+          dMinDistance = dDist;
           clIntersection.Set(clIS);
           //Höhen-Interpolation am Kanten-Abschnitt:
           InterpoliereHoehe(clIntersection, clPolyLine2[J1], clPolyLine2[J2]);          
