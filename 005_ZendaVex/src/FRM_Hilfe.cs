@@ -84,8 +84,8 @@ namespace ZendaVex
         {
             // The cast throws for any sender that is not a Panel, so only panels may be wired to
             // this handler.
-            Panel AuslPanel = ((Panel)sender);
-            String Ident = AuslPanel.Name.ToString();
+            Panel AuslPanel = (Panel)sender;
+            String Ident = AuslPanel.Name;
             // Strips the last "_" part, so "PNL_Orbit_Vorne" becomes "PNL_Orbit", the key used in
             // HilfeTexte. A panel name without "_" makes LastIndexOf return -1, and Substring then
             // throws. Case does not matter for the suffix, so "PNL_Ende_hinten" still maps to

@@ -108,7 +108,6 @@ namespace obmeno.Geo
 
 
             List<CL_CSV_CodeTableOut> l_cs_file = new List<CL_CSV_CodeTableOut>();
-            string cs_out = string.Empty;
 
             // Writes one code per line with no header, matching the layout that
             // LoadCodeTableFromFile reads back.

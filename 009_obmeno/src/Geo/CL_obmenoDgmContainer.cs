@@ -125,7 +125,7 @@ namespace obmeno.Geo
                 VectorDraw.Professional.vdPrimaries.vdFigure vdFigure = (VectorDraw.Professional.vdPrimaries.vdFigure)VdDocument.FindFromHandle(clDgmEntry.Value.Attributes.m_VdHandle, typeof(VectorDraw.Professional.vdPrimaries.vdFigure));
                 if (vdFigure != null)
                 {
-                    (vdFigure as VectorDraw.Professional.vdObjects.vdPrimary).Deleted = true;
+                    vdFigure.Deleted = true;
 
 
                     vdFigure.Invalidate();

@@ -145,7 +145,6 @@ namespace obmeno.Geo
 
 
             List<CL_CSV_PointSymbolOut> clPointsSymbolOut = new List<CL_CSV_PointSymbolOut>();
-            string csLine = string.Empty;
             CsvFileDescription descFix = new CsvFileDescription
                                            {
                                                SeparatorChar = ';',
@@ -238,7 +237,6 @@ namespace obmeno.Geo
                     foreach (eSeparatorChar sep in separatorDict.Keys)
                     {
                         string[] Fields = cs.Split(new char[] { separatorDict[sep] }, StringSplitOptions.RemoveEmptyEntries);
-                        int nn = Fields.Count();
 
                         if (Fields.Length < 4) continue;
 
@@ -537,7 +535,6 @@ namespace obmeno.Geo
                     {
                         string[] Fields = cs.Split(new char[] { separatorDict[sep] }, StringSplitOptions.RemoveEmptyEntries);
 
-                        int nn = Fields.Count();
 
                         if (Fields.Length < 4) continue;
 

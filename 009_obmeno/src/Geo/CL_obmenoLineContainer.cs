@@ -253,7 +253,7 @@ namespace obmeno.Geo
                 // Points are removed from the front until the container is empty, because removing
                 // during a foreach would invalidate the enumerator.
                 KeyValuePair<int, CL_obmenoPoint> clPointKVP = clLineEntry.Value.ControlPoints.PointEntries.ElementAt(0);
-                CL_obmenoPoint clPoint = (CL_obmenoPoint)clPointKVP.Value;
+                CL_obmenoPoint clPoint = clPointKVP.Value;
                 clLineEntry.Value.ControlPoints.Remove(clPoint, VdDocument);
             }
             // The entry is dropped from the dictionary only after its figure and points are gone.

@@ -704,7 +704,7 @@ namespace obmeno.Geo
           double dDist0 = clObmenoLine.Polyline[0].Distance2D(clPoint3DFestpunkt);
           double dDist1 = clObmenoLine.Polyline[1].Distance2D(clPoint3DFestpunkt);
 
-          bAtStart = (clObmenoLine.Polyline[0].Distance2D(clPoint3DFestpunkt) < clObmenoLine.Polyline[1].Distance2D(clPoint3DFestpunkt));
+          bAtStart = (dDist0 < dDist1);
           } // if (clObmenoLine.Polyline.Count == 2)
 
         // When the nearest point lies inside the line, the vertices beyond it on the chosen side

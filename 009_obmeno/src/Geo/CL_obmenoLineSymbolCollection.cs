@@ -441,7 +441,6 @@ namespace obmeno.Geo
 
             //Output
             List<CL_CSV_LineSymbolTableOut> listOut = new List<CL_CSV_LineSymbolTableOut>();
-            string relPath=string.Empty;
             //set ,/.to .(Decimal), encoding for Cultureinfo?
 
             CsvFileDescription outputFileDescription = new CsvFileDescription

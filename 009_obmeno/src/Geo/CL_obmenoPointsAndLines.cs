@@ -564,7 +564,6 @@ namespace obmeno.Geo
             if (string.IsNullOrWhiteSpace(csFilePath)) return false;
 
             List<CL_CSV_PointSymbolOut> clCsvPunkte = new List<CL_CSV_PointSymbolOut>();
-            string csPLayer = string.Empty;
 
             // The en-US culture fixes '.' as the decimal separator whatever the machine culture
             // is, so it cannot clash with the ';' separator. No header line is written, and only
@@ -605,7 +604,6 @@ namespace obmeno.Geo
             if (string.IsNullOrWhiteSpace(csFilePath)) return false;
 
             List<CL_CSV_PointSymbolOutComplett> clCsvPunkte = new List<CL_CSV_PointSymbolOutComplett>();
-            string csPLayer = string.Empty;
 
             CsvFileDescription outputFileDescription = new CsvFileDescription
             {

@@ -27,7 +27,7 @@ namespace obmeno.VD_Tools
       clVdCircle1.SetUnRegisterDocument(clVdDocument);
       clVdCircle1.setDocumentDefaults();
       clVdCircle1.Center = clCenter;
-      clVdCircle1.PenColor.ColorIndex = (short)0;// Black
+      clVdCircle1.PenColor.ColorIndex = 0;// Black
       clVdCircle1.Radius = dRadius;
       clVdCircle1.PenWidth = 0.2;
       // The circle is drawn on the action render and never added to the document's entities, so it
@@ -850,12 +850,11 @@ namespace obmeno.VD_Tools
 
     public static gPoint MouseToPlan(Int32 x, Int32 y, vdDocument vdDokument)
     {
-      gPoint pkt1 = new gPoint((double)x, (double)y);
+      gPoint pkt1 = new gPoint(x, y);
       gPoint pkt2 = new gPoint();
       // Two steps: pixel to view, then view to world.
       vdDokument.Pixel2ViewMatrix.TransformPt(pkt1, pkt2);
 
-      gPoint pkt3 = new gPoint();
       gPoint pkt4 = new gPoint();
       vdDokument.View2WorldMatrix.TransformPt(pkt2, pkt4);
 
