@@ -1000,7 +1000,7 @@ namespace aldenor.DGM
                                           double dZBezug )
         {
 
-            int ir, im, ih, i;
+            int ir, im, i;
             int ihoriz = 0;
 
             int iRasXmin;

@@ -638,8 +638,6 @@ namespace talreLia
             #region Wklkalibierung
 
             int nIndex;
-            double dAverage;
-            double dSquareAverage;
             Point3D clDeltaPoint;
 
             if (m_bIsUpperCarriageSensor)
@@ -875,7 +873,6 @@ namespace talreLia
 
             double dDif;
             double dErgebnis;
-            double dNeigung1, dNeigung2;
 
             if (m_clItems.Count < 1) return;
             m_dWinkelHorizontalRad = m_clItems[0].AngleRad;
