@@ -643,7 +643,7 @@ namespace talreLia
             {//Hat der 2D-Lotpunkt einen Wert
                 if (clTotenWinkelTestPunkt != null && clTotenWinkelTestPunkt.Distance2D(clAktPunkt) < cl3DLotPoint.Distance2D(clAktPunkt))
                     return clTotenWinkelTestPunkt;//Punkt im Toten Winkel ist kürzer
-                return cl3DLotPoint; // 2DLotpunkt ist kürzer
+                return cl3DLotPoint; // 3DLotpunkt ist kürzer
             }
             else return clTotenWinkelTestPunkt;
         }
