@@ -1781,11 +1781,7 @@ namespace aldenor.DGM
                     // der Block ist schon gespeichert und es werden nur veraenderungen berücksichtigt
                     if (clBlock.m_bModified)
                     {
-                        // A modified block gets a new id before the update, and the WHERE clause
-                        // then uses that new id, not the row's stored id.
-                        nMaxBlRasterId++;
-                        clBlock.m_nId = nMaxBlRasterId;
-                        if (clBlock.m_nLevel == 0) clBlock.m_nId_Mother = clBlock.m_nId;
+                        // A modified block keeps its id, so the WHERE clause finds its stored row.
                         // die Blockdaten werden aktualisiert
                         szSql = "UPDATE bl_raster SET t_aenderung=?p1?, modell_id=?p2?, ebene=?p3?, mutter_id=?p4?, "
                               + "startindex_r=?p5?, startindex_h=?p6?, startindex_z=?p7?, step_r=?p8?, step_h=?p9?, step_z=?p10?, "

@@ -102,6 +102,8 @@ namespace aldenor.DGM_VD
             for (int i = m_nDynDGM_Start + 1; i <= m_nDynDGM_End; i++)
             {
                 bPointSkipped = false;
+                // A reversal found at an earlier point does not carry over to this one.
+                bDirectionChanged = false;
 
                 try
                 {
@@ -134,11 +136,11 @@ namespace aldenor.DGM_VD
                         // index of 0 or more in that case.
                         if (clNewDgm.Dreiecke.Count > 0)
                         {
-                            // point already inside the new dgm?
-                            nPktIndLi = clNewDgm.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Li[i], 0);
-                            nPktIndMi = clNewDgm.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Mi[i], 0);
-                            nPktIndRe = clNewDgm.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Re[i], 0);
-                            bDirectionChanged = nPktIndLi >= 0 || nPktIndMi >= 0 || nPktIndRe >= 0;
+                            // point already inside the new dgm? The point indices of the last strip stay as
+                            // they are, since the ring and break lines are closed with them.
+                            bDirectionChanged = clNewDgm.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Li[i], 0) >= 0 ||
+                                                clNewDgm.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Mi[i], 0) >= 0 ||
+                                                clNewDgm.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Re[i], 0) >= 0;
                         }
 
                         if (!bDirectionChanged)
@@ -642,6 +644,8 @@ namespace aldenor.DGM_VD
             {
                 // append sequence to polygon
                 m_vclDynDGM_Anschluss = null;
+                // A sequence that cannot be inserted is reported; its buffered points are dropped all the same.
+                nResult = DGM_Result.DynDGM_InsertSequence_V4_FAILED;
                 try
                 {
                     bool bOK = DynDGM_InsertSequence_V4(bDrawTempDGM, clGridNet);

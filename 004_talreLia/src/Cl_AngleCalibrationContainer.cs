@@ -101,6 +101,11 @@ namespace talreLia
 
             clClone.m_dLength = m_dLength;
             clClone.m_bClockwise = m_bClockwise;
+            clClone.m_dWinkelVerticalRad = m_dWinkelVerticalRad;
+            clClone.m_dWinkelHorizontalRad = m_dWinkelHorizontalRad;
+            clClone.m_dStdAbweichungWklVertical = m_dStdAbweichungWklVertical;
+            clClone.m_dStdAbweichungHoehe = m_dStdAbweichungHoehe;
+            clClone.m_dAvrgAbweichungHoehe = m_dAvrgAbweichungHoehe;
             clClone.m_bModified = m_bModified;
             clClone.m_bIsTiltBucketSensor = m_bIsTiltBucketSensor;
             clClone.m_bIsUpperCarriageSensor = m_bIsUpperCarriageSensor;
@@ -126,7 +131,9 @@ namespace talreLia
                     m_clItems.Add(m_clOrgItems[nIndex]);
                 }
                 // Sortierung Wkl-Absteigend - XmlDesirialize-->die Sortierung muß nach dem Füllen der Klasse neu aufgemacht werden
-                m_clItems.Sort(new Cl_CalibrationAngle_Comparer());
+                // Tilt-bucket items keep their order, as in Add.
+                if (!m_bIsTiltBucketSensor)
+                    m_clItems.Sort(new Cl_CalibrationAngle_Comparer());
             }
         }
 

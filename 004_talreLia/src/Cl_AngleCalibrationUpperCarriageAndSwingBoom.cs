@@ -408,14 +408,15 @@ namespace talreLia
 
         public double NormalizedAngle(double _dMeasuredAngle, eAldenorUnitAngle eUnitAngle)
         {
-            double dMeasuredAngle = _dMeasuredAngle;
-            // The raw reading gets the same 280..80 wrap shift as in Calculate, but the window is
-            // in degrees even when eUnitAngle is rad or gon.
+            // The raw reading gets the same 280..80 wrap shift as in Calculate, taken in degrees
+            // and then converted back to eUnitAngle.
+            double dMeasuredAngle = aldenorGeo.ConvertAngle(eUnitAngle, _dMeasuredAngle, eAldenorUnitAngle.DEG);
             if(WinkelInIntervall(dMeasuredAngle, 280, 80) == 2) 
             {
                 if (dMeasuredAngle >= 280)
                     dMeasuredAngle -= 360;
             }
+            dMeasuredAngle = aldenorGeo.ConvertAngle(eAldenorUnitAngle.DEG, dMeasuredAngle, eUnitAngle);
 
             // The correction is converted to eUnitAngle, so _dMeasuredAngle must be given in that
             // same unit.

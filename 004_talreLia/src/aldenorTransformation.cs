@@ -276,12 +276,13 @@ namespace talreLia
             m_eDimension = aldenorTransDimension.Trans_3D;
             m_nDimension = 3;
             
-            // Existing arrays are reused; this relies on them already being 3-sized, since a 2D
-            // setup leaves 2-element arrays here that the index 2 writes below would overrun.
-            if (m_TranslationsVektor == null)
+            // Existing arrays are reused while they are 3-sized; the 2-element ones a 2D setup
+            // leaves are replaced.
+            if (m_RotationsMatrix == null || m_TranslationsVektor == null || m_TranslationsVektor.Length != m_nDimension)
+            {
                 m_TranslationsVektor = new double[m_nDimension];
-            if (m_RotationsMatrix == null)
                 m_RotationsMatrix = new CL_aldenorMatrix(m_nDimension, m_nDimension);
+            }
             
             m_dSaklierungsfaktor = dScaling;
 
@@ -667,8 +668,8 @@ namespace talreLia
                     m_dHoehenGenauigkeit /= CountActivePoints;
                 }
             }
-            SavePoints("C:\\TD\\Bagger_Test.UTD", true);
-            SavePoints("C:\\TD\\Bagger_Test.ZTD", false);
+            SavePoints(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Bagger_Test.UTD"), true);
+            SavePoints(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Bagger_Test.ZTD"), false);
 
             return aldenorTransResult.OK;
         }

@@ -139,12 +139,12 @@ namespace TelsaNex
                 foreach (KeyValuePair<String,CL_obmenoPointSymbol> EigSym in m_PunktSymbolCol.UserSymbolTable.Items)
                 {
                     string pfad = Path.Combine("C:\\obmeno-pilot-data", "UserSymbols", "ImagesPoints", Path.GetFileNameWithoutExtension(EigSym.Value.FullFilename) + ".png");
-                    // If a user symbol has no PNG, the placeholder is loaded from the current
-                    // working directory.
+                    // If a user symbol has no PNG, the placeholder is loaded from the application
+                    // folder.
                     if (File.Exists(pfad)) 
                             Bild = Image.FromFile(pfad);
                         else
-                            Bild = Image.FromFile("BildFehlt.png");
+                            Bild = Image.FromFile(Path.Combine(Application.StartupPath, "BildFehlt.png"));
             
                     Bilddaten bilddaten = new Bilddaten();
                     bilddaten.Farbe = Color.Empty;

@@ -49,6 +49,7 @@ namespace Tests.obmeno
             clLine.ChangeToArea(m_Doc);
             Assert.Equal(50.0, clLine.Area3D(new aldenor.DGM.CL_melbeVik_App()), 6);
             Assert.Equal(string.Format("Zaun Nord {0:F2}m {1:F2}m²", 30.0, 50.0), clLine.Attributes.Description);
+            Assert.Equal(0.0, clLine.Polyline[1].Y);   // the line keeps the order it was drawn in
 
             clLine.TurnOffArea(m_Doc);
             Assert.Equal(string.Format("Zaun Nord {0:F2}m", 30.0), clLine.Attributes.Description);

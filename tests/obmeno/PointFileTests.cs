@@ -9,13 +9,16 @@ namespace Tests.obmeno
     {
         [Theory]
         [InlineData("points_short.csv")]   // code;X;Y;Z
+        [InlineData("points_comma.csv")]   // code, X, Y, Z: a space after each comma
         [InlineData("points_long.txt")]    // blank first line, space separated, with layer
         [InlineData("points_pal.csv")]     // PointNr;X;Y;Z;layer;code;description
         public void ReadCsv_ReadsEachLayout_AndFixpointsWriteBack(string csFile)
         {
             CL_obmenoFixAndStakeOutPoints clFix = new CL_obmenoFixAndStakeOutPoints(m_csDir);
 
-            Assert.True(clFix.ReadCsv(Data(csFile), default(eDateMode), eOBMENO_XDataID.ReferencePoint));
+            bool bGelesen = false;
+            Assert.Empty(Tests.aldenorDGMVD.Dialoge.Ausfuehren(() => bGelesen = clFix.ReadCsv(Data(csFile), default(eDateMode), eOBMENO_XDataID.ReferencePoint)));
+            Assert.True(bGelesen);
 
             Assert.Equal(2, clFix.FixPoints.PointEntries.Count);
             Assert.Empty(clFix.StakeOutPoints.PointEntries);

@@ -34,6 +34,7 @@ namespace Tests.talreLia
 
         [Theory]
         [InlineData(10.0, 40.0, 25.0, 15.0)]    // second reading higher: counter-clockwise
+        [InlineData(40.0, 10.0, 30.0, 10.0)]    // second reading lower: clockwise
         [InlineData(10.0, 340.0, 0.0, 10.0)]    // second reading across 0/360 and lower: clockwise
         public void TiltBucketSensor_FirstReadingIsZero(double a0, double a1, double dMeasured, double dExpected)
         {
@@ -43,6 +44,13 @@ namespace Tests.talreLia
             clCalib.Calculate();
 
             Assert.Equal(dExpected, clCalib.NormalizedAngleDegree(dMeasured, 0.0, eAldenorUnitAngle.Degree), 9);
+
+            // a clone, and a container given the readings as a list, keep the first reading as the zero
+            Assert.Equal(dExpected, clCalib.Clone().NormalizedAngleDegree(dMeasured, 0.0, eAldenorUnitAngle.Degree), 9);
+            Cl_AngleCalibrationContainer clAssigned = new Cl_AngleCalibrationContainer(true);
+            clAssigned.Items = new System.Collections.Generic.List<Cl_AngleCalibration>(clCalib.Items);
+            clAssigned.Calculate();
+            Assert.Equal(dExpected, clAssigned.NormalizedAngleDegree(dMeasured, 0.0, eAldenorUnitAngle.Degree), 9);
         }
 
         [Fact]
@@ -60,6 +68,8 @@ namespace Tests.talreLia
             Assert.Equal(2.0, clCalib.AvrgDegreePosition0, 9);
             Assert.Equal(0.5, clCalib.CorrectionDegree, 9);
             Assert.Equal(2.0, clCalib.NormalizedAngle(2.5, eAldenorUnitAngle.Degree), 9);
+            // a reading in gon just below the full turn is a small negative angle, as in degrees
+            Assert.Equal(-2.0 - 0.5 / 0.9, clCalib.NormalizedAngle(398.0, eAldenorUnitAngle.GON), 9);
         }
 
         [Fact]

@@ -30,8 +30,12 @@ namespace Tests.talreLia
             aldenorTransformation clTrans = new aldenorTransformation();
             for (int i = 0; i < 4; i++) clTrans.Points.Add(Pair((i + 1).ToString(), Source[i], clTrue));
 
+            // the point lists of the estimate go to the program's folder
+            string csUtd = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Bagger_Test.UTD");
+            System.IO.File.Delete(csUtd);
             using (new TempCwd())
                 Assert.Equal(aldenorTransResult.OK, clTrans.EstimateParameter(aldenorTransDimension.Trans_2D, true));
+            Assert.True(System.IO.File.Exists(csUtd));
 
             Assert.Equal(2.0, clTrans.Saklierungsfaktor, 9);
             Assert.Equal(135.0, clTrans.RotationsWinkel_Z, 6);
@@ -41,6 +45,11 @@ namespace Tests.talreLia
             clTrans.Transform(new Point3D(3, -4, 0), clTo);
             Assert.Equal(aldenorTransResult.OK, clTrans.TransformR(clTo, clBack));
             Machines.AssertPoint(3, -4, 0, clBack);
+
+            // the 3D axis setter after a 2D estimate sets a full 3D transformation
+            clTrans.Set_3D(new Point3D(1, 2, 3), 1.0, new Point3D(1, 0, 0), new Point3D(0, 1, 0), new Point3D(0, 0, 1));
+            clTrans.Transform(new Point3D(3, -4, 5), clTo);
+            Machines.AssertPoint(4, -2, 8, clTo);
         }
 
         [Fact]

@@ -14,6 +14,7 @@ namespace aldenor.DGM
         ERR_SortingPoints_MultiplePointNo,
         DynDGM_FindStartOfSequence_V2_FAILED,
         DynDGM_FindEndOfSequence_V2_FAILED,
-        DynDGM_EbenenParameterBerechnen_FAILED
+        DynDGM_EbenenParameterBerechnen_FAILED,
+        DynDGM_InsertSequence_V4_FAILED
     }
 }

@@ -647,8 +647,10 @@ namespace obmeno.Geo
         /// </summary>
         static Dictionary<eSeparatorChar, char> separatorDict = new Dictionary<eSeparatorChar, char>
                                                              {
-                                                                 {eSeparatorChar.Komma, ','},
+                                                                 // The space comes first, so that any other separator that also gives
+                                                                 // four fields, as in "1, 2.0, 3.0, 4.0", wins over it.
                                                                  {eSeparatorChar.Leerzeichen, ' '},
+                                                                 {eSeparatorChar.Komma, ','},
                                                                  {eSeparatorChar.Semikolon, ';'},
                                                                  {eSeparatorChar.Tabulator, '\t'}
                                                              };

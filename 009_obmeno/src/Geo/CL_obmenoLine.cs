@@ -282,17 +282,18 @@ namespace obmeno.Geo
             string cs;
 
             // The ring is reversed when Area is positive, so the triangulation always receives the
-            // same orientation. This flips the stored Polyline itself, not a copy.
-            if (Polyline.Area > 0) { Polyline.Invers(); }
-            for (int f = 0; f < Polyline.Count; f++)
+            // same orientation. A copy is reversed, so the stored Polyline keeps the drawing's order.
+            PolyLine3D clRing = new PolyLine3D(Polyline);
+            if (clRing.Area > 0) { clRing.Invers(); }
+            for (int f = 0; f < clRing.Count; f++)
             {
-                aldenorPointAttr pointAttribute = new aldenorPointAttr(Polyline[f]);
+                aldenorPointAttr pointAttribute = new aldenorPointAttr(clRing[f]);
                 cs = string.Format("#{0}", f + 1);
                 pointAttribute.m_csPunktnr = cs;
                 // A fresh aldenorPointAttr without the "#n" number is added here, while pointAttribute
                 // carries the number. The boundary refers to points by number, as "#1", "#2" and
                 // so on.
-                innerPointContainer.Add(new aldenorPointAttr(Polyline[f]));
+                innerPointContainer.Add(new aldenorPointAttr(clRing[f]));
 
                 brkPointContainer.Add(cs);
             }
